@@ -1,0 +1,13 @@
+/*
+ * Holds no state or behavior; the constructor is empty.
+ */
+namespace WMMediaPlayer.Pay.ViewModel
+{
+    public class NewDetainmentVIPViewModel
+    {
+        public NewDetainmentVIPViewModel()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using Torlavex.TvmFramework.MVVM;
+using System.Windows;
+using System.Windows.Controls;
+using WMMediaPlayer.Helper;
+using WMMediaPlayer.ViewModel;
+using WMMediaPlayer.ViewModel.Transition;
+
+namespace WMMediaPlayer.View.Transition
+{
+    /// <summary>
+    /// CompressUserControl.xaml 的交互逻辑
+    /// </summary>
+    public partial class CompressUserControl : UserControl
+    {
+        /// <summary>
+        /// Only builds the XAML tree; this control has no logic of its own.
+        /// </summary>
+        public CompressUserControl()
+        {
+            InitializeComponent();
+        }
+    }
+}
