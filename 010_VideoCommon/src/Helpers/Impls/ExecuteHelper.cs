@@ -151,7 +151,7 @@ namespace Video.Common.Helpers.Impls
 
                 // A failure during setup, start or logging is reported as ExceptionFailure rather
                 // than rethrown, and the process is closed here.
-                ConvertStatusChanged?.Invoke(this, VideoFFmepgConvert.ExceptionFailure);
+                ConvertStatusChanged?.Invoke(this, VideoFFmepgConvert.Failed);
                 process.Close();
                 process.Dispose();
             }
@@ -178,11 +178,11 @@ namespace Video.Common.Helpers.Impls
             // 0 and reports ExceptionFailure.
             if (staticProcess?.ExitCode == 0)
             {
-                ConvertStatusChanged?.Invoke(this, VideoFFmepgConvert.ConvertComplete);
+                ConvertStatusChanged?.Invoke(this, VideoFFmepgConvert.Executed);
             }
             else
             {
-                ConvertStatusChanged?.Invoke(this, VideoFFmepgConvert.ExceptionFailure);
+                ConvertStatusChanged?.Invoke(this, VideoFFmepgConvert.Failed);
             }
             staticProcess = null;
         }
@@ -455,7 +455,7 @@ namespace Video.Common.Helpers.Impls
 
            
             options.Process = null;
-            ConvertStatusChanged?.Invoke(this, VideoFFmepgConvert.ExceptionFailure);
+            ConvertStatusChanged?.Invoke(this, VideoFFmepgConvert.Failed);
         }
     }
 }

@@ -1,5 +1,5 @@
 using System.Linq;
-using NetPower.Common.Enums;
+using Netpower.Models.App;
 
 namespace FFmpegEnum.Helpers
 {

@@ -1,4 +1,4 @@
-using NetPower.Common.Enums;
+using Netpower.Models.App;
 
 namespace FFmpegEnum.Helpers
 {

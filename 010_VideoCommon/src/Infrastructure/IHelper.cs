@@ -1,0 +1,9 @@
+namespace Video.Common.Infrastructure
+{
+    /// <summary>
+    /// 帮助类
+    /// </summary>
+    public interface IHelper
+    {
+    }
+}
