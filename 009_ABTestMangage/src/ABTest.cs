@@ -7,6 +7,11 @@ namespace ABTestMangage
     public static class ABTest
     {
         public const string ABVipPrice = "abVipPrice";
+
+        /// <summary>
+        /// 配置下载地址（appSettings 中的 ABTestConfigHost，默认原地址）
+        /// </summary>
+        public static string ConfigHost = System.Configuration.ConfigurationManager.AppSettings["ABTestConfigHost"] ?? "http://config.example";
         public static ABGroup ABGroupInstance
         {
             get
@@ -14,7 +19,7 @@ namespace ABTestMangage
                 // Each read runs the downloader, but the download happens only when the local file
                 // is missing; otherwise the cached file is parsed. The timestamp query makes every
                 // request URL unique.
-                abGroupInstance = Downloader.DownLoadConfigFromQny<ABGroup>($@"http://config.example/ly_windows_videoplay_abTest_config.json?{DateTime.Now:yyyyMMddHHmmss}",
+                abGroupInstance = Downloader.DownLoadConfigFromQny<ABGroup>($@"{ConfigHost}/ly_windows_videoplay_abTest_config.json?{DateTime.Now:yyyyMMddHHmmss}",
                     System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"QnyConfig\ly_windows_videoplay_abTest_config.json"));
                 return abGroupInstance;
             }

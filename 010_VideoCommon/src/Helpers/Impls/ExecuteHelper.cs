@@ -120,7 +120,7 @@ namespace Video.Common.Helpers.Impls
                     if (!Directory.Exists(options.OutPutLogPath + "Log"))
                     {
                         Directory.CreateDirectory(options.OutPutLogPath + "Log");
-                        logFile = options.OutPutLogPath + @"log\log.txt";
+                        logFile = options.OutPutLogPath + @"Log\log.txt";
 
 
                     }
@@ -143,6 +143,10 @@ namespace Video.Common.Helpers.Impls
                         fileStream.Close();
                     }
                     stream.Close();
+                }
+                if (options.WaitForExit)
+                {
+                    process.WaitForExit();
                 }
 
             }
