@@ -4,7 +4,7 @@
  * and the icon comes from an embedded resource. The close guard reads the state of the shared
  * UninstallProgressVm.
  */
-using Torlavex.Models.App;
+using Netpower.Models.App;
 using System;
 using System.Windows;
 using System.Windows.Media;

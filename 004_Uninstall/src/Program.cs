@@ -4,7 +4,7 @@
  * never runs for it.
  */
 using Microsoft.VisualBasic.ApplicationServices;
-using Torlavex.Models.App;
+using Netpower.Models.App;
 using System;
 using System.Windows;
 using Uninstall.Configs;

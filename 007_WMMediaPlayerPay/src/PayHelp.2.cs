@@ -723,7 +723,7 @@ namespace WMMediaPlayer.Pay
             // NewVIPView is open. Opening it overwrites mPaymentPath.
             if (IsOpenVipWindow())
                 return false;
-            Instance.mPaymentPath = AnalysisReportEnum.PaymentPath.VtipForPlayingVideos;
+            Instance.mPaymentPath = AnalysisReportEnum.PaymentPath.PlayVideoVIP;
             AnalysisReportHelper.Report_OpenVipPage("打开播放视频VIP界面", Instance.mPaymentPath);
             return AppManager.Current.Payment.OpenCustomGoodsWindow<View.PlayVideoVIPView, ViewModel.PlayVideoVIPViewModel>();
         }

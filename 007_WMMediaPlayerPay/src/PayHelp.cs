@@ -801,7 +801,7 @@ namespace WMMediaPlayer.Pay
             }
             // Overwrites mPaymentPath with the fixed playback-limit path, so a retention or exit
             // window opened after this reports that path.
-            Instance.mPaymentPath = AnalysisReportEnum.PaymentPath.视频播放受限会员引导付费;
+            Instance.mPaymentPath = AnalysisReportEnum.PaymentPath.PlayVideoVIP;
             AnalysisReportHelper.Report_OpenVipPage("打开播放视频VIP界面", Instance.mPaymentPath);
             // Opens PlayVideoVIPView on every channel, without the MicrosoftStore split that
             // ShowVIPWindow uses.

@@ -118,6 +118,11 @@ namespace WMMediaPlayer.AnalysisReport
             AppManager.Current.Analysis.SendEvent(new Netpower.Analysis.Models.CustomEventData { EventName = "OpenFile", Params = new Netpower.Analysis.Models.CustomEventParams { { "打开内容", operation } } });
         }
 
+        public static void Report_ShowRelevanceWindow(string action)
+        {
+            AppManager.Current.Analysis.SendEvent(new Netpower.Analysis.Models.CustomEventData { EventName = "ShowRelevanceWindow", Params = new Netpower.Analysis.Models.CustomEventParams { { "桌面关联窗口", action } } });
+        }
+
         public static void Report_Exit()
         {
             AppManager.Current.Analysis.SendEvent(new Netpower.Analysis.Models.CustomEventData { EventName = "Exit", Params = new Netpower.Analysis.Models.CustomEventParams { { "Exit", "" } } });

@@ -24,6 +24,15 @@ namespace WMMediaPlayer.AnalysisReportEnum
         DiscountCoupon = 4,
 
         [PaymentSuffix("视频VIP弹窗")]
-        PlayVideoVIP = 5
+        PlayVideoVIP = 5,
+
+        [PaymentSuffix("用户信息")]
+        Libera = 6,
+
+        [PaymentSuffix("会员推广")]
+        VipClassTurnPromote = 7,
+
+        [PaymentSuffix("关闭挽留")]
+        null_k = 8
     }
 }

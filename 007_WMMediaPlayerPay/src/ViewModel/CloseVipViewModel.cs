@@ -6,8 +6,8 @@
  * product from the array. CloseMethod stops the shared _dispatcherTimer before closing the window.
  */
 using GalaSoft.MvvmLight.Command;
-using Torlavex.AppBase;
-using Torlavex.Models.App;
+using Netpower.AppBase;
+using Netpower.Models.App;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;

@@ -4,8 +4,8 @@
  * given window. CloseMethod stops the shared timer and closes the window.
  */
 using GalaSoft.MvvmLight.Command;
-using Torlavex.AppBase;
-using Torlavex.Models.App;
+using Netpower.AppBase;
+using Netpower.Models.App;
 using System.Windows;
 
 namespace WMMediaPlayer.Pay.ViewModel

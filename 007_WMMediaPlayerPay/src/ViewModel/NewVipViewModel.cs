@@ -2,7 +2,7 @@
  * Loads the goods IDs from PayHelp.Instance.GetGoodsID() and relabels each item by VipType,
  * leaving other types untouched.
  */
-using Torlavex.Models.App;
+using Netpower.Models.App;
 
 namespace WMMediaPlayer.Pay.ViewModel
 {

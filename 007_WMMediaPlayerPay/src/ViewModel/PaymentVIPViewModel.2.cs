@@ -1,7 +1,7 @@
 using System;
 using Dispatcher = System.Windows.Threading.Dispatcher;
-using Torlavex.Models.App;
-using Torlavex.UI.Mvvm;
+using Netpower.Models.App;
+using Netpower.UI.Mvvm;
 
 namespace WMMediaPlayer.Pay.ViewModel
 {
@@ -46,7 +46,7 @@ namespace WMMediaPlayer.Pay.ViewModel
             _dispatcherTimer.Stop();
             window?.Close();
             //关闭会员窗口后不是会员则打开挽留窗口
-            if (!Torlavex.AppBase.AppManager.Current.Account.User.IsVip)
+            if (!Netpower.AppBase.AppManager.Current.Account.User.IsVip)
                 PayHelp.OpenDetainmentVIP();
         }
 

@@ -6,7 +6,7 @@
  * login by a permanent VIP closes the stored window.
  */
 using GalaSoft.MvvmLight.Command;
-using Torlavex.Models.App;
+using Netpower.Models.App;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -1,5 +1,5 @@
 using GalaSoft.MvvmLight.Command;
-using Torlavex.UI.Mvvm;
+using Netpower.UI.Mvvm;
 using System;
 using System.IO;
 using System.Linq;
@@ -8,9 +8,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Dispatcher = System.Windows.Threading.Dispatcher;
-using GoodsInfo = Torlavex.Models.App.GoodsInfo;
-using VipType = Torlavex.Models.App.VipType;
-using AppManager = Torlavex.AppBase.AppManager;
+using GoodsInfo = Netpower.Models.App.GoodsInfo;
+using VipType = Netpower.Models.App.VipType;
+using AppManager = Netpower.AppBase.AppManager;
 using GalaSoft.MvvmLight.Ioc;
 
 namespace WMMediaPlayer.Pay.ViewModel

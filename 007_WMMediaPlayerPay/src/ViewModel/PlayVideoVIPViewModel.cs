@@ -7,9 +7,9 @@
  */
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Ioc;
-using Torlavex.AppBase;
-using Torlavex.Models.App;
-using Torlavex.UI.Mvvm;
+using Netpower.AppBase;
+using Netpower.Models.App;
+using Netpower.UI.Mvvm;
 using System;
 using System.IO;
 using System.Linq;

@@ -1,11 +1,11 @@
-using Torlavex.Models.App;
+using Netpower.Models.App;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using HandyControl.Tools.Extension;
 using System;
 
-using GoodsInfo = Torlavex.Models.App.GoodsInfo;
-using AppManager = Torlavex.AppBase.AppManager;
+using GoodsInfo = Netpower.Models.App.GoodsInfo;
+using AppManager = Netpower.AppBase.AppManager;
 
 namespace WMMediaPlayer.Pay.ViewModel
 {

@@ -1,5 +1,5 @@
-using Torlavex.Models.App;
-using Torlavex.UI.Mvvm;
+using Netpower.Models.App;
+using Netpower.UI.Mvvm;
 using System.Windows;
 using System.Windows.Input;
 

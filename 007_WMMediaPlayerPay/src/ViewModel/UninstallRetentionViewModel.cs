@@ -5,7 +5,7 @@
  * constructor starts. Loaded stores the window in the base field.
  */
 using GalaSoft.MvvmLight.Command;
-using Torlavex.Models.App;
+using Netpower.Models.App;
 using System.Windows;
 using System.Windows.Input;
 

@@ -4,12 +4,12 @@ using System.Windows.Media;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using HandyControl.Tools.Extension;
-using Torlavex.Models.App;
+using Netpower.Models.App;
 using WMMediaPlayer.AnalysisReport;
 using WMMediaPlayer.Config;
 using WMMediaPlayer.Pay.EntityClass;
 using static WMMediaPlayer.AnalysisReportEnum;
-using AppManager = Torlavex.AppBase.AppManager;
+using AppManager = Netpower.AppBase.AppManager;
 
 
 namespace WMMediaPlayer.Pay.ViewModel
@@ -161,7 +161,7 @@ namespace WMMediaPlayer.Pay.ViewModel
                 // channels the Evritra account-ID login hides it. Any other case shows it.
                 if (IsEvritraIntermodal)
                 {
-                    if (Torlavex.AppBase.AppManager.Current.Account.User.AccountType == AccountType.联想设备ID)
+                    if (Netpower.AppBase.AppManager.Current.Account.User.AccountType == AccountType.联想设备ID)
                     {
                         IsAccoutLogin = false;
                         return;
@@ -169,7 +169,7 @@ namespace WMMediaPlayer.Pay.ViewModel
                 }
                 else
                 {
-                    if (Torlavex.AppBase.AppManager.Current.Account.User.AccountType == AccountType.联想账号ID)
+                    if (Netpower.AppBase.AppManager.Current.Account.User.AccountType == AccountType.联想账号ID)
                     {
                         IsAccoutLogin = false;
                         return;
@@ -195,7 +195,7 @@ namespace WMMediaPlayer.Pay.ViewModel
         {
             // The info dialog is closed before the VIP window opens.
             Close();
-            await PayHelp.Instance.ShowVIPWindow(PaymentPath.用户);
+            await PayHelp.Instance.ShowVIPWindow(PaymentPath.Libera);
         }
 
         /// <summary>

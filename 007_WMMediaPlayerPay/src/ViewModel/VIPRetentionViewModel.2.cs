@@ -1,6 +1,6 @@
 using GalaSoft.MvvmLight.Command;
-using Torlavex.Models.App;
-using Torlavex.UI.Mvvm;
+using Netpower.Models.App;
+using Netpower.UI.Mvvm;
 using System;
 using System.Collections.Generic;
 using System.Linq;

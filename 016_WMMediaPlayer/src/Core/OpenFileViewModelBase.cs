@@ -10,7 +10,7 @@ using System.Windows;
 using System.Windows.Forms;
 using WMMediaPlayer.Infrastructure;
 using WMMediaPlayer.Util;
-using TorlaVexZip.FileAssociation;
+using NetPowerZip.FileAssociation;
 using DialogResult = System.Windows.Forms.DialogResult;
 using MessageBox = HandyControl.Controls.MessageBox;
 using Path = System.IO.Path;

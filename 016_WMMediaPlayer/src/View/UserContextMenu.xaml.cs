@@ -1,5 +1,4 @@
-using Torlavex.Models;
-using Torlavex.TvmFramework.MVVM;
+using Netpower.Models;
 using System.Windows;
 using System.Windows.Controls;
 using WMMediaPlayer.Enum;

@@ -6,7 +6,7 @@ using HandyControl.Tools.Extension;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using FormatFactoryModel;
 using FormatFactoryModel.ClassEntity;
-using Torlavex.AppBase;
+using Netpower.AppBase;
 using System;
 using System.CodeDom;
 using System.Collections.Generic;

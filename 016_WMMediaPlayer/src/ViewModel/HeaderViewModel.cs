@@ -383,7 +383,7 @@ namespace WMMediaPlayer.ViewModel
             if (!PayHelp.Instance.IsPermanentVIP)
             {
                 AnalysisReportHelper.Report_ClickOpenVip();
-                await PayHelp.Instance.ShowVIPWindow(PaymentPath.Headerbar);
+                await PayHelp.Instance.ShowVIPWindow(PaymentPath.DirectPayment);
             }
         }
 

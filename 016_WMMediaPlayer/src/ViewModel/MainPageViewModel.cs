@@ -16,7 +16,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
 using HandyControl.Controls;
 using HandyControl.Tools.Extension;
-using Torlavex.AppBase.Interop;
 using Unosquare.FFME;
 using Unosquare.FFME.Common;
 using WMMediaPlayer.AnalysisReport;

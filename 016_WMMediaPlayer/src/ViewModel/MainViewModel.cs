@@ -3,11 +3,10 @@ using GalaSoft.MvvmLight.Command;
 using HandyControl.Controls;
 using HandyControl.Tools.Extension;
 using Microsoft.Win32;
-using Torlavex.AppBase;
-using Torlavex.AppBase.MVVMWpf;
-using Torlavex.Models.App;
-using TorlaVexZip.FileAssociation;
-using TorlaVexZip.FileAssociation.Microsoft.RegHelper;
+using Netpower.AppBase;
+using Netpower.Models.App;
+using NetPowerZip.FileAssociation;
+using NetPowerZip.FileAssociation.Microsoft.RegHelper;
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -215,7 +214,7 @@ namespace WMMediaPlayer.ViewModel
                     await Application.Current.Dispatcher.Invoke(async () =>
                     {
                         
-                        await PayHelp.Instance.ShowVIPWindow(PaymentPath.OneTrialActivityRecovery);
+                        await PayHelp.Instance.ShowVIPWindow(PaymentPath.DiscountCoupon);
                     });
                 }
             }

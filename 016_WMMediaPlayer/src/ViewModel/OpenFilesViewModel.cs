@@ -1,5 +1,5 @@
 using GalaSoft.MvvmLight.CommandWpf;
-using TorlaVexZip.FileAssociation;
+using NetPowerZip.FileAssociation;
 using System;
 using System.Linq;
 using System.Net;

@@ -1,10 +1,8 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
 using HandyControl.Tools.Extension;
-using Torlavex.Models.CreateNew.Model;
-using Torlavex.Models.PayNetwork.UserApi;
 
-using TorlaVexZip.FileAssociation;
+using NetPowerZip.FileAssociation;
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -533,10 +531,10 @@ namespace WMMediaPlayer.ViewModel
             if (IsEnter == false)
             {
                 //如果开启播放时间限制则 实时更视频进度条
-                PaymentPath PlayEnum = PaymentPath.Drag;
+                PaymentPath PlayEnum = PaymentPath.PlayBackPay;
                 if (MediaFiles.Selected != null && MediaFiles.Selected.IsNetworkUrl == true)
                 {
-                    PlayEnum = PaymentPath.NetworkVideo;
+                    PlayEnum = PaymentPath.LinkPay;
                 }
 
                 // Trial gate: for users with neither VIP nor the one-time trial, reaching
@@ -1007,7 +1005,7 @@ namespace WMMediaPlayer.ViewModel
                 {
                     if (await HandyControl.Controls.Dialog.Show(new TryOutPopupView(), "Main").GetResultAsync<bool>())
                     {
-                        await PayHelp.Instance.ShowVIPWindow(PaymentPath.Drag);
+                        await PayHelp.Instance.ShowVIPWindow(PaymentPath.PlayBackPay);
                     }
                 }
             }
@@ -1131,7 +1129,7 @@ namespace WMMediaPlayer.ViewModel
                         {
                             if (await HandyControl.Controls.Dialog.Show(new TryOutPopupView(), "Main").GetResultAsync<bool>())
                             {
-                                await PayHelp.Instance.ShowVIPWindow(PaymentPath.Drag);
+                                await PayHelp.Instance.ShowVIPWindow(PaymentPath.PlayBackPay);
                             }
                         }
                     }
@@ -1210,7 +1208,7 @@ namespace WMMediaPlayer.ViewModel
                     if (!PayHelp.Instance.IsVip && mediaElement.Position + TimeSpan.FromSeconds(5) > AccountConfig.PlayTimeSpanSecond)
                     {
                         App.Locator.MediaElement?.Pause();
-                        await PayHelp.Instance.ShowVIPWindow(PaymentPath.Drag);
+                        await PayHelp.Instance.ShowVIPWindow(PaymentPath.PlayBackPay);
                         return;
                     }
                     AnalysisReportHelper.Report_PlayOperation("快进");

@@ -567,7 +567,7 @@ namespace WMMediaPlayer.ViewModel
             {
                 return true;
             }
-            return await PayHelp.Instance.ShowVIPWindow(AnalysisReportEnum.PaymentPath.Video, token);
+            return await PayHelp.Instance.ShowVIPWindow(AnalysisReportEnum.PaymentPath.VideoCompile, token);
         }
     }
 }

@@ -1,4 +1,3 @@
-using Torlavex.TvmFramework.MVVM;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

@@ -1,0 +1,143 @@
+// Stand-in for the maker's app framework (Netpower.AppBase): the application hub that holds the
+// account, payment, data, analytics and AB-test services. Sign-in and billing are not rebuilt:
+// nobody is logged in and nothing is paid. AB roles come from the local store (control group "A").
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using System.Windows;
+using Netpower.AppBase.Account;
+using Netpower.AppBase.Data;
+using Netpower.AppBase.Pay;
+using Netpower.AppPlugs.Models;
+using Netpower.Models.App;
+
+namespace Netpower.AppBase
+{
+    public class AppManager
+    {
+        public static AppManager Current { get; } = new AppManager();
+
+        public AppIoc Ioc { get; } = new AppIoc();
+
+        public IAccountManager Account => Ioc.GetOrAdd<IAccountManager>(() => new AccountManager());
+
+        public PaymentManager Payment => Ioc.GetOrAdd(() => new PaymentManager());
+
+        public DataManager DataManager => Ioc.GetOrAdd(() => new DataManager());
+
+        public AnalysisManager Analysis { get; } = new AnalysisManager();
+
+        public ABTestManager ABTest { get; } = new ABTestManager();
+
+        private AppConfig appConfig;
+
+        public void SetAppConfig(AppConfig config)
+        {
+            appConfig = config;
+        }
+
+        /// <summary>统计服务初始化：替身把事件记在本地日志，无需连接</summary>
+        public Task InitAnalysisAsync()
+        {
+            return Task.CompletedTask;
+        }
+
+        /// <summary>AB 配置初始化：替身的分组来自本地存储，不下载配置</summary>
+        public Task InitABTestAsync()
+        {
+            return Task.CompletedTask;
+        }
+
+        /// <summary>插件接管商品窗口：替身没有插件，始终返回 false</summary>
+        public bool TryOpenGoodsWindowFromPlug(WindowOpenType type, Window w = null)
+        {
+            return false;
+        }
+
+        /// <summary>开发者窗口：列出本地存储文件的内容</summary>
+        public void OpenDevWindow()
+        {
+            new Window
+            {
+                Title = "Dev",
+                Width = 480,
+                Height = 360,
+                Content = new System.Windows.Controls.TextBox { Text = DataManager.LocalStore.ToString(), IsReadOnly = true, TextWrapping = TextWrapping.Wrap }
+            }.Show();
+        }
+    }
+
+    /// <summary>框架的服务容器：每种服务一个实例</summary>
+    public class AppIoc
+    {
+        private readonly Dictionary<Type, object> services = new Dictionary<Type, object>();
+
+        internal AppIoc Register<T>(T service)
+        {
+            lock (services) services[typeof(T)] = service;
+            return this;
+        }
+
+        internal T GetOrAdd<T>(Func<T> create)
+        {
+            lock (services)
+            {
+                if (!services.TryGetValue(typeof(T), out var service))
+                    services[typeof(T)] = service = create();
+                return (T)service;
+            }
+        }
+    }
+
+    public static class AppIocEx
+    {
+        public static AppIoc RegisterAccountManager<T>(this AppIoc ioc) where T : IAccountManager, new() => ioc.Register<IAccountManager>(new T());
+
+        public static AppIoc RegisterDataManager<T>(this AppIoc ioc) where T : DataManager, new() => ioc.Register<DataManager>(new T());
+
+        public static AppIoc RegisterPaymentManager<T>(this AppIoc ioc) where T : PaymentManager, new() => ioc.Register<PaymentManager>(new T());
+    }
+
+    public class AppConfig
+    {
+        public AppInfo AppInfo { get; set; }
+        public ABTestConfig ABTestConfig { get; set; }
+        public string SemInstallerNameFile { get; set; }
+        public string SemApiConfigUrl { get; set; }
+    }
+
+    public class ABTestConfig
+    {
+        public string DownloadUrl { get; set; }
+    }
+
+    /// <summary>AB 分组：读本地存储中的 "ABTest_&lt;试验名&gt;"，未设置时为对照组 "A"</summary>
+    public class ABTestManager
+    {
+        public bool IsRole(string testName, string group)
+        {
+            var store = AppManager.Current.DataManager.LocalStore;
+            var role = store.Has("ABTest_" + testName) ? store.Get<string>("ABTest_" + testName) : "A";
+            return role == group;
+        }
+    }
+
+    public class UserChangingEventArgs : EventArgs
+    {
+        public User NewUser { get; set; }
+    }
+
+    public static class MicrosoftEx
+    {
+        public static void RegisterMicrosoftAccount(this IAccountManager account) => ((AccountManager)account).Register("Microsoft");
+
+        public static void UseMicrosoftAccount(this IAccountManager account) => ((AccountManager)account).Use("Microsoft");
+
+        public static void RegisterMicrosoftPay(this PaymentManager payment) => payment.RegisterPay("Microsoft");
+    }
+
+    public static class LenovoQrcodePayV1Ex
+    {
+        public static void RegisterLenovoQrcodePayV1(this PaymentManager payment, LenovoPayConfig config) => payment.RegisterPay("LenovoQrcodePayV1");
+    }
+}
