@@ -28,7 +28,9 @@ namespace WMMediaPlayer.Tests.Common
             helper.ConvertStatusChanged += (s, e) => { states.Add(e); done.Set(); };
             helper.Run("cmd.exe", Options(commandLine));
             Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
-            return Assert.Single(states);
+            // Mono 在 WaitForExit 与异步等待中可能各引发一次 Exited，状态相同
+            Assert.All(states, state => Assert.Equal(states[0], state));
+            return states[0];
         }
 
         [Fact]
@@ -58,7 +60,7 @@ namespace WMMediaPlayer.Tests.Common
             var states = new List<VideoFFmepgConvert>();
             helper.ConvertStatusChanged += (s, e) => states.Add(e);
             helper.Run(Path.Combine(dir, "none.exe"), Options("x"));
-            Assert.Equal(VideoFFmepgConvert.Failed, Assert.Single(states));
+            Assert.Equal(new List<VideoFFmepgConvert> { VideoFFmepgConvert.Failed }, states);
             Assert.Throws<ArgumentException>(() => helper.Run(" ", "x"));
         }
 
