@@ -21,10 +21,10 @@ namespace WMMediaPlayer.Core
        
         public SwitchModelController()
         {
-            Stratege.Add(SwitchMode.Loop,
+            Stratege.Add(SwitchMode.ListLoop,
                 new Func<MediaFileModel[], MediaFileModel, MediaFileModel>((files, file) =>
                 {
-                    // A current file not in the list gives -1, so Loop returns the first file. An
+                    // A current file not in the list gives -1, so ListLoop returns the first file. An
                     // empty list throws.
                     var i = files.ToList().IndexOf(file);
                     if (i + 1 >= files.Length)

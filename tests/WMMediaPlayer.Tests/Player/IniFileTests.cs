@@ -1,0 +1,41 @@
+using System.IO;
+using System.Linq;
+using WMMediaPlayer.Util;
+using Xunit;
+
+namespace WMMediaPlayer.Tests.Player
+{
+    public class IniFileTests
+    {
+        [Fact]
+        public void WritesReadsAndFindsKeys()
+        {
+            var ini = new IniFile(Path.Combine(TestPaths.NewTempDir(), "OutPath.ini"));
+            Assert.False(ini.KeyExists("MicrosoftNumber", "Number"));
+            Assert.Equal("4", ini.Read("MicrosoftNumber", "Number", "4"));
+
+            ini.Write("MicrosoftNumber", "Number", "4");
+            ini.Write("OutPath", "Path", @"C:\Users\测试\Videos");
+            ini.Write("MicrosoftNumber", "IsShowScoreControl", "0");
+            ini.Write("MicrosoftNumber", "Number", "3");
+
+            Assert.True(ini.KeyExists("microsoftnumber", "NUMBER"));
+            Assert.False(ini.KeyExists("OutPath", "Number"));
+            Assert.Equal("3", ini.Read("MicrosoftNumber", "Number"));
+            Assert.Equal("0", ini.Read("MicrosoftNumber", "IsShowScoreControl"));
+            Assert.Equal(@"C:\Users\测试\Videos", ini.Read("OutPath", "Path"));
+        }
+
+        [Fact]
+        public void ReadsFilesWrittenByHand()
+        {
+            var path = Path.Combine(TestPaths.NewTempDir(), "OutPath.ini");
+            File.WriteAllLines(path, new[] { "; comment", "[OutPath]", "  Path = \"D:\\out\" ", "", "[Other]", "Path=x", "[OutPath]", "Path=second" });
+            var ini = new IniFile(path);
+            Assert.Equal(@"D:\out", ini.Read("OutPath", "Path"));
+            ini.Write("OutPath", "Extra", "1");
+            Assert.Equal("x", ini.Read("Other", "Path"));
+            Assert.Equal(new[] { "; comment", "[OutPath]", "  Path = \"D:\\out\" ", "Extra=1", "", "[Other]" }, File.ReadAllLines(path).Take(6));
+        }
+    }
+}
