@@ -1,0 +1,33 @@
+// Stand-in for the Windows API Code Pack's CommonOpenFileDialog. The player uses it only as a
+// folder picker (IsFolderPicker), shown here with the framework's folder dialog; FileName is the
+// chosen folder.
+using System.Windows.Forms;
+
+namespace Microsoft.WindowsAPICodePack.Dialogs
+{
+    public enum CommonFileDialogResult
+    {
+        None,
+        Ok,
+        Cancel,
+    }
+
+    public class CommonOpenFileDialog
+    {
+        public string Title { get; set; }
+
+        public bool IsFolderPicker { get; set; }
+
+        public string FileName { get; private set; }
+
+        public CommonFileDialogResult ShowDialog()
+        {
+            using (var dialog = new FolderBrowserDialog { Description = Title })
+            {
+                if (dialog.ShowDialog() != DialogResult.OK) return CommonFileDialogResult.Cancel;
+                FileName = dialog.SelectedPath;
+                return CommonFileDialogResult.Ok;
+            }
+        }
+    }
+}
