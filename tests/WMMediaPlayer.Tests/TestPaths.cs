@@ -2,6 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 
+// Mono 同时等待多个子进程时会丢失或重复 Exited 事件，测试依次运行
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace WMMediaPlayer.Tests
 {
     /// <summary>测试共用：临时目录、仓库位置和子进程运行</summary>
