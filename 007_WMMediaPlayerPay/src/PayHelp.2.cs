@@ -24,7 +24,7 @@ namespace WMMediaPlayer.Pay
     /// routing and per-channel product codes. Channel checks read AccountConfig.PackageChannel on
     /// every access.
     /// </summary>
-    public class PayHelp : ViewModelBase
+    public partial class PayHelp : ViewModelBase
     {
         /// <summary>
         /// 支付账户登录状态变化
@@ -205,7 +205,11 @@ namespace WMMediaPlayer.Pay
         /// </summary>
         public AnalysisReportEnum.PaymentPath mPaymentPath { get; set; }
 
-        public static Window _Window { get; set; }
+        /// <summary>
+        /// 付费窗口的所有者（以 object 保存：类型载入时不需要 WPF，非 WPF 环境也能使用本类的其余部分）
+        /// </summary>
+        public static Window _Window { get => (Window)window; set => window = value; }
+        private static object window;
         #endregion
 
         #region 会员描述
@@ -396,6 +400,7 @@ namespace WMMediaPlayer.Pay
                 SemApiConfigUrl = "https://config.example/pc-config/videoplay/Videoplay_Install-Config.json"
             });
             await AppManager.Current.InitAnalysisAsync();
+            await AppManager.Current.InitABTestAsync();
 
             //UI配置
             UITheme.Current.Colors.PrimaryColor = UIColorConverter.ToColor("#ff6d22");
@@ -607,7 +612,7 @@ namespace WMMediaPlayer.Pay
             // get BuyVipView.
             if (AppManager.Current.ABTest.IsRole("VipTest_251205", "B"))
             {
-                return AppManager.Current.Payment.OpenCustomGoodsWindow<View.NewPaymentVIPView, ViewModel.NewPaymentVIPViewModel>();
+                return AppManager.Current.Payment.OpenCustomGoodsWindow<View.NewVipView, ViewModel.NewVipViewModel>();
             }
             return AppManager.Current.Payment.OpenCustomGoodsWindow<View.PaymentVIPView, ViewModel.PaymentVIPViewModel>();
         }

@@ -24,6 +24,10 @@ namespace WMMediaPlayer.Pay.Enums
         /// <summary>
         /// 转圈（加载中）
         /// </summary>
-        Busy = 4
+        Busy = 4,
+        /// <summary>
+        /// 对勾（成功）
+        /// </summary>
+        Success = 5
     }
 }

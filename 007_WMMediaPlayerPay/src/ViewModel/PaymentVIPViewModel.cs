@@ -13,7 +13,7 @@ using System.Windows;
 
 namespace WMMediaPlayer.Pay.ViewModel
 {
-    public class PaymentVIPViewModel : VipViewModelBase
+    public partial class PaymentVIPViewModel : VipViewModelBase
     {
         string _purchaseVipTip = string.Empty;
         public string PurchaseVipTip

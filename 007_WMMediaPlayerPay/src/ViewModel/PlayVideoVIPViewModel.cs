@@ -21,7 +21,7 @@ using System.Windows.Threading;
 
 namespace WMMediaPlayer.Pay.ViewModel
 {
-    public class PlayVideoVIPViewModel : VipViewModelBase
+    public partial class PlayVideoVIPViewModel : VipViewModelBase
     {
         public override void LoadedWindowMethod(Window _window)
         {

@@ -8,7 +8,7 @@ using System;
 
 namespace WMMediaPlayer.Pay.ViewModel
 {
-    public class TipVipViewModel : IDialogResultable<bool>
+    public partial class TipVipViewModel : IDialogResultable<bool>
     {
         public bool Result { get; set; }
         public Action CloseAction { get; set; }

@@ -11,7 +11,7 @@ using System.Windows.Input;
 
 namespace WMMediaPlayer.Pay.ViewModel
 {
-    public class UninstallRetentionViewModel : VipViewModelBase
+    public partial class UninstallRetentionViewModel : VipViewModelBase
     {
         public ICommand ConfirmCommand { get; set; }
         public ICommand CancelCommand { get; set; }

@@ -8,7 +8,7 @@ using Netpower.Models.App;
 using WMMediaPlayer.AnalysisReport;
 using WMMediaPlayer.Config;
 using WMMediaPlayer.Pay.EntityClass;
-using static WMMediaPlayer.AnalysisReportEnum;
+using WMMediaPlayer.AnalysisReportEnum;
 using AppManager = Netpower.AppBase.AppManager;
 
 
@@ -17,7 +17,7 @@ namespace WMMediaPlayer.Pay.ViewModel
     /// <summary>
     /// 用户信息(内部代码综合了各个渠道逻辑)
     /// </summary>
-    public class UserInfoControlViewModel : ViewModelBase, IDialogResultable<bool>
+    public partial class UserInfoControlViewModel : ViewModelBase, IDialogResultable<bool>
     {
         /// <summary>
         /// 对话框结果
@@ -75,7 +75,7 @@ namespace WMMediaPlayer.Pay.ViewModel
                 {
                     // These channels always show the bundled avatar, even when logged in. Other
                     // channels decode the account's Base64 avatar.
-                    if (PayHelp.Instance.IsEvritraIntermodalPack || PayHelp.Instance.IsY2345 || PayHelp.Instance.IsFenvitorIntermodal || AccountConfig.PackageChannel == PublishPlatform.Microsoft || AccountConfig.PackageChannel == PublishPlatform.微验)
+                    if (PayHelp.Instance.IsLenovoIntermodalPack || PayHelp.Instance.IsY2345 || PayHelp.Instance.IsQihuIntermodal || AccountConfig.PackageChannel == PublishPlatform.Microsoft || AccountConfig.PackageChannel == PublishPlatform.微验)
                     {
                         return ImageSourceHelper.GetBitImageSource("pack://application:,,,/WMMediaPlayer.Pay;component/Resource/UserImg/header.png");
                     }
@@ -204,47 +204,47 @@ namespace WMMediaPlayer.Pay.ViewModel
         public async void Login()
         {
             // When the current user is already a Evritra device user, nothing happens here.
-            if (PayHelp.Instance.IsEvritraIntermodalPack)
+            if (PayHelp.Instance.IsLenovoIntermodalPack)
             {
                 try
                 {
                     //当前为设备ID，判断退出登录,打开联想登录
-                    if (!PayHelp.Instance.IsEvritraDevice)
+                    if (!PayHelp.Instance.IsLenovoDevice)
                     {
                         //切换联想登录前先退出当前设备ID用户
                         await AppManager.Current.Account.LogoutAsync();
                         // If the account login returns false or anything throws, the device
                         // account is logged in again. The user is not left logged out.
-                        if (!await PayHelp.Instance.LoginEvritraAccount())
+                        if (!await PayHelp.Instance.LoginLenovoAccount())
                         {
-                            await PayHelp.Instance.LoginEvritraDeviceAccount();
+                            await PayHelp.Instance.LoginLenovoDeviceAccount();
                         }
                     }
                 }
                 catch (Exception)
                 {
-                    await PayHelp.Instance.LoginEvritraDeviceAccount();
+                    await PayHelp.Instance.LoginLenovoDeviceAccount();
                 }
             }
-            else if (PayHelp.Instance.IsFenvitorIntermodal || PayHelp.Instance.IsY2345 || PayHelp.Instance.IsSEM || PayHelp.Instance.IsInner || PayHelp.Instance.IsBZ)
+            else if (PayHelp.Instance.IsQihuIntermodal || PayHelp.Instance.IsY2345 || PayHelp.Instance.IsSEM || PayHelp.Instance.IsInner || PayHelp.Instance.IsBZ)
             {
                 try
                 {
                     //如果qihu渠道已登录跳转奇虎登录界面
-                    if (PayHelp.Instance.IsTorlavexDevice)
+                    if (PayHelp.Instance.IsNetpowerDevice)
                     {
                         await AppManager.Current.Account.LogoutAsync();
                         // This only runs when the current user is a Torlavex device user.
                         // Otherwise the click does nothing on these channels.
-                        if (!await PayHelp.Instance.LoginEvritraAccount())
+                        if (!await PayHelp.Instance.LoginLenovoAccount())
                         {
-                            await PayHelp.Instance.LoginEvritraDeviceAccount();
+                            await PayHelp.Instance.LoginLenovoDeviceAccount();
                         }
                     }
                 }
                 catch (Exception)
                 {
-                    await PayHelp.Instance.LoginEvritraDeviceAccount();
+                    await PayHelp.Instance.LoginLenovoDeviceAccount();
                 }
             }
             else
@@ -261,17 +261,17 @@ namespace WMMediaPlayer.Pay.ViewModel
         private async void OutLogin()
         {
             //联想注销直接登录设备ID账户
-            bool IsEvritraOutLogut = PayHelp.Instance.IsEvritraIntermodalPack && PayHelp.Instance.IsEvritraDevice;
+            bool IsEvritraOutLogut = PayHelp.Instance.IsLenovoIntermodalPack && PayHelp.Instance.IsLenovoDevice;
             //在奇虎渠道使用微验登录时,联动登录微软账户到互联网账号界面
-            bool QhTorlavexOutLogut = PayHelp.Instance.IsFenvitorIntermodal && !PayHelp.Instance.IsTorlavexDevice;
+            bool QhTorlavexOutLogut = PayHelp.Instance.IsQihuIntermodal && !PayHelp.Instance.IsNetpowerDevice;
             //奇虎和联想使用微信登录时退出登录扩展账号保持登录状态进入设备ID账号界面
-            bool TorlavexOutLogut = (PayHelp.Instance.IsY2345 || PayHelp.Instance.IsBZ || PayHelp.Instance.IsSEM|| PayHelp.Instance.IsInner) && !PayHelp.Instance.IsTorlavexDevice;
+            bool TorlavexOutLogut = (PayHelp.Instance.IsY2345 || PayHelp.Instance.IsBZ || PayHelp.Instance.IsSEM|| PayHelp.Instance.IsInner) && !PayHelp.Instance.IsNetpowerDevice;
             // In these cases the user is logged back in as a device account and the dialog stays
             // open. Otherwise logout closes the dialog.
             if (IsEvritraOutLogut | QhTorlavexOutLogut | TorlavexOutLogut)
             {
                 await AppManager.Current.Account.LogoutAsync();
-                await PayHelp.Instance.LoginEvritraDeviceAccount();
+                await PayHelp.Instance.LoginLenovoDeviceAccount();
                 // IsLogin is computed, so it raises no notification of its own.
                 RaisePropertyChanged("IsLogin");
                 return;

@@ -9,7 +9,7 @@ using WMMediaPlayer.Pay.EntityClass;
 
 namespace WMMediaPlayer.Pay.ViewModel
 {
-    public class UserTipPayTextViewModel : GalaSoft.MvvmLight.ViewModelBase
+    public partial class UserTipPayTextViewModel : GalaSoft.MvvmLight.ViewModelBase
     {
 
         /// <summary>

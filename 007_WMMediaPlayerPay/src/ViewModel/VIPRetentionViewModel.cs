@@ -14,7 +14,7 @@ using System.Windows;
 
 namespace WMMediaPlayer.Pay.ViewModel
 {
-    public class VIPRetentionViewModel : VipViewModelBase
+    public partial class VIPRetentionViewModel : VipViewModelBase
     {
        
         private string _originalPrice;

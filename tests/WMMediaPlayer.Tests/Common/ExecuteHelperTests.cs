@@ -26,7 +26,10 @@ namespace WMMediaPlayer.Tests.Common
             var states = new List<VideoFFmepgConvert>();
             var done = new ManualResetEventSlim();
             helper.ConvertStatusChanged += (s, e) => { states.Add(e); done.Set(); };
-            helper.Run("cmd.exe", Options(commandLine));
+            // 由调用方持有 Process，Exited 读取退出码时进程尚未释放
+            var options = Options(commandLine);
+            options.Process = new System.Diagnostics.Process();
+            helper.Run("cmd.exe", options);
             Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
             // Mono 在 WaitForExit 与异步等待中可能各引发一次 Exited，状态相同
             Assert.All(states, state => Assert.Equal(states[0], state));

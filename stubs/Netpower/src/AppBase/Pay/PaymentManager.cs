@@ -35,11 +35,10 @@ namespace Netpower.AppBase.Pay
         /// <summary>以模态打开商品窗口；替身无法完成支付，关闭后返回 false（未支付）</summary>
         public bool OpenCustomGoodsWindow<TView, TVm>() where TView : Window, new() where TVm : new()
         {
-            var args = new GoodsWindowLoadEventArgs();
+            var window = new TView { DataContext = new TVm() };
+            var args = new GoodsWindowLoadEventArgs { Window = window };
             GoodsWindowLoading?.Invoke(this, args);
             if (args.IsCancel) return args.PaySuccess;
-            var window = new TView { DataContext = new TVm() };
-            args.Window = window;
             window.Loaded += (s, e) => GoodsWindowLoaded?.Invoke(this, args);
             window.ShowDialog();
             GoodsWindowClosed?.Invoke(this, new GoodsWindowClosedEventArgs { Window = window, PaySuccess = false });
