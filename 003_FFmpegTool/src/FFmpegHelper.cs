@@ -92,7 +92,7 @@ namespace FFmpegTool
                         mediaInfo.VideoWidth = mediaAnalysis.PrimaryVideoStream.Width;
                         mediaInfo.VideoHeight = mediaAnalysis.PrimaryVideoStream.Height;
                         mediaInfo.VideoFrameRate = mediaAnalysis.PrimaryVideoStream.FrameRate;
-                        mediaInfo.VideoSamplingRate = mediaAnalysis.PrimaryVideoStream.BitRate;
+                        mediaInfo.VideoSamplingRate = (int)mediaAnalysis.PrimaryVideoStream.BitRate;
 
                         mediaInfo.Preview = GetVideoCaptureHead(mediaAnalysis, size);
                         // A real video clears the audio flag, so IsAudioFile is set only for files
@@ -160,7 +160,7 @@ namespace FFmpegTool
                         mediaInfo.VideoWidth = mediaAnalysis.PrimaryVideoStream.Width;
                         mediaInfo.VideoHeight = mediaAnalysis.PrimaryVideoStream.Height;
                         mediaInfo.VideoFrameRate = mediaAnalysis.PrimaryVideoStream.FrameRate;
-                        mediaInfo.VideoSamplingRate = mediaAnalysis.PrimaryVideoStream.BitRate;
+                        mediaInfo.VideoSamplingRate = (int)mediaAnalysis.PrimaryVideoStream.BitRate;
 
                         mediaInfo.Preview = GetVideoCaptureHead(mediaAnalysis, size);
                         mediaInfo.IsConvertAudio = false;
@@ -262,11 +262,10 @@ namespace FFmpegTool
            .FromFileInput(input)
            .OutputToFile(output, false, options =>
            {
-               // With Channel.Audio, DisableChannel(Audio) is passed, and the audio options below
-               // are added too.
+               // With Channel.Audio, the video is dropped and only the audio options below apply.
                if (channel == Channel.Audio)
                {
-                   options = options.DisableChannel(channel);
+                   options = options.DisableChannel(Channel.Video);
                    if (!string.IsNullOrWhiteSpace(audioCode))
                        options = options.WithAudioCodec(audioCode);
                    if (audioBit != -1)

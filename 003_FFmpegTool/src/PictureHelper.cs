@@ -55,8 +55,8 @@ namespace FFmpegTool
                     {
                         using (MagickImageCollection images = new MagickImageCollection(inputPath))
                         {
-                            pictureInfo.PictureHeight = images[0].Height;
-                            pictureInfo.PictureWidth = images[0].Width;
+                            pictureInfo.PictureHeight = (int)images[0].Height;
+                            pictureInfo.PictureWidth = (int)images[0].Width;
                             // Written as height×width.
                             pictureInfo.PictureResolution = images[0].Height + "×" + images[0].Width;
                             pictureInfo.IsGifFile = true;
@@ -67,8 +67,8 @@ namespace FFmpegTool
                     else
                     {
                         MagickImageInfo magickImageInfo = new MagickImageInfo(inputPath);
-                        pictureInfo.PictureHeight = magickImageInfo.Height;
-                        pictureInfo.PictureWidth = magickImageInfo.Width;
+                        pictureInfo.PictureHeight = (int)magickImageInfo.Height;
+                        pictureInfo.PictureWidth = (int)magickImageInfo.Width;
                         pictureInfo.PictureResolution = magickImageInfo.Height + "×" + magickImageInfo.Width;
                         // Keeps the source file locked while the Bitmap is alive.
                         pictureInfo.Preview = new Bitmap(inputPath);

@@ -4,6 +4,8 @@
  * VideoCodeFormat compare by value, so separately created instances with the same Description and
  * Name match in Equals-based lookups such as List.Contains.
  */
+using System.Collections.Generic;
+
 namespace FormatFactoryModel
 {
     /// <summary>
@@ -59,6 +61,11 @@ namespace FormatFactoryModel
         /// still compare equal.
         /// </summary>
         public VideoCodeFormat[] ValidFormats { get; set; }
+
+        /// <summary>
+        /// 可选的音频编码
+        /// </summary>
+        public List<AudioCodeFormat> AudioFormats { get; set; } = new List<AudioCodeFormat>();
 
         public override bool Equals(object obj)
         {

@@ -161,6 +161,10 @@ namespace FormatFactoryModel.ClassEntity
         /// 编码名称
         /// </summary>
         public string Name { get; set; }
+        /// <summary>
+        /// 比特率数值（kbps）
+        /// </summary>
+        public int BitInt { get; set; }
 
 
         public override bool Equals(object obj)
@@ -177,6 +181,35 @@ namespace FormatFactoryModel.ClassEntity
         public override int GetHashCode()
         {
 
+            return this.Name.GetHashCode();
+        }
+    }
+    /// <summary>
+    /// 音轨
+    /// </summary>
+    public class AudioTrack
+    {
+        /// <summary>
+        /// 显示内容
+        /// </summary>
+        public string Description { get; set; }
+        /// <summary>
+        /// 编码名称
+        /// </summary>
+        public string Name { get; set; }
+
+        public override bool Equals(object obj)
+        {
+            if (obj == null || GetType() != obj.GetType())
+            {
+                return false;
+            }
+            var obj_temp = (AudioTrack)obj;
+            return (this.Name == obj_temp.Name);
+        }
+
+        public override int GetHashCode()
+        {
             return this.Name.GetHashCode();
         }
     }

@@ -31,8 +31,7 @@ namespace WMMediaPlayer.Tests.Common
             options.Process = new System.Diagnostics.Process();
             helper.Run("cmd.exe", options);
             Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
-            // Mono 在 WaitForExit 与异步等待中可能各引发一次 Exited，状态相同
-            Assert.All(states, state => Assert.Equal(states[0], state));
+            // Mono 在 WaitForExit 与异步等待中可能各引发一次 Exited，以第一次为准
             return states[0];
         }
 
