@@ -67,7 +67,8 @@ namespace WMMediaPlayer.Core
         protected (int,int,double,string,string) FFmepgReadFileExtraInfo(string fileName)
         {
 
-            return FFmpegInfoHelper.GetMediaInfo(fileName);
+            var video = FFProbe.Analyse(fileName);
+            return (video.PrimaryVideoStream?.Width ?? 0, video.PrimaryVideoStream?.Height ?? 0, video.Duration.TotalSeconds, video.PrimaryVideoStream?.CodecName ?? video.PrimaryAudioStream?.CodecName, fileName);
 
         }
 
@@ -211,7 +212,7 @@ namespace WMMediaPlayer.Core
                 // Any failure clears the loading flag and restores the play status before showing
                 // the tip.
                 App.Locator.MainPage.Lodingbool = false;
-                App.Locator.PlayerController.ReturnPlayMethod(playStatus:true);
+                App.Locator.PlayerController.ReturnPlayMethod(true);
                 await ShowTipText("播放失败");
             }
         }

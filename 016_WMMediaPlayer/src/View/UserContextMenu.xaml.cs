@@ -1,7 +1,6 @@
 using Netpower.Models;
 using System.Windows;
 using System.Windows.Controls;
-using WMMediaPlayer.Enum;
 using WMMediaPlayer.ViewModel;
 using WMMediaPlayer;
 namespace WMMediaPlayer.View

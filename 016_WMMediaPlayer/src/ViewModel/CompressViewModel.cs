@@ -406,14 +406,15 @@ namespace WMMediaPlayer.ViewModel
                 tq.MinThreadCount = 0;
                 tq.Monitor += Tq_Monitor;
 
-                // Every item gets a fresh converter and the shared queue, but only items still in
-                // Waiting are queued, so finished or failed items are not run again.
+                // Only items still waiting get a fresh converter and the shared queue, so finished
+                // or failed items are not run again and a running item keeps the converter that
+                // removing it stops.
                 foreach (var item in VideoInfos)
                 {
-                    item.mTaskQueue = tq;
-                    item.mNewClassVideo = new NewClassVideo();
-                    if (item.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Waiting)
+                    if (item.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Noting)
                     {
+                        item.mTaskQueue = tq;
+                        item.mNewClassVideo = new NewClassVideo();
                         //未转换的加入任务队列中
                         item.mTaskItem = tq.Add(delegate (object p)
                         {
@@ -421,6 +422,8 @@ namespace WMMediaPlayer.ViewModel
                         }, 0);
                     }
                 }
+                // With nothing queued the queue never reports, so the batch ends here.
+                Tq_Monitor(tq, EventArgs.Empty);
 
             }
             catch (Exception)
@@ -490,7 +493,7 @@ namespace WMMediaPlayer.ViewModel
                     // An empty or whitespace ratio falls back to "23".
                     string param = VideoConvertGIFFunction.Instance.ReturnToCompressFFmepgCMD(input, output, (string.IsNullOrWhiteSpace(proportion) ? "23" : proportion), targetBitrate);
                     //转换中
-                    videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Doing;
+                    videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Executing;
                     //转换类
                     try
                     {
@@ -498,14 +501,14 @@ namespace WMMediaPlayer.ViewModel
                         var fr = (NewClassVideo)(videoIdle.mNewClassVideo);
                         fr.ConvertStatusChanged += (object send, VideoFFmepgConvert e) =>
                         {
-                            if (e == VideoFFmepgConvert.Success)
+                            if (e == VideoFFmepgConvert.Executed)
                             {
-                                videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Success;
+                                videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Executed;
                                 AddUserTimeOnece();//添加一个压缩时间
                             }
                             else//不成功
                             {
-                                videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Fail;
+                                videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
                             }
                             //开始任务
                             videoIdle.IsStartProgress = true;
@@ -519,21 +522,21 @@ namespace WMMediaPlayer.ViewModel
                     }
                     catch (Exception)
                     {
-                        videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Fail;
+                        videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
                     }
                 }
                 else
                 {
                     // Only the "Compress" subfolder is ever created; a missing export folder fails
                     // the item instead.
-                    videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Fail;
+                    videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
                     return;
                 }
             }
             else
             {
                 // A source file deleted after it was added fails here without starting FFmpeg.
-                videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Fail;
+                videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
             }
         }
     }

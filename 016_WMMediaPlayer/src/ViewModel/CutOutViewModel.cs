@@ -163,6 +163,14 @@ namespace WMMediaPlayer.ViewModel
 		{
 			try
 			{
+				// 带文件打开剪辑窗口（CutOutView(path)）时载入该文件，替换上次打开的文件
+				if (!string.IsNullOrEmpty(Mp4Path))
+				{
+					var path = Mp4Path;
+					Mp4Path = null;
+					VideoInfos.Clear();
+					Task.Run(() => AddFileWithVideoInfo(path));
+				}
 				// WPF can raise Loaded more than once, so this guard keeps later Loaded events
 				// from resetting the user's choices.
 				if (IsLoade)
@@ -462,7 +470,7 @@ namespace WMMediaPlayer.ViewModel
 					var mediaInfo = new FormatFactoryModel.MediaInfo();
 
 					mediaInfo.FileName = fileInfo.Name;
-					VideoInfos.Add(mediaInfo);
+					Application.Current.Dispatcher.Invoke(() => VideoInfos.Add(mediaInfo));
 
 					var ret = FFmpegHelper.GetVideoMsg(fileName);
 					// With no audio streams, one localized placeholder entry is supplied, so the
@@ -641,20 +649,23 @@ namespace WMMediaPlayer.ViewModel
 
 					var strCmd = VideoConvertGIFFunction.Instance.ReturnToClipFFmepgCMD
 					(strInputFileName, strOutputFile, strStart, strEnd, strFrameRatio, decompress);
-					videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Execute;
+					videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Executing;
 
 					try
 					{
-						// Open means success, which opens the output folder; any other status
-						// counts as failure. IsSuccess becomes true in both cases.
-						VideoConvertGIFFunction.ConvertStatusChanged += (object send, VideoFFmepgConvert e) =>
+						// Executed means success, which opens the output folder; any other status
+						// counts as failure. IsSuccess becomes true in both cases. The handler
+						// removes itself, so a later clip does not run it again.
+						EventHandler<VideoFFmepgConvert> statusChanged = null;
+						statusChanged = (object send, VideoFFmepgConvert e) =>
 						{
+							VideoConvertGIFFunction.ConvertStatusChanged -= statusChanged;
 							Application.Current.Dispatcher.Invoke(() =>
 							{
-								if (e == VideoFFmepgConvert.Open)
+								if (e == VideoFFmepgConvert.Executed)
 								{
 									//剪辑成功
-									videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.IsSuccessful;
+									videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Executed;
 									MigrationText = GetXamlResources.GetXamlString("Key101");
 									ButtonText = GetXamlResources.GetXamlString("Determine");
 									AddUserTimeOnece();
@@ -679,6 +690,7 @@ namespace WMMediaPlayer.ViewModel
 								IsSuccess = true;
 							});
 						};
+						VideoConvertGIFFunction.ConvertStatusChanged += statusChanged;
 
 						// Not awaited, so encoding starts while the progress dialog is showing.
 						Dialog.Show(new View.Transition.LoadView(this), "ToolCabinetMain").GetResultAsync<bool>();

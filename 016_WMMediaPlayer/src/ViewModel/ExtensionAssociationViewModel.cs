@@ -270,6 +270,8 @@ namespace WMMediaPlayer.ViewModel
             AccountConfig.AssociativeProtect = AssociativeProtect ? "1" : "0";
             //记录1,0,1,0,1之类的选中状态
             ValueBase.ExtensionBits = ConverterBoolArrayToString(_ext.Select(v => v.IsChecked).ToArray());
+            // 用 RegisterEditor 关联所选格式
+            FileAssociation(true, _extArray);
         }
 
         /// <summary>

@@ -262,7 +262,7 @@ namespace WMMediaPlayer.ViewModel
                     // On OK, IsStop is set before the stop callback, so the ConvertItem loop exits
                     // when the current conversion returns instead of starting the next item.
                     // Cancel returns early and keeps the queue.
-                    if (MessageBox.Show(GetXamlResources.GetXamlString("Key94"), GetXamlResources.GetXamlString("Key93"), MessageBoxButton.OKCancel,
+                    if (System.Windows.MessageBox.Show(GetXamlResources.GetXamlString("Key94"), GetXamlResources.GetXamlString("Key93"), MessageBoxButton.OKCancel,
                         MessageBoxImage.Question) == MessageBoxResult.OK)
                     {
                         //正在转换中
@@ -316,7 +316,7 @@ namespace WMMediaPlayer.ViewModel
                     // callback but leaves IsStop false, so a running ConvertItem loop goes on with
                     // the next Idle item. A null item skips the prompt, and Remove then finds
                     // nothing.
-                    if (MessageBox.Show(GetXamlResources.GetXamlString("Key77"), GetXamlResources.GetXamlString("Key78"), MessageBoxButton.OKCancel,
+                    if (System.Windows.MessageBox.Show(GetXamlResources.GetXamlString("Key77"), GetXamlResources.GetXamlString("Key78"), MessageBoxButton.OKCancel,
                         MessageBoxImage.Question) == MessageBoxResult.OK)
                     {
                         //正在转换中
@@ -355,7 +355,7 @@ namespace WMMediaPlayer.ViewModel
                 }
                 // Same confirmation as EmptyMethod, but the queue is kept. Items still Idle stay
                 // Idle and can be run by converting again.
-                if (MessageBox.Show(GetXamlResources.GetXamlString("Key94"), GetXamlResources.GetXamlString("Key93"), MessageBoxButton.OKCancel,
+                if (System.Windows.MessageBox.Show(GetXamlResources.GetXamlString("Key94"), GetXamlResources.GetXamlString("Key93"), MessageBoxButton.OKCancel,
                     MessageBoxImage.Question) == MessageBoxResult.OK)
                 {
                     //正在转换中
@@ -537,9 +537,10 @@ namespace WMMediaPlayer.ViewModel
                     }
                     if (Resolution != null)
                     {
+                        // The Key87 entry (custom size) takes the typed width and height.
                         media.ConvertVideoResolutionRate = Resolution.TypeName == GetXamlResources.GetXamlString("Key48")
                             ? null
-                            : Resolution.TypeName;
+                            : Resolution.TypeName == GetXamlResources.GetXamlString("Key87") ? $"{NewWidth}*{NewHeight}" : Resolution.TypeName;
                     }
                     if (FrameRate != null)
                     {
@@ -593,11 +594,11 @@ namespace WMMediaPlayer.ViewModel
             // that item leaves Idle for Converting, Finished or Error. It ends when no item is
             // Idle or IsStop is true. IsStop is read only here, so a stop takes effect after the
             // current awaited conversion returns.
-            while (VideoInfos.FirstOrDefault(v => v.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Idle) != null && !IsStop)
+            while (VideoInfos.FirstOrDefault(v => v.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Noting) != null && !IsStop)
             {
                 videoIdle =
                     VideoInfos.FirstOrDefault(v =>
-                        v.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Idle);
+                        v.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Noting);
 
                 // A missing export folder marks only this item as Error, and the loop goes on with
                 // the next.
@@ -629,12 +630,11 @@ namespace WMMediaPlayer.ViewModel
                             //高
                             int? h = null;
                             //解析视频类型 1280*720
-                            if (!string.IsNullOrEmpty(videoIdle.ConvertVideoResolutionRate))
+                            Match m = new Regex(@"(\d+)\*(\d+)").Match(videoIdle.ConvertVideoResolutionRate ?? "");
+                            if (m.Success)
                             {
                                 // Same "W*H" format the Resolution setter uses, e.g. "1280*720"
                                 // gives w = 1280 and h = 720.
-                                Regex regex = new Regex(@"(\d+)\*(\d+)");
-                                Match m = regex.Match(videoIdle.ConvertVideoResolutionRate);
                                 w = int.Parse(m.Groups[1].Value);
                                 h = int.Parse(m.Groups[2].Value);
                             }
@@ -652,7 +652,7 @@ namespace WMMediaPlayer.ViewModel
                             }
 
                             //转换中
-                            videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Converting;
+                            videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Executing;
                             // Converting was set just before, ahead of the await, so the Idle
                             // search cannot pick this item again. The output path is kept on the
                             // item.
@@ -671,28 +671,33 @@ namespace WMMediaPlayer.ViewModel
                                     rat))
                                 {
                                     //转换完成
-                                    videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Finished;
+                                    videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Executed;
                                     AddUserTimeOnece();
                                 }
                                 else
                                 {
-                                    videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Error;
+                                    videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
                                 }
                             }
                             catch (Exception e)
                             {
-                                videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Error;
+                                videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
                             }
+                        }
+                        else
+                        {
+                            // An item without video (e.g. audio only) cannot be converted here.
+                            videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
                         }
                     }
                     else
                     {
-                        videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Error;
+                        videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
                     }
                 }
                 else
                 {
-                    videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Error;
+                    videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
                 }
             }
             //取消事件

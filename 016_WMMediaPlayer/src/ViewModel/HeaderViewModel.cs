@@ -312,7 +312,7 @@ namespace WMMediaPlayer.ViewModel
             // is checked next, and if it is closed the method returns silently.
             if (!media.IsOpen)
             {
-                ToastView.Show(LanguageHelper.GetValue("Key154"), default(ToastIcons), null);
+                ToastView.Show(LanguageHelper.GetValue("Key154"), default(ToastIcons));
                 return;
             }
             if (!App.Locator.MediaElement.IsOpen)

@@ -22,7 +22,7 @@ namespace WMMediaPlayer.ViewModel
     /// <summary>
     /// 提交订单VM
     /// </summary>
-    public class InvoiceViewModel : ViewModelBase
+    public class InvoiceViewModel : ViewModelBase, System.ComponentModel.IDataErrorInfo
     {
 
         public ICommand CommitCommand { get; set; }

@@ -21,7 +21,6 @@ using Unosquare.FFME.Common;
 using WMMediaPlayer.AnalysisReport;
 using WMMediaPlayer.Core;
 using WMMediaPlayer.Infrastructure;
-using WMMediaPlayer.Model;
 using WMMediaPlayer.Stores;
 using WMMediaPlayer.View;
 using WMMediaPlayer.ViewModel.ToolModel;
@@ -457,12 +456,12 @@ namespace WMMediaPlayer.ViewModel
         private void DoubleSpeedsInitialize()
         {
             var rate = media.SpeedRatio.ToString("f2");
-            DoubleSpeeds.Add(new DoubleSpeed("3.00"));
-            DoubleSpeeds.Add(new DoubleSpeed("2.00"));
-            DoubleSpeeds.Add(new DoubleSpeed("1.50"));
-            DoubleSpeeds.Add(new DoubleSpeed("1.25"));
-            DoubleSpeeds.Add(new DoubleSpeed("1.00"));
-            DoubleSpeeds.Add(new DoubleSpeed("0.80"));
+            DoubleSpeeds.Add(new DoubleSpeed("3.00", false));
+            DoubleSpeeds.Add(new DoubleSpeed("2.00", false));
+            DoubleSpeeds.Add(new DoubleSpeed("1.50", false));
+            DoubleSpeeds.Add(new DoubleSpeed("1.25", false));
+            DoubleSpeeds.Add(new DoubleSpeed("1.00", false));
+            DoubleSpeeds.Add(new DoubleSpeed("0.80", false));
 
             foreach (var d in DoubleSpeeds)
             {
@@ -888,7 +887,7 @@ namespace WMMediaPlayer.ViewModel
         {
             base.MessengerInstance.Send<PlayerListVisiableChangedEvent>(new PlayerListVisiableChangedEvent()
             {
-                IsVisiable = false,
+                IsVisiable = this.CurrentListVisible,
                 sender = this
             });
         }

@@ -108,7 +108,7 @@ namespace WMMediaPlayer.ViewModel
             try
             {
                 PayHelp._Window = App.Current.MainWindow;
-                bool autoOpen = AccountConfig.AssociativeProtect;
+                bool autoOpen = AccountConfig.AssociativeProtect == "1";
                 string[] args = Environment.GetCommandLineArgs();
                 //如果启动的时候没接收到任何string参数或者只有1个对象时 按原来正常启动
                 if (args.Length > 1 && (!args.Contains("autostart")) && args.Length >= 3)
@@ -158,6 +158,11 @@ namespace WMMediaPlayer.ViewModel
                     {
                         App.Locator.PlayerList.AddMediaFileModelByPath(new FileInfo(args[1]));
                     }
+                }
+                // 其他渠道：关联打开时只传入文件路径（exe "<path>"）
+                else if (args.Length == 2 && File.Exists(args[1]))
+                {
+                    App.Locator.PlayerList.AddMediaFileModelByPath(new FileInfo(args[1]));
                 }
                 SetMicrosoftNumberData();
             }
@@ -332,7 +337,7 @@ namespace WMMediaPlayer.ViewModel
                 // appears once.
                 var Dialogs = Dialog.Show(new ScoreControl(), "Main");
                 var result = await Dialogs.GetResultAsync<bool>();
-                iniFile.Write("MicrosoftNumber", "IsShowScoreControl", "1");
+                iniFile?.Write("MicrosoftNumber", "IsShowScoreControl", "1");
                 PayHelp.Instance.IsShowScoreControl = "1";
             }
         }
@@ -654,7 +659,7 @@ namespace WMMediaPlayer.ViewModel
         private void OpenKeyMethod()
         {
             // Opens from the sixth counted click onward; the counter lives on App.
-            if (App._clickNum > 5)
+            if (++App._clickNum > 5)
             {
                 AppManager.Current.OpenDevWindow();
             }

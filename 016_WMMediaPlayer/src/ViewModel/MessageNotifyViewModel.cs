@@ -92,7 +92,7 @@ namespace WMMediaPlayer.ViewModel
         /// <param name="msgEvent"></param>
         public async void OnMessageNotifyEvent(MessageNotifyEvent msgEvent)
         {
-            if (msgEvent.MsgType == MessageNotifyEvent.MessageType.ScrollMessage)
+            if (msgEvent.MsgType == MessageNotifyEvent.MessageType.MediaPlayerPropertyChangedMessage)
             {
                 //视频控制器右下角展示的提示
                 this.ShowMessages.Enqueue(msgEvent.Message);

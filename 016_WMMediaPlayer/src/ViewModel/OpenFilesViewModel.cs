@@ -1,5 +1,6 @@
 using GalaSoft.MvvmLight.CommandWpf;
 using NetPowerZip.FileAssociation;
+using HandyControl.Tools.Extension;
 using System;
 using System.Linq;
 using System.Net;

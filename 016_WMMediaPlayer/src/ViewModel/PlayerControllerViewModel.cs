@@ -17,7 +17,6 @@ using System.Windows.Threading;
 using Unosquare.FFME;
 using Unosquare.FFME.Common;
 using WMMediaPlayer.AnalysisReport;
-using WMMediaPlayer.AnalysisReport.Pay.ViewModel;
 using WMMediaPlayer.AnalysisReportEnum;
 using WMMediaPlayer.Config;
 using WMMediaPlayer.Control;
@@ -29,10 +28,7 @@ using WMMediaPlayer.Pay.View;
 using WMMediaPlayer.Util;
 using WMMediaPlayer.View;
 using WMMediaPlayer.View.Component.Dialog;
-using WMMediaPlayer.View.ListViews;
-using WMMediaPlayer.View.ToolCabinetViews;
 using WMMediaPlayer.View.Transition;
-using WMMediaPlayer.ViewModel.ToolCabinetViewModels;
 using static WMMediaPlayer.AnalysisReport.AnalysisReportHelper;
 
 namespace WMMediaPlayer.ViewModel
@@ -998,7 +994,7 @@ namespace WMMediaPlayer.ViewModel
             {
                 MessageNotifyEvent messageCallback = new MessageNotifyEvent();
                 messageCallback.MsgType = MessageNotifyEvent.MessageType.VipAdvertise;
-                messageCallback.Message = "FALSE";    //开启广告菜单
+                messageCallback.Message = "TRUE";    //开启广告菜单
                 MessengerInstance.Send(messageCallback);
                 // The trial dialog is skipped when the VIP window is already open.
                 if (!PayHelp.Instance.IsOpenVipWindow())

@@ -94,6 +94,7 @@ namespace WMMediaPlayer.ViewModel
             // Keeps the reference from mediaFileList, not a copy; AddMediaFiles refills this list
             // through mediaFileList.JustAddMediaFile.
             this.MediaFiles = mediaFileList.MediaFiles;
+            mediaElement.PositionChanged += MediaElement_PositionChanged;
             AddMediaFileCommand = new RelayCommand<int>(AddMediaFileCommandHandler);
             RemoveMediaFileCommand = new RelayCommand<int>(RemoveMediaFileCommandHandler);
             ShowHideListCommand = new RelayCommand(ShowHideListCommandHandler);

@@ -102,7 +102,7 @@ namespace WMMediaPlayer.ViewModel
         /// <summary>
         /// The player executable is expected beside the application's base directory.
         /// </summary>
-        private static string exePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NetPowerPlayer.exe");
+        private static string exePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WMMediaPlayer.exe");
 
         /// <summary>
         /// Quotes one argument using the Windows command-line rules. Backslashes are doubled only

@@ -529,7 +529,7 @@ namespace WMMediaPlayer.ViewModel
                     return;
                 }
 
-                SelectedVideoInfo.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Convert_ing;
+                SelectedVideoInfo.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Executing;
                 SelectedVideoInfo.StartProgress();
                 AnalysisReportHelper.Report_FileFormat("视频合并");
                 // Subscribed before the conversion task starts, so the final status cannot arrive
@@ -540,16 +540,16 @@ namespace WMMediaPlayer.ViewModel
                     // it is handled on the dispatcher.
                     Application.Current.Dispatcher.Invoke(() =>
                     {
-                        if (e == FFmpegCurrent.Enum.VideoFFmepgConvert.已处理)
+                        if (e == FFmpegCurrent.Enum.VideoFFmepgConvert.Executed)
                         {
-                            SelectedVideoInfo.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Convert_ing_Sucess;
+                            SelectedVideoInfo.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Executed;
                             MigrationText = GetXamlResources.GetXamlString("Key109");
                             ButtonText = GetXamlResources.GetXamlString("Confirm");
                             OpenOutPutFileSelectMethod(SelectedVideoInfo?.OutPutFilePtah);
                         }
                         else
                         {
-                            SelectedVideoInfo.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Convert_fail;
+                            SelectedVideoInfo.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
                             CloseAction?.Invoke();
                             Dialog.Show(new UserTipText(), "ToolCabinetMain").Initialize<UserTipTextViewModel>(v =>
                             {

@@ -22,7 +22,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 
-using WMMediaPlayer.Dialog;
 using WMMediaPlayer.Pay;
 using WMMediaPlayer.Util;
 
@@ -243,6 +242,7 @@ namespace WMMediaPlayer.ViewModel
             AddAudioFileCommand = new RelayCommand(AddAudioFileMethon, false);
 
             SelectPathCommand = new RelayCommand(ChangeExportPath, false);
+            OpenOutPutFileCommand = new RelayCommand(() => OpenOutPutFileMethod(ExportCustomPath), false);
             MinimizeWindowCommand = new RelayCommand(MinimizeWindowMethod, false);
             LoadedCommand = new RelayCommand<Window>(OnLoadedMethod, false);
             SetList();

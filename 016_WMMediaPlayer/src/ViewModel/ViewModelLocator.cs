@@ -12,8 +12,6 @@ using Unosquare.FFME.Common;
 using WMMediaPlayer.Core;
 using WMMediaPlayer.Infrastructure;
 using WMMediaPlayer.Stores;
-using WMMediaPlayer.Utility;
-using WMMediaPlayer.View.ChildPages.MixpageView;
 
 namespace WMMediaPlayer.ViewModel
 {

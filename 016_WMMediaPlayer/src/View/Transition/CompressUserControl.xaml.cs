@@ -1,8 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
-using WMMediaPlayer.Helper;
 using WMMediaPlayer.ViewModel;
-using WMMediaPlayer.ViewModel.Transition;
+using WMMediaPlayer.ViewModel.TransitionModel;
 
 namespace WMMediaPlayer.View.Transition
 {

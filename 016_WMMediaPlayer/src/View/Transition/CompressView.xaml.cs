@@ -1,9 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using WMMediaPlayer.Helper;
 using WMMediaPlayer.ViewModel;
-using WMMediaPlayer.ViewModel.Transition;
+using WMMediaPlayer.ViewModel.TransitionModel;
 
 namespace WMMediaPlayer.View.Transition
 {

@@ -2,10 +2,9 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using WMMediaPlayer.Helper;
 using WMMediaPlayer.View;
 using WMMediaPlayer.ViewModel;
-using WMMediaPlayer.ViewModel.Transition;
+using WMMediaPlayer.ViewModel.TransitionModel;
 
 namespace WMMediaPlayer.View.Transition
 {

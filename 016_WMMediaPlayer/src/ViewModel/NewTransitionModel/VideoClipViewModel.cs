@@ -1,5 +1,4 @@
 using FFmpegCurrent.Enum;
-using FFmpegTool.Enum;
 using FormatFactoryModel;
 using FormatFactoryModel.ClassEntity;
 using GalaSoft.MvvmLight;
@@ -21,15 +20,13 @@ using Unosquare.FFME.Common;
 using WMMediaPlayer.AnalysisReport;
 using WMMediaPlayer.Config;
 using WMMediaPlayer.Control;
-using WMMediaPlayer.DataBase;
-using WMMediaPlayer.Factory;
 using WMMediaPlayer.Infrastructure;
 using WMMediaPlayer.Pay;
 using WMMediaPlayer.Pay.View;
-using WMMediaPlayer.Property;
 using WMMediaPlayer.Util;
 using WMMediaPlayer.View;
 using WMMediaPlayer.View.Transition;
+using MediaInfo = FormatFactoryModel.MediaInfo;
 
 namespace WMMediaPlayer.ViewModel.NewTransitionModel
 {
@@ -405,7 +402,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
         /// </summary>
         private void ExportFileMethod()
         {
-            if (MediaInfoItem == null || MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Canceled)
+            if (MediaInfoItem == null || MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Failed)
             {
                 ToastView.Show(GetXamlResources.GetXamlString("Key203") ?? "");
                 return;
@@ -415,13 +412,13 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                 Directory.CreateDirectory(ExportCustomPath);
             }
 
-            if (MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.InConvert)
+            if (MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Executing)
             {
                 ToastView.Show(GetXamlResources.GetXamlString("Key198") + "！");
                 return;
             }
 
-            if (MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Success)
+            if (MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Executed)
             {
                 ToastView.Show(GetXamlResources.GetXamlString("Key197") + "！");
                 return;
@@ -546,9 +543,10 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
 
         public override void OnLoadedMethod(System.Windows.Window obj)
         {
-            base.OnLoadedMethod(obj);
+            // The player exists before the file is added, because adding it opens the file in it.
             Media = new MediaElement();
             Media.MediaOpened += Media_MediaOpened;
+            base.OnLoadedMethod(obj);
 
             // The same setting name is read here and written by the volume save timer.
             PlayerSetting = PlayerSettingModel.GetSetting("VideoClipVolume");
@@ -722,7 +720,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                 MediaInfoItem.mNewClassVideo = mClassVideo;
                 // Only a file waiting to be converted is queued; in any other state nothing
                 // happens after the membership check.
-                if (MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.WaitConvert)
+                if (MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Noting)
                 {
                     MediaInfoItem.mTaskItem = taskQueue.Add(new TaskAction((p) =>
                     {
@@ -785,7 +783,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                 endTime = SettingsAll.TimeSpanString(End_DateTime - Start_DateTime);
                 AnalysisReportHelper.Report_FileFormat("视频剪辑");
                 string ffmepgCmd = VideoConvertGIFFunction.Instance.ReturnToClipFFmepgCMD(filePath, newPath, startTime, endTime, "", "-1");
-                MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.InConvert;
+                MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Executing;
                 try
                 {
                     MediaInfoItem.StartProgress();
@@ -794,9 +792,9 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                     // IsStartProgress are set in both cases.
                     mClassVideo.ConvertStatusChanged += (send, e) =>
                     {
-                        if (e == VideoFFmepgConvert.Success)
+                        if (e == VideoFFmepgConvert.Executed)
                         {
-                            MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Success;
+                            MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Executed;
                             MigrationText = GetXamlResources.GetXamlString("Key101");
                             ButtonText = GetXamlResources.GetXamlString("Determine");
 
@@ -805,11 +803,15 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                         }
                         else
                         {
-                            MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Canceled;
-                            CloseAction?.Invoke();
-                            Dialog.Show(new UserTipText(), "VideoClip")
-                                .Initialize<UserTipTextViewModel>(v => v.TextTip = GetXamlResources.GetXamlString("Key102"))
-                                .GetResultAsync<bool>();
+                            MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
+                            // The status arrives on a worker thread; the dialogs belong to the UI thread.
+                            Application.Current.Dispatcher.Invoke(() =>
+                            {
+                                CloseAction?.Invoke();
+                                Dialog.Show(new UserTipText(), "VideoClip")
+                                    .Initialize<UserTipTextViewModel>(v => v.TextTip = GetXamlResources.GetXamlString("Key102"))
+                                    .GetResultAsync<bool>();
+                            });
                         }
                         IsSuccess = true;
                         MediaInfoItem.IsStartProgress = true;
@@ -826,7 +828,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                 }
                 catch (Exception)
                 {
-                    MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Canceled;
+                    MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
                     Application.Current.Dispatcher.Invoke(() =>
                     {
                         ToastView.Show(GetXamlResources.GetXamlString("Key204") + "！");
@@ -836,7 +838,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
             }
             else
             {
-                MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Canceled;
+                MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
                 Application.Current.Dispatcher.Invoke(() =>
                 {
                     ToastView.Show(GetXamlResources.GetXamlString("Key205") + "！");

@@ -209,7 +209,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
         /// </summary>
         public async void ConvertCompress()
         {
-            if (this.MediaInfoItem == null || this.MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Error)
+            if (this.MediaInfoItem == null || this.MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Failed)
             {
                 ToastView.Show(GetXamlResources.GetXamlString("Key203") ?? "", ToastIcons.Warning);
                 return;
@@ -226,7 +226,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
             // The trimmed name is written back because the queued job reads OutPutFileName again
             // later.
             OutPutFileName = OutPutFileName.Trim();
-            string path = System.IO.Path.Combine(ExportCustomPath, OutPutFileName + MediaInfoItem.FileInfo.Extension);
+            string path = System.IO.Path.Combine(ExportCustomPath, "Compress", OutPutFileName + MediaInfoItem.FileInfo.Extension);
             if (File.Exists(path))
             {
                 ToastView.Show(GetXamlResources.GetXamlString("Key195") + "！", ToastIcons.Warning);
@@ -237,7 +237,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                 ToastView.Show(GetXamlResources.GetXamlString("Key196") + "！", ToastIcons.Warning);
                 return;
             }
-            if (this.MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Completed)
+            if (this.MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Executed)
             {
                 ToastView.Show(GetXamlResources.GetXamlString("Key197") + "！", ToastIcons.Warning);
                 return;
@@ -269,7 +269,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
 
                 // The job is queued only in the Wait state. In any other state, the queue and
                 // converter are created but nothing runs.
-                if (MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Wait)
+                if (MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Noting)
                 {
                     MediaInfoItem.mTaskItem = newTask1.Add(new TaskAction((p) =>
                     {
@@ -345,9 +345,9 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                     // both branches to mark the job as finished for the dialog.
                     newTributeObj.ConvertStatusChanged += (object send, VideoFFmepgConvert e) =>
                     {
-                        if (e == VideoFFmepgConvert.Sccuess)
+                        if (e == VideoFFmepgConvert.Executed)
                         {
-                            videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Completed;
+                            videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Executed;
                             AddUserTimeOnece();
                             MigrationText = GetXamlResources.GetXamlString("Key162");
                             ButtonText = GetXamlResources.GetXamlString("Determine");
@@ -355,7 +355,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                         }
                         else
                         {
-                            videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Error;
+                            videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
                         }
                         IsSuccess = true;
                         videoIdle.IsStartProgress = true;
@@ -376,7 +376,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                 {
                     // The Error state makes ConvertCompress refuse this item until another file is
                     // loaded.
-                    videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Error;
+                    videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
                     Application.Current.Dispatcher.Invoke(() =>
                     {
                         ToastView.Show(GetXamlResources.GetXamlString("Key204") + "！", ToastIcons.Warning);
@@ -385,7 +385,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
             }
             else
             {
-                videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Error;
+                videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
                 Application.Current.Dispatcher.Invoke(() =>
                 {
                     ToastView.Show(GetXamlResources.GetXamlString("Key205") + "！", ToastIcons.Warning);
@@ -453,6 +453,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                             return;
                     }
                     this.CloseAction?.Invoke();
+                    return;
                 }
             }
             catch (Exception) { }
@@ -515,7 +516,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
         /// </summary>
         private void ExportFileMethod()
         {
-            if (this.MediaInfoItem == null || this.MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Error)
+            if (this.MediaInfoItem == null || this.MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Failed)
             {
                 ToastView.Show(GetXamlResources.GetXamlString("Key203") ?? "", ToastIcons.Warning);
                 return;
@@ -530,7 +531,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                 return;
             }
             OutPutFileName = OutPutFileName.Trim();
-            string path = System.IO.Path.Combine(ExportCustomPath, OutPutFileName + MediaInfoItem.FileInfo.Extension);
+            string path = System.IO.Path.Combine(ExportCustomPath, "VideoDenoising", OutPutFileName + MediaInfoItem.FileInfo.Extension);
             if (File.Exists(path))
             {
                 ToastView.Show(GetXamlResources.GetXamlString("Key195") + "！", ToastIcons.Warning);
@@ -541,7 +542,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                 ToastView.Show(GetXamlResources.GetXamlString("Key198") + "！", ToastIcons.Warning);
                 return;
             }
-            if (this.MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Completed)
+            if (this.MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Executed)
             {
                 ToastView.Show(GetXamlResources.GetXamlString("Key197") + "！", ToastIcons.Warning);
                 return;
@@ -588,7 +589,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                 MediaInfoItem.mTaskQueue = newTask1;
                 this.MediaInfoItem.mNewClassVideo = new NewClassVideo();
 
-                if (MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Wait)
+                if (MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Noting)
                 {
                     MediaInfoItem.mTaskItem = newTask1.Add(new TaskAction((p) =>
                     {
@@ -649,9 +650,9 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                     // IsSuccess becomes true on both outcomes.
                     newTributeObj.ConvertStatusChanged += (object send, VideoFFmepgConvert e) =>
                     {
-                        if (e == VideoFFmepgConvert.Sccuess)
+                        if (e == VideoFFmepgConvert.Executed)
                         {
-                            MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Completed;
+                            MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Executed;
                             AddUserTimeOnece();
                             MigrationText = GetXamlResources.GetXamlString("Key206");
                             ButtonText = GetXamlResources.GetXamlString("Determine");
@@ -659,7 +660,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                         }
                         else
                         {
-                            MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Error;
+                            MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
                         }
                         IsSuccess = true;
                         MediaInfoItem.IsStartProgress = true;
@@ -678,7 +679,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                 {
                     // The Error state blocks further exports of this item until another file is
                     // loaded.
-                    MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Error;
+                    MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
                     Application.Current.Dispatcher.Invoke(() =>
                     {
                         ToastView.Show(GetXamlResources.GetXamlString("Key204") + "！", ToastIcons.Warning);
@@ -688,7 +689,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
             }
             else
             {
-                MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Error;
+                MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
                 Application.Current.Dispatcher.Invoke(() =>
                 {
                     ToastView.Show(GetXamlResources.GetXamlString("Key205") + "！", ToastIcons.Warning);

@@ -150,12 +150,12 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
 
             // An item that is converting or already finished is not exported again. Loading a new
             // file replaces MediaInfoItem and resets this state.
-            if (MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Converting)
+            if (MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Executing)
             {
                 ToastView.Show(GetXamlResources.GetXamlString("Key198") + "！", ToastIcons.Success);
                 return;
             }
-            else if (MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.FinishConvert)
+            else if (MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Executed)
             {
                 ToastView.Show(GetXamlResources.GetXamlString("Key197") + "！", ToastIcons.Success);
                 return;
@@ -581,7 +581,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                     }
                     if (Resolution != null)
                     {
-                        MediaInfoItem.ConvertVideoResolutionRate = Resolution.TypeName == GetXamlResources.GetXamlString("Key48") ? null : Resolution.TypeName;
+                        MediaInfoItem.ConvertVideoResolutionRate = Resolution.TypeName == GetXamlResources.GetXamlString("Key48") ? null : Resolution.TypeName == GetXamlResources.GetXamlString("Key87") ? $"{NewWidth}*{NewHeight}" : Resolution.TypeName;
                     }
                     if (FrameRate != null)
                     {
@@ -656,8 +656,8 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                     if (MediaInfoItem.IsConvertVideo && MediaInfoItem.ConvertVideoFormat != null)
                     {
                         // In video mode the extension is the format's Name. In audio mode it is
-                        // the selected codec's display name lowercased, so MP3 gives "mp3".
-                        var suffixStrName = IsVideoSelected ? MediaInfoItem.ConvertVideoFormat.Name : AudioCodeFormatItem.Name.ToLowerInvariant();
+                        // the audio format's extension, so WAV gives "wav".
+                        var suffixStrName = IsVideoSelected ? MediaInfoItem.ConvertVideoFormat.Name : AudioFormatItem.Description;
                         var convertro = System.IO.Path.Combine(ExportCustomPath, "Transcode");
                         if (!Directory.Exists(convertro))
                         {
@@ -671,13 +671,11 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                         var videoCodebaseItem = MediaInfoItem.ConvertVideoDecodeFormat ?? MediaInfoItem.ConvertVideoFormat.ValidFormats[0].Name;//视频编码格式
                         int? videoWidth = null;
                         int? VideoHeight = null;
-                        if (!string.IsNullOrEmpty(MediaInfoItem.ConvertVideoResolutionRate))
+                        var match = new Regex(@"(\d+)\*(\d+)").Match(MediaInfoItem.ConvertVideoResolutionRate ?? "");
+                        if (match.Success)
                         {
-                            var pattern = @"(\d+)\*(\d+)";
-                            var regex = new Regex(pattern);
-                            // "1280*720" gives width 1280 and height 720. The text must contain
-                            // digits*digits for the parses to succeed.
-                            var match = regex.Match(MediaInfoItem.ConvertVideoResolutionRate);
+                            // "1280*720" gives width 1280 and height 720; the custom size (Key87)
+                            // comes as the typed "width*height".
                             videoWidth = int.Parse(match.Groups[1].Value);
                             VideoHeight = int.Parse(match.Groups[2].Value);
                         }
@@ -687,7 +685,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                             videoBitRateItem = int.Parse(MediaInfoItem.ConvertVideoBitRate.Description.Replace("kbps", "")) * 1000;
                         // The state is set before the await, so the Converting check in
                         // ExportFileMethod blocks a second export during the run.
-                        MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Converting;
+                        MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Executing;
                         MediaInfoItem.OutPutFilePtah = outPutFilePath;
                         var audioBoideItem = AudioCodeFormatItem.Description;//音频解码编码
                         // Video mode keeps both streams. Audio mode produces audio only.
@@ -712,33 +710,33 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                                 profile.channels,  // 自动匹配声道
                                 OperationType))
                             {
-                                MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.FinishConvert;
+                                MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Executed;
                                 AddUserTimeOnece();//增加一次完成次数
                             }
                             else
                             {
-                                MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.ConvertFail;
+                                MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
                             }
                         }
                         catch (Exception)
                         {
-                            MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.ConvertFail;
+                            MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
                         }
                     }
                 }
                 else
                 {
-                    MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.ConvertFail;
+                    MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
                 }
             }
             else
             {
-                MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.ConvertFail;
+                MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Failed;
             }
             // The handler is detached after every run, whether it succeeded or failed.
             FFmpegHelper.OnProcessChanged -= FFmpegHelper_OnProcessChanged;
             IsLoading = Visibility.Collapsed;
-            if (MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.FinishConvert)
+            if (MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Executed)
             {
                
                 ToastView.Show("导出成功！", ToastIcons.Success);

@@ -196,6 +196,8 @@ namespace WMMediaPlayer.ViewModel.ToolModel
                 default:
                     break;
             }
+            // MediaOptions take effect when the media reloads.
+            mediaElement.ChangeMedia();
             // Only the known values 0 to 4 are reported.
             var operateType = GetTrackString(method);
             if (!string.IsNullOrEmpty(operateType))

@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight;
 using HandyControl.Tools.Extension;
 using MaterialDesignThemes.Wpf;
-using MediaInfoLib;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;

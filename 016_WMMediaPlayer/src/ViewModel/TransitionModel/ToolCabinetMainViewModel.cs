@@ -2,7 +2,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using HandyControl.Tools.Extension;
 using MaterialDesignThemes.Wpf;
-using MediaInfoLib;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

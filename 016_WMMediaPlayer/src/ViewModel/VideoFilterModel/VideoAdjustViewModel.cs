@@ -222,10 +222,10 @@ namespace WMMediaPlayer.ViewModel.VideoFilterModel
         private bool IsOperateSlider()
         {
             //判断是否为原始数据
-            var Luminance = Math.Round(ContrastValue, 3);
+            var Luminance = Math.Round(LuminanceValue, 3);
             var Contrast = Math.Round(ContrastValue, 3);
-            var Saturability = Math.Round(ContrastValue, 3);
-            if (Luminance >= 0 && Luminance <= 0.005 && Luminance >= 100.0 && Luminance <= 100.5 && Contrast >= 100.0 && Luminance <= 100.5)
+            var Saturability = Math.Round(SaturabilityValue, 3);
+            if (Luminance >= 0 && Luminance <= 0.005 && Contrast >= 100.0 && Contrast <= 100.5 && Saturability >= 100.0 && Saturability <= 100.5)
             {
                 return true;
             }
@@ -304,7 +304,7 @@ namespace WMMediaPlayer.ViewModel.VideoFilterModel
             }
             if (SaturabilityValue != 100)
             {
-                filter += $"saturation={(SaturabilityValue / 100).ToString("f3")} :";
+                filter += $"saturation={(SaturabilityValue / 100).ToString("f3")}:";
             }
             filter = filter.Trim(':');
             return filter;
