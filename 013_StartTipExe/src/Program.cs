@@ -84,7 +84,7 @@ namespace StartTipExe
                                 //设备满足实验
                                 if (PayHelp.OpenUninstallDetainmentVIP())
                                 {
-                                    StateApp("", "NetPowerPlayer.exe");
+                                    StateApp("", "WMMediaPlayer.exe");
                                 }
                                 else if (PayHelp.Instance.UninstallPayState == 1)
                                 {
