@@ -339,7 +339,7 @@ namespace WMMediaPlayer.ViewModel
 		/// <summary>
 		/// "D2" pads each part to two digits: 5 minutes becomes "05".
 		/// </summary>
-		private void SetDateTimeData()
+		public void SetDateTimeData()
 		{
 			StartHH_DateTime = Start_DateTime.Hours.ToString("D2");
 			StartMM_DateTime = Start_DateTime.Minutes.ToString("D2");

@@ -169,6 +169,8 @@ namespace WMMediaPlayer.View.Transition
                 var vm = this.DataContext as CutOutViewModel;
                 vm.Start_DateTime = TimeSpan.FromSeconds(newValueStart);
                 vm.End_DateTime = TimeSpan.FromSeconds(newValueEnd);
+                // The time boxes follow the slider, so leaving a box keeps the dragged times.
+                vm.SetDateTimeData();
                 this.centerTime.Text= (vm.End_DateTime- vm.Start_DateTime).ToString();
                 // Days and milliseconds are dropped, so 3725 seconds shows as "01:02:05".
                 var content = (vm.End_DateTime - vm.Start_DateTime).ToString("hh\\:mm\\:ss");

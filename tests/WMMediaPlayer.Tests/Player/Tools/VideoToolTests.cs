@@ -31,9 +31,9 @@ namespace WMMediaPlayer.Tests.Player.Tools
         }
 
         /// <summary>NewClassVideo 运行命令行：返回时进程已结束，状态只报一次</summary>
-        private static VideoFFmepgConvert[] RunBlocking(string cmd, NewClassVideo video = null)
+        private static VideoFFmepgConvert[] RunBlocking(string cmd)
         {
-            video = video ?? new NewClassVideo();
+            var video = new NewClassVideo();
             var states = new List<VideoFFmepgConvert>();
             var done = new ManualResetEventSlim();
             video.ConvertStatusChanged += (s, e) => { lock (states) states.Add(e); done.Set(); };
@@ -137,9 +137,10 @@ namespace WMMediaPlayer.Tests.Player.Tools
             // 与压缩页面相同：TaskQueue 最多两个线程，每项由 NewClassVideo 运行到结束
             int running = 0, most = 0;
             var done = 0;
+            var watch = Stopwatch.StartNew();
             using (var queue = new TaskQueue { MaxThreadCount = 2, MinThreadCount = 0 })
             {
-                var items = Enumerable.Range(0, 3).Select(i => queue.Add(p =>
+                Enumerable.Range(0, 3).Select(i => queue.Add(p =>
                 {
                     var now = Interlocked.Increment(ref running);
                     lock (dir) most = Math.Max(most, now);
@@ -148,6 +149,8 @@ namespace WMMediaPlayer.Tests.Player.Tools
                     Interlocked.Increment(ref done);
                 })).ToList();
                 Assert.True(SpinWait.SpinUntil(() => done == 3, 30000));
+                // 每项至少 1 秒且运行到结束才返回：两个一组，三项要两轮
+                Assert.True(watch.Elapsed >= TimeSpan.FromSeconds(2));
                 Assert.Equal(2, most);
                 Assert.All(Enumerable.Range(0, 3), i => Assert.True(File.Exists(Out(i + ".mp4"))));
             }
