@@ -20,9 +20,7 @@ namespace WMMediaPlayer.Config
 
         public static string PackageName => Setting("PackageName", "WMMediaPlayer");
 
-        public static string AppIconString => Setting("AppIcon", "");
-
-        public static string UserIcon => AppIconString;
+        public static string UserIcon => Setting("AppIcon", "");
 
         public static string GetAppName() => Setting("AppName", "万能播放器");
 

@@ -193,24 +193,5 @@ namespace FormatFactoryModel.ClassEntity
         /// 显示内容
         /// </summary>
         public string Description { get; set; }
-        /// <summary>
-        /// 编码名称
-        /// </summary>
-        public string Name { get; set; }
-
-        public override bool Equals(object obj)
-        {
-            if (obj == null || GetType() != obj.GetType())
-            {
-                return false;
-            }
-            var obj_temp = (AudioTrack)obj;
-            return (this.Name == obj_temp.Name);
-        }
-
-        public override int GetHashCode()
-        {
-            return this.Name.GetHashCode();
-        }
     }
 }

@@ -163,8 +163,8 @@ namespace WMMediaPlayer.ViewModel
 		{
 			try
 			{
-				// 带文件打开剪辑窗口（CutOutView(path)）时载入该文件，替换上次打开的文件
-				if (!string.IsNullOrEmpty(Mp4Path))
+				// 带文件打开剪辑窗口（CutOutView(path)）时载入该文件，替换上次打开的文件；已载入或正在载入时（再次 Loaded）不重复
+				if (!string.IsNullOrEmpty(Mp4Path) && !VideoInfos.Any(v => v.FileSourcePath == Mp4Path || (v.FileSourcePath == null && v.FileName == Path.GetFileName(Mp4Path))))
 				{
 					var path = Mp4Path;
 					Mp4Path = null;

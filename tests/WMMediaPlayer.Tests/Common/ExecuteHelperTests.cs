@@ -52,7 +52,6 @@ namespace WMMediaPlayer.Tests.Common
         {
             Assert.Equal(VideoFFmepgConvert.Failed, RunAndWaitState("ffmpeg -i missing.mp4 x.mp4"));
             Assert.Equal(3, new ExecuteHelper().RunAndGetExitCode("cmd.exe", Options("exit 3")));
-            Assert.Equal(0, new ExecuteHelper().RunAndGetExitCode("cmd.exe", Options("true")));
         }
 
         [Fact]

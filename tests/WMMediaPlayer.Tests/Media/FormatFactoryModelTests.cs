@@ -54,7 +54,6 @@ namespace WMMediaPlayer.Tests.Media
             Assert.Equal(1, Array.IndexOf(rates, new AudioBitRate { Name = "320" }));
             Assert.Equal(new OutPutFormat { Description = "MP3", Name = "a" }, new OutPutFormat { Description = "MP3", Name = "b" });
             Assert.Equal(new SamplingRate { Description = "x", Name = "44100" }, new SamplingRate { Description = "y", Name = "44100" });
-            Assert.Equal(new AudioTrack { Description = "x", Name = "2" }, new AudioTrack { Description = "y", Name = "2" });
             Assert.Equal(new VideoFormat { Description = "mp4", Name = "MP4" }, new VideoFormat { Description = "mp4", Name = "MP4", ValidFormats = new VideoCodeFormat[0] });
             Assert.NotEqual(new VideoFormat { Description = "mp4", Name = "MP4" }, new VideoFormat { Description = "mp4", Name = "M4V" });
             Assert.Contains(new ClearnesItem { Id = "1", Title = "720P" }, new List<ClearnesItem> { new ClearnesItem { Id = "1", Title = "720P" } });

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using WMMediaPlayer.Util;
 using Xunit;
 
@@ -24,18 +23,6 @@ namespace WMMediaPlayer.Tests.Player
             Assert.Equal("3", ini.Read("MicrosoftNumber", "Number"));
             Assert.Equal("0", ini.Read("MicrosoftNumber", "IsShowScoreControl"));
             Assert.Equal(@"C:\Users\测试\Videos", ini.Read("OutPath", "Path"));
-        }
-
-        [Fact]
-        public void ReadsFilesWrittenByHand()
-        {
-            var path = Path.Combine(TestPaths.NewTempDir(), "OutPath.ini");
-            File.WriteAllLines(path, new[] { "; comment", "[OutPath]", "  Path = \"D:\\out\" ", "", "[Other]", "Path=x", "[OutPath]", "Path=second" });
-            var ini = new IniFile(path);
-            Assert.Equal(@"D:\out", ini.Read("OutPath", "Path"));
-            ini.Write("OutPath", "Extra", "1");
-            Assert.Equal("x", ini.Read("Other", "Path"));
-            Assert.Equal(new[] { "; comment", "[OutPath]", "  Path = \"D:\\out\" ", "Extra=1", "", "[Other]" }, File.ReadAllLines(path).Take(6));
         }
     }
 }

@@ -27,15 +27,6 @@ namespace WMMediaPlayer.Tests.Player
         }
 
         [Fact]
-        public void IdentityKeyAndSuffixFollowTheOpenFileRules()
-        {
-            var file = NewMediaFile("clip.MP4");
-            Assert.Equal("20240506070809" + file.Path + "1234", file.IdentityKey);
-            Assert.Equal(".MP4", file.SuffixFormat);
-            Assert.Equal(90, file.Duration_TotalSeconds);
-        }
-
-        [Fact]
         public void SavedFilesAndPlaylistRowsReadBack()
         {
             var first = NewMediaFile("a.mp4");

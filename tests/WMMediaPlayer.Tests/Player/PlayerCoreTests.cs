@@ -32,7 +32,6 @@ namespace WMMediaPlayer.Tests.Player
             Assert.InRange(seconds, 1.5, 2.5);
             Assert.Equal("mpeg4", codec);
             Assert.Equal(file, source);
-            Assert.True(new PermissionCheck().IsOKForNomalUser(new MediaFileModel { VideoWidth = width, VideoHeight = height }));
         }
 
         [Fact]

@@ -3,9 +3,9 @@
  * Each public Run variant checks the file name, supplies default options, then passes RunCore
  * either the caller's Process or a new one that it disposes afterwards. RunCore configures and
  * starts the process, copies the whole error stream into a log file, and stores the process in a
- * field. The Exited handler reads that field and raises ConvertComplete for exit code 0 or
- * ExceptionFailure otherwise. A failure to start also raises ExceptionFailure, and ProcessKill
- * ends a whole process tree through WMI and reports ExceptionFailure as well.
+ * field. The Exited handler reads that field and raises Executed for exit code 0 or
+ * Failed otherwise. A failure to start also raises Failed, and ProcessKill
+ * ends a whole process tree through WMI and reports Failed as well.
  */
 using System;
 using System.Collections.Generic;
@@ -105,7 +105,7 @@ namespace Video.Common.Helpers.Impls
                 process.Exited += Process_Exited;
 
                 // Start throws if fileName cannot be launched, and the catch below turns that into
-                // an ExceptionFailure event.
+                // a Failed event.
                 process.Start();
                 // Copying the error stream blocks until the program closes it, normally when it
                 // exits, so RunCore returns only after the run is over.
@@ -153,7 +153,7 @@ namespace Video.Common.Helpers.Impls
             catch (Exception ex)
             {
 
-                // A failure during setup, start or logging is reported as ExceptionFailure rather
+                // A failure during setup, start or logging is reported as Failed rather
                 // than rethrown, and the process is closed here.
                 ConvertStatusChanged?.Invoke(this, VideoFFmepgConvert.Failed);
                 process.Close();
@@ -179,7 +179,7 @@ namespace Video.Common.Helpers.Impls
         private void Process_Exited(object sender, EventArgs e)
         {
             // ExitCode is read through ?., so a null field gives a null int? that is not equal to
-            // 0 and reports ExceptionFailure.
+            // 0 and reports Failed.
             if (staticProcess?.ExitCode == 0)
             {
                 ConvertStatusChanged?.Invoke(this, VideoFFmepgConvert.Executed);
@@ -432,7 +432,7 @@ namespace Video.Common.Helpers.Impls
         }
         /// <summary>
         /// Ends the tree of options.Process if it is still running, then clears the property and
-        /// raises ExceptionFailure, so a stop is reported the same way as a failed conversion.
+        /// raises Failed, so a stop is reported the same way as a failed conversion.
         /// </summary>
         public void ProcessKill(ExecuteOptions options)
         {

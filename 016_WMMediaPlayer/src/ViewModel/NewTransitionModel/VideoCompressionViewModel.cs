@@ -100,7 +100,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                 IsLoading = Visibility.Visible;
                 if (string.IsNullOrEmpty(fileName))
                 {
-                    await ShowUserTipHelper.ShowTrue(GetXamlResources.GetXamlString("Key199"), "Main");
+                    await ShowUserTipHelper.ShowTrue(GetXamlResources.GetXamlString("Key199"), "VideoCompression");
                     return;
                 }
                 await Task.Run(async () =>
@@ -138,7 +138,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                         {
                             // An invalid file only shows a tip, so the previously loaded item
                             // stays selected.
-                            await ShowUserTipHelper.ShowTrue(GetXamlResources.GetXamlString("Key9") + ret.FileName + GetXamlResources.GetXamlString("Key10"), "Main");
+                            await ShowUserTipHelper.ShowTrue(GetXamlResources.GetXamlString("Key9") + ret.FileName + GetXamlResources.GetXamlString("Key10"), "VideoCompression");
                         }
                     }
                 });
@@ -148,7 +148,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
             {
                 _ = ex;
                 IsLoading = Visibility.Collapsed;
-                await ShowUserTipHelper.ShowTrue(GetXamlResources.GetXamlString("Key11"), "Main");
+                await ShowUserTipHelper.ShowTrue(GetXamlResources.GetXamlString("Key11"), "VideoCompression");
             }
         }
         /// <summary>

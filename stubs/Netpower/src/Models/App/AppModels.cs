@@ -29,7 +29,6 @@ namespace Netpower.Models.App
 
     public enum AccountType
     {
-        LenovoDevice,
         NetpowerDevice,
         WxOfficial,
         Lenovo,
@@ -61,10 +60,7 @@ namespace Netpower.Models.App
     {
         月度VIP,
         年度VIP,
-        终身VIP,
-        月度会员15,
-        年度会员256,
-        永久会费986
+        终身VIP
     }
 
     public class OrderInfo
@@ -84,9 +80,6 @@ namespace Netpower.AppPlugs.Models
     /// <summary>商品窗口的打开阶段（插件据此决定是否接管）</summary>
     public enum WindowOpenType
     {
-        Open,
-        Loaded,
-        Closed,
         Before,
         Show,
         Close

@@ -7,13 +7,11 @@ namespace Netpower.Models.App
     {
         None,
         // 播放器与支付
-        Lenovo, Qihu, MicrosoftStore, Video_Yahoo, Video_Google, Official_SEM, Official_SEM_Global, Inner_Test,
-        SogouInput, Official_378_8000, Video_Bing, Lenovo_Inject, Official_360_VideoPlayer,
-        XMPlayer, HuaweiMarket, HongMengMarket, QihuMarket,
+        Lenovo, MicrosoftStore, XMPlayer, HuaweiMarket, HongMengMarket, QihuMarket,
         联想国风网络闪电电影, Microsoft商店, SEM1, SEM2, 搜索下载1, 搜索下载2, 网盟特供, Y360影音之家以及软件宝库, 全平台通用版,
         渠道1, 渠道2, 渠道3, 渠道4, 原创V6,
         // 用户信息
-        LenovoIntermodalPack, QihuIntermodalPack, MicrosoftStorePack, Y2345DevicePack, Y2345Pack, SEMDeviceAdsPack, SEMPack, SogouPack,
+        LenovoIntermodalPack, QihuIntermodalPack, SogouPack,
         联想, 奇虎6638, Microsoft, Y2345, Y2345Init, SEM, SEMInit, 微验,
         // 卸载
         BDSEM, QH360SEM, YS2345, Bing, YS2345A, BaoYing, LenovoIntermodal, QihuIntermodal, QihuInner, Qihu360,
