@@ -10,9 +10,14 @@ using Netpower.Models.App;
 using System;
 using System.Collections.Generic;
 using System.Windows;
+using Dispatcher = System.Windows.Threading.Dispatcher;
+using Netpower.UI.Mvvm;
 
 namespace WMMediaPlayer.Pay.ViewModel
 {
+    /// <summary>
+    /// 支付会员View逻辑类
+    /// </summary>
     public partial class PaymentVIPViewModel : VipViewModelBase
     {
         string _purchaseVipTip = string.Empty;

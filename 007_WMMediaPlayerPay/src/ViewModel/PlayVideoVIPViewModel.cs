@@ -18,9 +18,16 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
+using Dispatcher = System.Windows.Threading.Dispatcher;
+using GoodsInfo = Netpower.Models.App.GoodsInfo;
+using VipType = Netpower.Models.App.VipType;
+using AppManager = Netpower.AppBase.AppManager;
 
 namespace WMMediaPlayer.Pay.ViewModel
 {
+    /// <summary>
+    /// 支付会员View逻辑类
+    /// </summary>
     public partial class PlayVideoVIPViewModel : VipViewModelBase
     {
         public override void LoadedWindowMethod(Window _window)

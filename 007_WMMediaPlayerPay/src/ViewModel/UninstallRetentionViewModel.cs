@@ -8,9 +8,13 @@ using GalaSoft.MvvmLight.Command;
 using Netpower.Models.App;
 using System.Windows;
 using System.Windows.Input;
+using Netpower.UI.Mvvm;
 
 namespace WMMediaPlayer.Pay.ViewModel
 {
+    /// <summary>
+    /// 支付会员View逻辑类
+    /// </summary>
     public partial class UninstallRetentionViewModel : VipViewModelBase
     {
         public ICommand ConfirmCommand { get; set; }

@@ -6,9 +6,14 @@
 using System.Windows;
 using WMMediaPlayer.AnalysisReport;
 using WMMediaPlayer.Pay.EntityClass;
+using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Command;
 
 namespace WMMediaPlayer.Pay.ViewModel
 {
+    /// <summary>
+    /// 支付类型窗口逻辑处理类
+    /// </summary>
     public partial class UserTipPayTextViewModel : GalaSoft.MvvmLight.ViewModelBase
     {
 

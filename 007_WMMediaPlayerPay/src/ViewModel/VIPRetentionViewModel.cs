@@ -11,9 +11,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using GalaSoft.MvvmLight.Command;
 
 namespace WMMediaPlayer.Pay.ViewModel
 {
+    /// <summary>
+    /// 支付会员View逻辑类
+    /// </summary>
     public partial class VIPRetentionViewModel : VipViewModelBase
     {
        
