@@ -181,12 +181,12 @@ namespace WMMediaPlayer.Core
                                 Task.Run(() =>
                                 {
                                     var dbMediaFileModel = GetMediaFileModelFromDB(identityKey);
-                                    // For a file already stored, the playlist row references the
-                                    // stored model while the in-memory list gets the freshly built
-                                    // one.
+                                    // For a file already stored, the playlist row and the
+                                    // in-memory list both take the stored model, so removing it by
+                                    // Id deletes that row.
                                     if (dbMediaFileModel != null)
                                     {
-                                        App.Current.Dispatcher.Invoke(() => mediaFileList.JustAddMediaFile(ret));
+                                        App.Current.Dispatcher.Invoke(() => mediaFileList.JustAddMediaFile(dbMediaFileModel));
 
                                         MediaFileListModel mediaFileListModel = new MediaFileListModel() { MediaFile = dbMediaFileModel };
                                         mediaFileListModel.Save();

@@ -53,10 +53,10 @@ namespace WMMediaPlayer.Core
             Stratege.Add(SwitchMode.Random,
                    new Func<MediaFileModel[], MediaFileModel, MediaFileModel>((files, file) =>
                    {
-                       // Excludes the current file. If no other file remains, cur is empty and the
-                       // indexing below throws. Each call makes a new Random, so calls in quick
-                       // succession may pick the same index.
-                       var cur = files.Where(v => v != file);
+                       // Excludes the current file. If no other file remains, the current file is
+                       // picked again. Each call makes a new Random, so calls in quick succession
+                       // may pick the same index.
+                       var cur = files.Where(v => v != file).DefaultIfEmpty(file);
                        Random random = new Random();
                        int mod= random.Next(0, cur.Count());
                        return cur.ToList()[mod];

@@ -24,6 +24,7 @@ namespace WMMediaPlayer.Tests.Player
             Assert.Same(B, Next(SwitchMode.SingleLoop, B, A, B, C));
             for (int i = 0; i < 20; i++)
                 Assert.NotSame(B, Next(SwitchMode.Random, B, A, B, C));
+            Assert.Same(A, Next(SwitchMode.Random, A, A));
         }
 
         [Fact]
