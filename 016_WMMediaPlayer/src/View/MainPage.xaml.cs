@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -36,23 +35,6 @@ namespace WMMediaPlayer.View
                     _ordinaryTimer.Start();
                 }
             };
-        }
-
-        /// <summary>
-        /// 拖入文件播放
-        /// </summary>
-        private async void Page_Drop(object sender, DragEventArgs e)
-        {
-            if (e.Data.GetData(DataFormats.FileDrop) is string[] files)
-            {
-                foreach (var file in files)
-                {
-                    if (File.Exists(file))
-                    {
-                        await App.Locator.OpenFiles.AddMediaFileModelByPath(new FileInfo(file));
-                    }
-                }
-            }
         }
 
         /// <summary>
