@@ -39,7 +39,7 @@ namespace WMMediaPlayer.Config
         /// <summary>
         /// 非会员免费播放的秒数
         /// </summary>
-        public static int PlaySecond => int.TryParse(Setting("PlaySecond", "300"), out int second) ? second : 300;
+        public const int PlaySecond = 300;
 
         /// <summary>
         /// 非会员可拖动到的最远位置

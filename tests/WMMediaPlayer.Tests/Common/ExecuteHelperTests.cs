@@ -52,6 +52,8 @@ namespace WMMediaPlayer.Tests.Common
         {
             Assert.Equal(VideoFFmepgConvert.Failed, RunAndWaitState("ffmpeg -i missing.mp4 x.mp4"));
             Assert.Equal(3, new ExecuteHelper().RunAndGetExitCode("cmd.exe", Options("exit 3")));
+            // 只写标准错误的程序：输出取自错误输出
+            Assert.Contains("missing.mp4", new ExecuteHelper().RunAndGetOutput("cmd.exe", Options("ffprobe missing.mp4")));
         }
 
         [Fact]

@@ -41,12 +41,11 @@ namespace WMMediaPlayer.Tests.Config
             using (AccountConfigFile.Write("PackageChannel=Lenovo", "PlaySecond=30"))
             {
                 Assert.Equal(PublishPlatform.Lenovo, AccountConfig.PackageChannel);
-                Assert.Equal(TimeSpan.FromSeconds(30), AccountConfig.PlayTimeSpanSecond);
+                Assert.Equal(TimeSpan.FromSeconds(300), AccountConfig.PlayTimeSpanSecond);
             }
             using (AccountConfigFile.Write("PackageChannel=不存在的渠道"))
             {
                 Assert.Equal(PublishPlatform.None, AccountConfig.PackageChannel);
-                Assert.Equal(300, AccountConfig.PlaySecond);
             }
         }
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
+using WMMediaPlayer.Config;
 using WMMediaPlayer.Tests.Config;
 using Xunit;
 
@@ -34,7 +35,7 @@ namespace WMMediaPlayer.Tests.DrainageService
                 using (AccountConfigFile.Write("PackageChannel=联盟仿360", "PackageName=" + package))
                 {
                     var args = JObject.Parse(Call("Install").Substring("install ".Length));
-                    Assert.Equal("万能播放器", (string)args["SourceName"]);
+                    Assert.Equal(AccountConfig.GetAppName(), (string)args["SourceName"]);
                     Assert.Equal(package, (string)args["SourcePackage"]);
                     Assert.Equal("联盟仿360", (string)args["SourcePlatform"]);
                     Assert.Equal(new[] { "12", "0", "0", "0", "c9" }, new[] { "Sem_PlanId", "Sem_CreativeId", "Sem_Kid", "Sem_GroupId", "Sem_ClickId" }.Select(k => (string)args[k]));

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using Netpower.AppBase;
 using WMMediaPlayer.Pay;
 using WMMediaPlayer.Tests.Config;
@@ -6,7 +8,7 @@ using Xunit;
 
 namespace WMMediaPlayer.Tests.Pay
 {
-    /// <summary>PayHelp 的商品ID表与会员状态（渠道来自 AccountConfig.ini，价格实验分组来自框架替身的本地存储）</summary>
+    /// <summary>PayHelp 的商品ID表与会员状态（渠道来自 AccountConfig.ini，价格实验分组由测试指定）</summary>
     [Collection("AccountConfig")]
     public class PayHelpTests
     {
@@ -26,9 +28,8 @@ namespace WMMediaPlayer.Tests.Pay
         [InlineData("全平台通用版", "B", "0882,0883,0884|0885,0882|0885|0882|0882|0885,0882|02344")]
         public void ProductIdsFollowTheChannelAndThePriceExperiment(string channel, string priceGroup, string expected)
         {
-            var store = AppManager.Current.DataManager.LocalStore;
-            var saved = store.Has("ABTest_ExperimentPrice") ? store.Get<string>("ABTest_ExperimentPrice") : "A";
-            store.Set("ABTest_ExperimentPrice", priceGroup);
+            var roles = (Dictionary<string, string>)typeof(ABTestManager).GetField("roles", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AppManager.Current.ABTest);
+            roles["ExperimentPrice"] = priceGroup;
             try
             {
                 using (AccountConfigFile.Write("PackageChannel=" + channel))
@@ -38,7 +39,7 @@ namespace WMMediaPlayer.Tests.Pay
             }
             finally
             {
-                store.Set("ABTest_ExperimentPrice", saved);
+                roles.Remove("ExperimentPrice");
             }
         }
 

@@ -36,6 +36,11 @@ namespace Video.Common.Helpers.Impls
         private Process staticProcess;
 
         /// <summary>
+        /// 最近一次运行复制错误输出的日志文件
+        /// </summary>
+        private string logFile;
+
+        /// <summary>
         /// 运行核心
         /// </summary>
         /// <param name="process">进程</param>
@@ -111,7 +116,7 @@ namespace Video.Common.Helpers.Impls
                 // exits, so RunCore returns only after the run is over.
                 using (Stream stream = process.StandardError.BaseStream)
                 {
-                    var logFile = string.Empty;
+                    logFile = string.Empty;
                     // The folder name is OutPutLogPath with Log appended as plain text, so the
                     // prefix needs its own trailing separator. A null prefix gives just Log,
                     // relative to the current directory. If this call creates the folder, the log
@@ -333,7 +338,7 @@ namespace Video.Common.Helpers.Impls
                 return output;
             }
 
-            output = p.StandardError.ReadToEnd();
+            output = File.ReadAllText(logFile, p.StandardError.CurrentEncoding);
 
             return output;
         }

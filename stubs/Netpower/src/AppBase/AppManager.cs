@@ -1,8 +1,10 @@
 // Stand-in for the maker's app framework (Netpower.AppBase): the application hub that holds the
 // account, payment, data, analytics and AB-test services. Sign-in and billing are not rebuilt:
-// nobody is logged in and nothing is paid. AB roles come from the local store (control group "A").
+// nobody is logged in and nothing is paid. AB roles come from a stable hash of the machine and test name.
 using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
 using Netpower.AppBase.Account;
@@ -42,7 +44,7 @@ namespace Netpower.AppBase
             return Task.CompletedTask;
         }
 
-        /// <summary>AB 配置初始化：替身的分组来自本地存储，不下载配置</summary>
+        /// <summary>AB 配置初始化：替身按本机分组，不下载配置</summary>
         public Task InitABTestAsync()
         {
             return Task.CompletedTask;
@@ -111,13 +113,17 @@ namespace Netpower.AppBase
         public string DownloadUrl { get; set; }
     }
 
-    /// <summary>AB 分组：读本地存储中的 "ABTest_&lt;试验名&gt;"，未设置时为对照组 "A"</summary>
+    /// <summary>AB 分组：如 AB 服务一样，按本机名与试验名的稳定散列（MD5）把每台设备分到 "A" 或 "B"，不留用户可改的记录</summary>
     public class ABTestManager
     {
+        /// <summary>指定的分组（试验名 → 组），只由测试代码写入</summary>
+        private readonly Dictionary<string, string> roles = new Dictionary<string, string>();
+
         public bool IsRole(string testName, string group)
         {
-            var store = AppManager.Current.DataManager.LocalStore;
-            var role = store.Has("ABTest_" + testName) ? store.Get<string>("ABTest_" + testName) : "A";
+            if (!roles.TryGetValue(testName, out var role))
+                using (var md5 = MD5.Create())
+                    role = md5.ComputeHash(Encoding.UTF8.GetBytes(Environment.MachineName + testName))[0] % 2 == 0 ? "A" : "B";
             return role == group;
         }
     }

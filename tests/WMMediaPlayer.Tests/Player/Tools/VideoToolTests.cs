@@ -46,7 +46,7 @@ namespace WMMediaPlayer.Tests.Player.Tools
         [Fact]
         public void CompressCommandReencodesToH264()
         {
-            var input = TestPaths.MakeVideo(dir, "in.mp4", 2);
+            var input = TestPaths.MakeVideo(dir, "in put.mp4", 2);
             var states = RunBlocking(Function.ReturnToCompressFFmepgCMD(input, Out("c.mp4"), "28", "128k"));
 
             Assert.Equal(new[] { VideoFFmepgConvert.Executed }, states);
