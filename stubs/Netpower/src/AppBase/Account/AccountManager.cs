@@ -1,8 +1,8 @@
-// Stand-in for the maker's sign-in service (Netpower.AppBase.Account): providers can be registered
-// and selected, but no login server is reached: nobody is logged in, every login answers false and
-// Account.User is an anonymous non-VIP user. Events are raised with the manager as sender.
+// Stand-in for the maker's sign-in service (Netpower.AppBase.Account): registering or selecting a
+// login provider changes nothing, as no login server is reached: nobody is logged in, every login
+// answers false and Account.User is an anonymous non-VIP user. Events are raised with the manager
+// as sender.
 using System;
-using System.Collections.Generic;
 using System.Threading.Tasks;
 using Netpower.Models.App;
 
@@ -24,11 +24,6 @@ namespace Netpower.AppBase.Account
 
     public class AccountManager : IAccountManager
     {
-        private readonly HashSet<string> providers = new HashSet<string>();
-
-        /// <summary>当前选中的登录方式；只能选已注册的</summary>
-        private string provider;
-
         public bool IsLogin => LoginState == LoginState.LoggedIn;
         public User User { get; private set; } = new User();
         public LoginState LoginState { get; private set; } = LoginState.LoggedOut;
@@ -37,12 +32,10 @@ namespace Netpower.AppBase.Account
         public event EventHandler UserChanged;
         public event EventHandler<UserChangingEventArgs> UserChanging;
 
-        internal void Register(string provider) => providers.Add(provider);
+        /// <summary>注册、选用登录方式：替身不连登录服务，无须记录</summary>
+        internal void Register(string provider) { }
 
-        internal void Use(string name)
-        {
-            if (providers.Contains(name)) provider = name;
-        }
+        internal void Use(string name) { }
 
         /// <summary>登录服务不可用：不登录，返回 false</summary>
         public Task<bool> LoginAsync() => Task.FromResult(false);

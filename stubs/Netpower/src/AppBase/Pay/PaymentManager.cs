@@ -11,14 +11,14 @@ namespace Netpower.AppBase.Pay
 {
     public class PaymentManager
     {
-        private readonly HashSet<string> pays = new HashSet<string>();
         private readonly Dictionary<Type, Type> goodsWindows = new Dictionary<Type, Type>();
 
         public event EventHandler<GoodsWindowLoadEventArgs> GoodsWindowLoading;
         public event EventHandler<GoodsWindowLoadEventArgs> GoodsWindowLoaded;
         public event EventHandler<GoodsWindowClosedEventArgs> GoodsWindowClosed;
 
-        internal void RegisterPay(string pay) => pays.Add(pay);
+        /// <summary>注册支付方式：替身不能支付，无须记录</summary>
+        internal void RegisterPay(string pay) { }
 
         /// <summary>扫码支付结果轮询：替身没有订单可查</summary>
         public void AutoQueryQrcodePayState()
