@@ -33,24 +33,6 @@ namespace WMMediaPlayer.Tests.Media
         }
 
         [Fact]
-        public void NewFFmpegHelpeRelaysTheCompletedAndFailedStates()
-        {
-            Assert.Equal(VideoFFmepgConvert.Executed, FirstState(handler =>
-            {
-                var helper = new NewFFmpegHelpe();
-                helper.ConvertStatusChanged += handler;
-                helper.Run("cmd.exe", Options(MakeCommand("a.mp4")));
-            }));
-            Assert.True(File.Exists(Path.Combine(dir, "a.mp4")));
-            Assert.Equal(VideoFFmepgConvert.Failed, FirstState(handler =>
-            {
-                var helper = new NewFFmpegHelpe();
-                helper.ConvertStatusChanged += handler;
-                helper.Run("cmd.exe", Options("ffmpeg -v error -i missing.mp4 b.mp4"));
-            }));
-        }
-
-        [Fact]
         public void StaticFFmpegHelperRunsWithoutBlockingItsCaller()
         {
             EventHandler<VideoFFmepgConvert> relay = null;

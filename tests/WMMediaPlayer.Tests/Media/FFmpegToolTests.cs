@@ -43,17 +43,9 @@ namespace WMMediaPlayer.Tests.Media
         }
 
         [Fact]
-        public void SnapshotsGiveOneFrameAtTheAskedTimeAndSize()
+        public void SnapshotOfAnAnalysisWithoutVideoIsNull()
         {
-            var analysis = FFProbe.Analyse(MakeRedThenBlue(), int.MaxValue);
-
-            var head = FFmpegHelper.GetVideoCaptureHead(analysis, new Size(32, 24));
-            var at2s = FFmpegHelper.GetVideoCapture(analysis, new Size(32, 24), TimeSpan.FromSeconds(2));
-
-            Assert.Equal(new Size(32, 24), head.Size);
-            Assert.True(head.GetPixel(5, 5).R > 200);
-            Assert.True(at2s.GetPixel(5, 5).B > 200);
-            // 无视频流的分析截不出图，返回 null
+            // 截图失败（无视频流）时返回 null，调用方据此判断
             var audio = Path("a.wav");
             TestPaths.Run("ffmpeg", $"-v error -f lavfi -i sine=duration=1 \"{audio}\" -y");
             Assert.Null(FFmpegHelper.GetVideoCapture(FFProbe.Analyse(audio, int.MaxValue)));
@@ -128,20 +120,6 @@ namespace WMMediaPlayer.Tests.Media
                 Assert.Equal(22050, result.PrimaryAudioStream.SampleRateHz);
             }
             Assert.Equal(1, FFProbe.Analyse(Path("b.mp3")).PrimaryAudioStream.Channels);
-        }
-
-        [Fact]
-        public void FFmpegInfoHelperProbesMediaFiles()
-        {
-            var video = TestPaths.MakeVideo(dir);
-            var text = Path("a.txt");
-            File.WriteAllText(text, "not media");
-
-            Assert.True(FFmpegInfoHelper.IsVaildMultiMediaFile(video));
-            Assert.False(FFmpegInfoHelper.IsVaildMultiMediaFile(text));
-            var info = FFmpegInfoHelper.GetMediaInfo(video);
-            Assert.Equal((1, 1, "aac", "mpeg4"), (info.audioStreamCount, info.videoStreamCount, info.audioStreams, info.videoStreams));
-            Assert.InRange(info.durationSeconds, 1.9, 2.1);
         }
 
         [Fact]

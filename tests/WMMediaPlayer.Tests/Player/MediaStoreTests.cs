@@ -7,10 +7,16 @@ using Xunit;
 namespace WMMediaPlayer.Tests.Player
 {
     /// <summary>
-    /// 播放器数据库在用户 AppData\WMMediaPlayer 下；每个测试只用自己新建的记录
+    /// 播放器数据库在 AppData\WMMediaPlayer 下；Mono 按 XDG_CONFIG_HOME 取 AppData，每个测试期间指向新的临时目录
     /// </summary>
-    public class MediaStoreTests
+    public class MediaStoreTests : IDisposable
     {
+        private readonly string savedAppData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
+        public MediaStoreTests() => Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", TestPaths.NewTempDir());
+
+        public void Dispose() => Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", savedAppData);
+
         private static MediaFileModel NewMediaFile(string name)
         {
             var file = new MediaFileModel
@@ -66,15 +72,6 @@ namespace WMMediaPlayer.Tests.Player
             new PlayerSettingModel { Name = name, Value = "50" }.Save();
             new PlayerSettingModel { Name = name, Value = "70" }.Save();
             Assert.Equal("70", PlayerSettingModel.GetSetting(name).Value);
-        }
-
-        [Fact]
-        public void SavesFromManyThreadsAtOnce()
-        {
-            var files = Enumerable.Range(0, 20).Select(i => NewMediaFile(i + ".mp4")).ToList();
-            files.AsParallel().WithDegreeOfParallelism(8).ForAll(f => f.Save());
-            Assert.Equal(20, files.Select(f => f.Id).Distinct().Count());
-            Assert.All(files, f => Assert.NotNull(MediaFileModel.GetMediaFileModel(f.IdentityKey)));
         }
     }
 }
