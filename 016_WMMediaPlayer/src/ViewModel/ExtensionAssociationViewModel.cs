@@ -270,8 +270,9 @@ namespace WMMediaPlayer.ViewModel
             AccountConfig.AssociativeProtect = AssociativeProtect ? "1" : "0";
             //记录1,0,1,0,1之类的选中状态
             ValueBase.ExtensionBits = ConverterBoolArrayToString(_ext.Select(v => v.IsChecked).ToArray());
-            // 用 RegisterEditor 关联所选格式
+            // 用 RegisterEditor 关联所选格式，并取消未选格式的关联
             FileAssociation(true, _extArray);
+            FileAssociation(false, _ext.Where(v => !v.IsChecked).Select(v => v.ExtensionName).ToArray());
         }
 
         /// <summary>

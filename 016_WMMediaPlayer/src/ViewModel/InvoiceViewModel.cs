@@ -3,6 +3,8 @@ using GalaSoft.MvvmLight.Command;
 using HandyControl.Controls;
 using HandyControl.Data;
 using HandyControl.Tools.Extension;
+using Netpower.AppBase;
+using Netpower.AppBase.Invoice;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
@@ -13,6 +15,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using WMMediaPlayer.Control;
+using WMMediaPlayer.Pay.EntityClass;
 using WMMediaPlayer.Util;
 using WMMediaPlayer.View.Component.Dialog;
 using Window = System.Windows.Window;
@@ -320,8 +323,27 @@ namespace WMMediaPlayer.ViewModel
             }).GetResultAsync<bool>();
         }
 
+        /// <summary>
+        /// 提交发票申请：按各字段的校验规则检查，首个错误以提示显示；通过后交给发票服务并显示其答复，
+        /// 成功的答复带 PDF 下载地址和二维码
+        /// </summary>
         async void Submit()
         {
+            var results = new List<ValidationResult>();
+            if (!Validator.TryValidateObject(this, new ValidationContext(this, null, null), results, true))
+            {
+                await ShowTipText(results[0].ErrorMessage);
+                return;
+            }
+            IsLoading = true;
+            var answer = await AppManager.Current.Invoice.ApplyInvoiceAsync(new InvoiceInfo { PhoneNumber = PhoneNumber, OrderNo = OrderNo, InvoiceTitle = InvoiceTitle, Duty = Duty, Address = Address, BankName = BankName, BankAccount = BankAccount, Email = Email, Remarks = Remarks });
+            if (answer.IsSuccess)
+            {
+                DownloadPdfUrl = answer.PdfUrl;
+                QrCode = ImageSourceHelper.Base64ToImageSource(answer.QrCode);
+                IsOpenSucceedInfo = true;
+            }
+            await ShowTipText(answer.Message);
         }
     }
 }

@@ -1,12 +1,14 @@
 // Stand-in for the maker's app framework (Netpower.AppBase): the application hub that holds the
-// account, payment, data, analytics and AB-test services. Sign-in and billing are not rebuilt:
-// nobody is logged in and nothing is paid. AB roles come from the local store (control group "A").
+// account, payment, invoice, data, analytics and AB-test services. Sign-in, billing and invoices
+// are not rebuilt: nobody is logged in, nothing is paid, no invoice is issued. AB roles come from
+// the local store (control group "A").
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows;
 using Netpower.AppBase.Account;
 using Netpower.AppBase.Data;
+using Netpower.AppBase.Invoice;
 using Netpower.AppBase.Pay;
 using Netpower.AppPlugs.Models;
 using Netpower.Models.App;
@@ -24,6 +26,8 @@ namespace Netpower.AppBase
         public PaymentManager Payment => Ioc.GetOrAdd(() => new PaymentManager());
 
         public DataManager DataManager => Ioc.GetOrAdd(() => new DataManager());
+
+        public InvoiceManager Invoice => Ioc.GetOrAdd(() => new InvoiceManager());
 
         public AnalysisManager Analysis { get; } = new AnalysisManager();
 
