@@ -85,6 +85,9 @@ namespace WMMediaPlayer.Tests.Media
         {
             var input = Path("long.mp4");
             TestPaths.Run("ffmpeg", $"-v error -f lavfi -i testsrc=size=320x240:rate=25:duration=60 -c:v mpeg4 -q:v 31 \"{input}\" -y");
+            // Mono 的终结器会关闭早先进程流的文件描述符编号，若该编号已被新 ffmpeg 的 stdin 复用，发 "q" 即失败：先收尽旧流
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             var started = new TaskCompletionSource<bool>();
             Action<TimeSpan> onProgress = t => started.TrySetResult(true);
             FFmpegHelper.OnProcessChanged += onProgress;
