@@ -3,9 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using FFmpegCurrent.Enum;
 using FormatFactoryModel;
-using Video.Common.Helpers;
 
 namespace WMMediaPlayer
 {
@@ -20,11 +21,6 @@ namespace WMMediaPlayer
         /// 转换状态发生改变（共用的静态事件）
         /// </summary>
         public static event EventHandler<VideoFFmepgConvert> ConvertStatusChanged;
-
-        static VideoConvertGIFFunction()
-        {
-            FFmpegCurrent.FFmpegHelper.ConvertStatusChanged += (s, e) => ConvertStatusChanged?.Invoke(s, e);
-        }
 
         /// <summary>
         /// FFmpeg 程序：程序目录下的 ffmpeg.exe，没有时用 PATH 中的 ffmpeg
@@ -41,31 +37,34 @@ namespace WMMediaPlayer
         static string Quote(string path) => "\"" + path + "\"";
 
         /// <summary>
-        /// 视频转换（不阻塞调用方，结果由 ConvertStatusChanged 通知）
+        /// 输出容器能装 H.264/AAC 时用 libx264/aac 编码；其余容器（webm、ogg、gif、dv、mxf、aif、rm……）不指定编码器，由 ffmpeg 选该容器的默认编码器，写不出的文件照常报失败
+        /// </summary>
+        static string Encoders(string output) => Regex.IsMatch(output, @"\.(mp4|m4v|mov|mkv|avi|flv|f4v|ts|wmv)$", RegexOptions.IgnoreCase) ? " -c:v libx264 -c:a aac" : "";
+
+        /// <summary>
+        /// 视频转换（不阻塞调用方，结果由 ConvertStatusChanged 通知）；返回运行它的 NewClassVideo，取消时由它中止
         /// </summary>
         /// <param name="cmd">完整的 FFmpeg 命令行</param>
         /// <param name="valueTime">允许超时的最大时长（秒）</param>
-        public void VideoFormatConvert(string cmd, double valueTime)
+        public NewClassVideo VideoFormatConvert(string cmd, double valueTime)
         {
-            FFmpegCurrent.FFmpegHelper.Run("cmd.exe", new ExecuteOptions
-            {
-                Arguments = cmd,
-                ValueTime = valueTime,
-                Process = new System.Diagnostics.Process(),
-            });
+            var video = new NewClassVideo();
+            video.ConvertStatusChanged += (s, e) => ConvertStatusChanged?.Invoke(s, e);
+            Task.Run(() => video.NewVideoFormatConvert(cmd, valueTime));
+            return video;
         }
 
         /// <summary>
-        /// 视频压缩：libx264 按 CRF 压缩，给出比特率时作为码率上限，音频转为 AAC
+        /// 视频压缩：按 CRF 压缩（编码器按输出容器，见 Encoders），给出比特率时作为码率上限（libx264 仍按 CRF，VP9 等要有 -b:v 才能设上限）
         /// </summary>
         public string ReturnToCompressFFmepgCMD(string input, string output, string proportion, string bitrate)
         {
-            var cmd = new StringBuilder($"{FFmpegPath} -y -i {Quote(input)} -c:v libx264 -crf {proportion}");
+            var cmd = new StringBuilder($"{FFmpegPath} -y -i {Quote(input)}{Encoders(output)} -crf {proportion}");
             if (!string.IsNullOrWhiteSpace(bitrate))
             {
-                cmd.Append($" -maxrate {bitrate} -bufsize {bitrate}");
+                cmd.Append($" -b:v {bitrate} -maxrate {bitrate} -bufsize {bitrate}");
             }
-            cmd.Append($" -c:a aac {Quote(output)}");
+            cmd.Append($" {Quote(output)}");
             return cmd.ToString();
         }
 
@@ -85,14 +84,14 @@ namespace WMMediaPlayer
                 {
                     cmd.Append($" -vf scale={frameRatio}");
                 }
-                cmd.Append($" -c:v libx264 -crf {compress} -c:a aac");
+                cmd.Append($"{Encoders(output)} -crf {compress}");
             }
             cmd.Append($" {Quote(output)}");
             return cmd.ToString();
         }
 
         /// <summary>
-        /// 视频合并：各片段缩放到同一尺寸与帧率后依次拼接，保留各片段的音频
+        /// 视频合并：各片段缩放到同一尺寸与帧率后依次拼接，保留各片段的音频（没有音频的片段为静音）
         /// </summary>
         public string ReturnToMergeFFmepgCMD(List<MediaInfo> videos, string output, string proportion, string resolution, string frameRate)
         {
@@ -109,15 +108,16 @@ namespace WMMediaPlayer
                 return "";
             }
             audios = audios ?? new List<MediaInfo>();
-            // 没有外加音频时，只有每个片段都有音频才能连同音频一起拼接
-            bool clipAudio = audios.Count == 0 && videos.All(v => !string.IsNullOrEmpty(v.AudioDecodeFormat));
-            return ReturnToMergeFFmepgCMD(videos.Select(v => v.FileSourcePath).ToList(), clipAudio, audios.Select(a => a.FileSourcePath).ToList(), output, proportion, resolution, frameRate);
+            // 没有外加音频时，有片段有音频就连同音频一起拼接，没有音频的片段以同长的静音补上
+            bool clipAudio = audios.Count == 0 && videos.Any(v => !string.IsNullOrEmpty(v.AudioDecodeFormat));
+            var silences = Enumerable.Range(0, videos.Count).Where(i => string.IsNullOrEmpty(videos[i].AudioDecodeFormat)).ToDictionary(i => i, i => videos[i].MediaDuration);
+            return ReturnToMergeFFmepgCMD(videos.Select(v => v.FileSourcePath).ToList(), clipAudio, audios.Select(a => a.FileSourcePath).ToList(), output, proportion, resolution, frameRate, silences);
         }
 
         /// <summary>
-        /// 合并命令：clipAudio 为真时连同各片段的音频拼接；有 audios 时音频换成它们的拼接
+        /// 合并命令：clipAudio 为真时连同各片段的音频拼接，silences 中的片段（序号 → 时长）没有音频，以静音代替；有 audios 时音频换成它们的拼接
         /// </summary>
-        public string ReturnToMergeFFmepgCMD(List<string> videos, bool clipAudio, List<string> audios, string output, string proportion, string resolution, string frameRate)
+        public string ReturnToMergeFFmepgCMD(List<string> videos, bool clipAudio, List<string> audios, string output, string proportion, string resolution, string frameRate, Dictionary<int, TimeSpan> silences = null)
         {
             if (videos.Count == 0 || string.IsNullOrWhiteSpace(resolution))
             {
@@ -136,7 +136,7 @@ namespace WMMediaPlayer
                 joined.Append($"[v{i}]");
                 if (clipAudio)
                 {
-                    filter.Append($"[{i}:a]aresample=44100,aformat=channel_layouts=stereo[a{i}];");
+                    filter.Append(silences != null && silences.ContainsKey(i) ? $"anullsrc=d={(long)silences[i].TotalMilliseconds}ms[a{i}];" : $"[{i}:a]aresample=44100,aformat=channel_layouts=stereo[a{i}];");
                     joined.Append($"[a{i}]");
                 }
             }
@@ -155,13 +155,13 @@ namespace WMMediaPlayer
                 filter.Append($"concat=n={audios.Count}:v=0:a=1[a]");
             }
             cmd.Append($" -filter_complex \"{filter}\" -map \"[v]\"");
-            cmd.Append(clipAudio || audios.Count > 0 ? " -map \"[a]\" -c:a aac" : " -an");
+            cmd.Append(clipAudio || audios.Count > 0 ? " -map \"[a]\"" : " -an");
             if (audios.Count > 0)
             {
                 // 滤镜输出的音频要靠 +shortest 才能截到视频长度
                 cmd.Append(" -shortest -fflags +shortest -max_interleave_delta 100M");
             }
-            cmd.Append($" -c:v libx264 -crf {proportion} -r {frameRate} {Quote(output)}");
+            cmd.Append($"{Encoders(output)} -crf {proportion} -r {frameRate} {Quote(output)}");
             return cmd.ToString();
         }
 
@@ -170,7 +170,7 @@ namespace WMMediaPlayer
         /// </summary>
         public string ReturnToDenoiseFFmepgCMD(string input, string output)
         {
-            return $"{FFmpegPath} -y -i {Quote(input)} -vf hqdn3d -af afftdn -c:v libx264 -c:a aac {Quote(output)}";
+            return $"{FFmpegPath} -y -i {Quote(input)} -vf hqdn3d -af afftdn{Encoders(output)} {Quote(output)}";
         }
     }
 }

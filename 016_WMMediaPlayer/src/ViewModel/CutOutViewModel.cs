@@ -493,9 +493,9 @@ namespace WMMediaPlayer.ViewModel
 							ret.PreviewImg = BitmapTool.ToBitmapImage(ret.Preview);
 							VideoInfos.Add(ret);
 							VideoInfos.Remove(mediaInfo);
-							SelectedVideoInfo = VideoInfos[0];
 							Media = new MediaElement();
 							Media.Open(new Uri(VideoInfos[0].FileSourcePath));
+							SelectedVideoInfo = VideoInfos[0];
 							SetDataTimeValue();
 						});
 					}
@@ -695,7 +695,7 @@ namespace WMMediaPlayer.ViewModel
 						// Not awaited, so encoding starts while the progress dialog is showing.
 						Dialog.Show(new View.Transition.LoadView(this), "ToolCabinetMain").GetResultAsync<bool>();
 
-						VideoConvertGIFFunction.Instance.VideoFormatConvert(strCmd, 180);
+						videoIdle.mNewClassVideo = VideoConvertGIFFunction.Instance.VideoFormatConvert(strCmd, 180);
 					}
 					catch (Exception)
 					{

@@ -480,9 +480,17 @@ namespace WMMediaPlayer.ViewModel
                 IsSuccess = false;
                 MigrationText = GetXamlResources.GetXamlString("Key107");
                 ButtonText = GetXamlResources.GetXamlString("Cancel");
+                // With no clips there is no command, so the merge stops here with the failure
+                // message before the first clip is read.
+                if (VideoInfos.Count == 0)
+                {
+                    await Dialog.Show(new UserTipText(), "ToolCabinetMain").Initialize<UserTipTextViewModel>(v =>
+                    {
+                        v.TextTip = GetXamlResources.GetXamlString("Key108");
+                    }).GetResultAsync<bool>();
+                    return;
+                }
                 NewClassVideo mNewClassVideo = new NewClassVideo();
-                // Needs at least one clip: with an empty list this index throws, and the outer
-                // catch ends the method without a message.
                 SelectedVideoInfo = VideoInfos[0];
                 SelectedVideoInfo.mNewClassVideo = mNewClassVideo;
                 string outFileName = ExportCustomPath;
@@ -518,17 +526,6 @@ namespace WMMediaPlayer.ViewModel
                 {
                     cmdString = VideoConvertGIFFunction.Instance.ReturnToMergeFFmepgCMD(VideoInfos.ToList(), outFileName, pro, Resolutions, "30");
                 }
-                // An empty command means the builder could not produce one, so the merge stops
-                // here with the failure message.
-                if (string.IsNullOrEmpty(cmdString))
-                {
-                    await Dialog.Show(new UserTipText(), "ToolCabinetMain").Initialize<UserTipTextViewModel>(v =>
-                    {
-                        v.TextTip = GetXamlResources.GetXamlString("Key108");
-                    }).GetResultAsync<bool>();
-                    return;
-                }
-
                 SelectedVideoInfo.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Executing;
                 SelectedVideoInfo.StartProgress();
                 AnalysisReportHelper.Report_FileFormat("视频合并");

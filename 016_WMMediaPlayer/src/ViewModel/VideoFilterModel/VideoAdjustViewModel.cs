@@ -293,7 +293,6 @@ namespace WMMediaPlayer.ViewModel.VideoFilterModel
             // leaving colour alone.
             if (Options == null) { return string.Empty; }
             var filter = $"eq=";
-            if (IsOperateSlider()) { return string.Empty; }
             if (LuminanceValue != 0)
             {
                 filter += $"brightness={LuminanceValue.ToString("f3")}:";
@@ -380,7 +379,7 @@ namespace WMMediaPlayer.ViewModel.VideoFilterModel
             }
             var filter = JointFfmpageMethod();
             var angle = await SetOptionsTranspose();
-            if (!string.IsNullOrEmpty(filter))
+            if (!IsOperateSlider())
             {
                 filter = $"{angle},{filter}";
             }
@@ -446,7 +445,7 @@ namespace WMMediaPlayer.ViewModel.VideoFilterModel
             }
             var filter = JointFfmpageMethod();
             var angle = await SetOptionsTranspose();
-            if (!string.IsNullOrEmpty(filter))
+            if (!IsOperateSlider())
             {
                 filter = $"{angle},{filter}";
             }

@@ -55,6 +55,13 @@ namespace WMMediaPlayer.Tests.Player.Tools
             Assert.Equal(160, width);
             Assert.True(audio);
             Assert.InRange(duration, 1.8, 2.3);
+
+            // 原格式为 webm：不用 libx264/aac，由 ffmpeg 选 webm 的默认编码器（VP9/Opus）
+            var webm = Out("in.webm");
+            TestPaths.Run("ffmpeg", $"-v error -i \"{input}\" \"{webm}\" -y");
+            Assert.Equal(new[] { VideoFFmepgConvert.Executed }, RunBlocking(Function.ReturnToCompressFFmepgCMD(webm, Out("c.webm"), "28", "128k")));
+            var (_, webmCodec, _, webmAudio) = Probe(Out("c.webm"));
+            Assert.Equal(("vp9", true), (webmCodec, webmAudio));
         }
 
         [Fact]
@@ -100,7 +107,15 @@ namespace WMMediaPlayer.Tests.Player.Tools
             Assert.Equal((80, true), (smallWidth, songAudio));
             Assert.InRange(withSong, 2.8, 3.3);
 
-            // 没有片段时没有命令，界面据此提示 Key108
+            // 无声的 webm 片段在前：其余片段的声音保留，无声片段补静音；输出沿用 webm，编码器由 ffmpeg 按容器选
+            var silent = Out("silent.webm");
+            TestPaths.Run("ffmpeg", $"-v error -f lavfi -i testsrc=size=160x120:rate=10:duration=1 \"{silent}\" -y");
+            Assert.Equal(new[] { VideoFFmepgConvert.Executed }, RunBlocking(Function.ReturnToMergeFFmepgCMD(new List<string> { silent, a }, true, new List<string>(), Out("mixed.webm"), "30", "160:120", "30", new Dictionary<int, TimeSpan> { [0] = TimeSpan.FromSeconds(1) })));
+            var (mixed, mixedCodec, _, mixedAudio) = Probe(Out("mixed.webm"));
+            Assert.Equal(("vp9", true), (mixedCodec, mixedAudio));
+            Assert.InRange(mixed, 2.8, 3.3);
+
+            // 没有片段时没有命令（合并界面在拼命令前就按片段数提示 Key108）
             Assert.Equal("", Function.ReturnToMergeFFmepgCMD(new List<string>(), false, new List<string>(), Out("x.mp4"), "18", "160:120", "30"));
         }
 
