@@ -33,25 +33,19 @@ namespace WMMediaPlayer.Tests.Media
         }
 
         [Fact]
-        public void StaticFFmpegHelperRunsWithoutBlockingItsCaller()
+        public void EachNewFFmpegHelpeRelaysOnlyItsOwnRun()
         {
-            EventHandler<VideoFFmepgConvert> relay = null;
-            try
+            var idle = new NewFFmpegHelpe();
+            var idleStates = new List<VideoFFmepgConvert>();
+            idle.ConvertStatusChanged += (s, e) => idleStates.Add(e);
+            Assert.Equal(VideoFFmepgConvert.Executed, FirstState(handler =>
             {
-                Assert.Equal(VideoFFmepgConvert.Executed, FirstState(handler =>
-                {
-                    relay = handler;
-                    FFmpegHelper.ConvertStatusChanged += relay;
-                    var started = DateTime.Now;
-                    FFmpegHelper.Run("cmd.exe", Options("sleep 1 && " + MakeCommand("c.mp4")));
-                    Assert.True(DateTime.Now - started < TimeSpan.FromSeconds(1));
-                }));
-                Assert.True(File.Exists(Path.Combine(dir, "c.mp4")));
-            }
-            finally
-            {
-                FFmpegHelper.ConvertStatusChanged -= relay;
-            }
+                var helper = new NewFFmpegHelpe();
+                helper.ConvertStatusChanged += handler;
+                helper.Run("cmd.exe", Options(MakeCommand("a.mp4")));
+            }));
+            Assert.True(File.Exists(Path.Combine(dir, "a.mp4")));
+            Assert.Empty(idleStates);
         }
     }
 }

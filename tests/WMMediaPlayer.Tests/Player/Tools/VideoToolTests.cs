@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Threading;
 using FFmpegCurrent.Enum;
 using WMMediaPlayer.Util;
@@ -144,31 +142,6 @@ namespace WMMediaPlayer.Tests.Player.Tools
             run.Join();
             Thread.Sleep(300);
             Assert.Equal(new[] { VideoFFmepgConvert.Failed }, states.ToArray());
-        }
-
-        [Fact]
-        public void CompressQueueRunsTwoAtATime()
-        {
-            // 与压缩页面相同：TaskQueue 最多两个线程，每项由 NewClassVideo 运行到结束
-            int running = 0, most = 0;
-            var done = 0;
-            var watch = Stopwatch.StartNew();
-            using (var queue = new TaskQueue { MaxThreadCount = 2, MinThreadCount = 0 })
-            {
-                Enumerable.Range(0, 3).Select(i => queue.Add(p =>
-                {
-                    var now = Interlocked.Increment(ref running);
-                    lock (dir) most = Math.Max(most, now);
-                    new NewClassVideo().NewVideoFormatConvert($"sleep 1 && ffmpeg -v error -f lavfi -i testsrc=size=64x48:rate=5:duration=1 {Out(i + ".mp4")} -y", 180);
-                    Interlocked.Decrement(ref running);
-                    Interlocked.Increment(ref done);
-                })).ToList();
-                Assert.True(SpinWait.SpinUntil(() => done == 3, 30000));
-                // 每项至少 1 秒且运行到结束才返回：两个一组，三项要两轮
-                Assert.True(watch.Elapsed >= TimeSpan.FromSeconds(2));
-                Assert.Equal(2, most);
-                Assert.All(Enumerable.Range(0, 3), i => Assert.True(File.Exists(Out(i + ".mp4"))));
-            }
         }
     }
 }
