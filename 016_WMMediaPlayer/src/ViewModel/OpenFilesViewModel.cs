@@ -78,7 +78,29 @@ namespace WMMediaPlayer.ViewModel
         public async void OpenUrlCommandHandler()
         {
             AnalysisReportHelper.Report_OpenFile("打开URL");
-            await OpenUrlMethod();
+            string result = await HandyControl.Controls.Dialog.Show(new OpenUrlDialog(), "Main")
+                           .GetResultAsync<string>();
+
+            // An empty or null result ends the handler without any message.
+            if (!string.IsNullOrEmpty(result))
+            {
+                // The check runs synchronously, so the caller waits up to 5000 ms for the server.
+                if ((GetWebStatusCode(result.ToString(), 5000)))
+                {
+                    mediaFileList.AddMediaFile(new MediaFileModel() { Path = result.ToString(), IsNetworkUrl = true }); //使用类型初始化器
+                }
+                else
+                {
+                    bool dd = await HandyControl.Controls.Dialog.Show(new UserTipText2(), "Main")
+                          .Initialize<UserTipTextViewModel>(v =>
+                          {
+                              // A missing resource shows an empty tip rather than null.
+                              v.TextTip = GetXamlResources.GetXamlString("LinkIsInvalid") ?? "";
+                              v.TextType = true;
+                          })
+                          .GetResultAsync<bool>();
+                }
+            }
         }
 
         /// <summary>

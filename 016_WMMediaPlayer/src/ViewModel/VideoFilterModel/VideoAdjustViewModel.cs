@@ -381,7 +381,7 @@ namespace WMMediaPlayer.ViewModel.VideoFilterModel
             var angle = await SetOptionsTranspose();
             if (!IsOperateSlider())
             {
-                filter = $"{angle},{filter}";
+                filter = string.IsNullOrEmpty(angle) ? filter : $"{angle},{filter}";
             }
             else
             {
@@ -447,7 +447,7 @@ namespace WMMediaPlayer.ViewModel.VideoFilterModel
             var angle = await SetOptionsTranspose();
             if (!IsOperateSlider())
             {
-                filter = $"{angle},{filter}";
+                filter = string.IsNullOrEmpty(angle) ? filter : $"{angle},{filter}";
             }
             else
             {
