@@ -83,18 +83,17 @@ namespace WMMediaPlayer.Tests.Media
         [Fact]
         public async Task CloseAppStopsARunningConversion()
         {
+            // 1 秒的片段复制循环成 10 分钟：生成只需复制，转码却要数秒，取消时仍在运行
             var input = Path("long.mp4");
-            TestPaths.Run("ffmpeg", $"-v error -f lavfi -i testsrc=size=320x240:rate=25:duration=60 -c:v mpeg4 -q:v 31 \"{input}\" -y");
-            // Mono 的终结器会关闭早先进程流的文件描述符编号，若该编号已被新 ffmpeg 的 stdin 复用，发 "q" 即失败：先收尽旧流
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
+            TestPaths.Run("ffmpeg", $"-v error -stream_loop -1 -i \"{TestPaths.MakeVideo(dir, "short.mp4", 1)}\" -t 600 -c copy \"{input}\" -y");
             var started = new TaskCompletionSource<bool>();
             Action<TimeSpan> onProgress = t => started.TrySetResult(true);
             FFmpegHelper.OnProcessChanged += onProgress;
             try
             {
                 var task = FFmpegHelper.ConvertToVideoFormat(input, Path("long.mkv"), "matroska", "libx264", null, null, null, null);
-                Assert.Same(started.Task, await Task.WhenAny(started.Task, Task.Delay(30000)));
+                // 在报告进度的线程上接着走：Mono 的线程池被 ffmpeg 的读流和等待占满，排队的续延常要等到转码结束
+                Assert.Same(started.Task, await Task.WhenAny(started.Task, Task.Delay(30000)).ConfigureAwait(false));
 
                 FFmpegHelper.CloseApp();
 
