@@ -16,7 +16,7 @@ namespace ABTestMangage
             {
                 if (!File.Exists(path))
                 {
-                    Directory.CreateDirectory(Path.GetDirectoryName(path));
+                    Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
                     using (var myWebClient = new WebClientPro(5000) { Encoding = System.Text.Encoding.UTF8 })
                     {
                         myWebClient.DownloadFile(new Uri(url), path);

@@ -165,9 +165,9 @@ namespace RegisterEditor
         /// </summary>
         private static void DeleteUserChoiceKey(RegistryKey extensionKey)
         {
-            // ChangePermissions is requested so the access rules can be rewritten even when the
-            // key denies ordinary writes. A missing key means nothing to remove.
-            using (RegistryKey userChoiceKey = extensionKey.OpenSubKey("UserChoice", RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.ChangePermissions))
+            // ReadPermissions and ChangePermissions are requested so the access rules can be read
+            // and rewritten even when the key denies ordinary writes. A missing key means nothing to remove.
+            using (RegistryKey userChoiceKey = extensionKey.OpenSubKey("UserChoice", RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.ChangePermissions | RegistryRights.ReadPermissions))
             {
                 if (userChoiceKey == null)
                 {
@@ -195,7 +195,7 @@ namespace RegisterEditor
         // Setting the extension association
         public static void SetFileAssociation(string fileExtension, bool isChecked, string filePath, string extensionIconPath)
         {
-            // Any exception, including a missing Software\Classes key, is swallowed. The caller
+            // Any exception, including a missing Software\Classes key, is printed. The caller
             // then carries on with the next extension.
             try
             {
@@ -247,8 +247,8 @@ namespace RegisterEditor
                                 {
                                     using (RegistryKey registryKey5 = registryKey4.CreateSubKey("command"))
                                     {
-                                        // Produces a command such as C:\P\WMMediaPlayer.exe "%1".
-                                        registryKey5.SetValue(null, filePath + " \"%1\"");
+                                        // Produces a command such as "C:\P\WMMediaPlayer.exe" "%1".
+                                        registryKey5.SetValue(null, "\"" + filePath + "\" \"%1\"");
                                     }
                                 }
                             }
@@ -294,8 +294,9 @@ namespace RegisterEditor
                 // zero.
                 SHChangeNotify(HChangeNotifyEventID.SHCNE_ASSOCCHANGED, HChangeNotifyFlags.SHCNF_IDLIST, IntPtr.Zero, IntPtr.Zero);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Console.WriteLine(fileExtension + " " + ex.Message);
             }
         }
 
@@ -334,7 +335,7 @@ namespace RegisterEditor
                         {
                             using (RegistryKey registryKey5 = registryKey4.CreateSubKey("command"))
                             {
-                                registryKey5.SetValue(null, appPath + " \"%1\"");
+                                registryKey5.SetValue(null, "\"" + appPath + "\" \"%1\"");
                                 // Returning inside the using blocks still disposes every open key.
                                 return;
                             }

@@ -25,11 +25,11 @@ namespace Scanner_OCR_Model
         }
 
         /// <summary>
-        /// With contextOwnsConnection set to false, disposing the context does not dispose the
+        /// With contextOwnsConnection set to true, disposing the context also disposes its
         /// SQLiteConnection.
         /// </summary>
         public SqliteDbContext()
-            : base(new System.Data.SQLite.SQLiteConnection(ConnectString), false)
+            : base(new System.Data.SQLite.SQLiteConnection(ConnectString), true)
         {
         }
         /// <summary>

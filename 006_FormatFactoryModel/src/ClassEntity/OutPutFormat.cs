@@ -110,8 +110,8 @@ namespace FormatFactoryModel.ClassEntity
         public override int GetHashCode()
         {
 
-            // Hashing needs a non-null Description.
-            return this.Description.GetHashCode();
+            // Hashed by Name, as Equals compares; Name must be non-null.
+            return this.Name.GetHashCode();
         }
     }
     /// <summary>
@@ -143,8 +143,8 @@ namespace FormatFactoryModel.ClassEntity
         public override int GetHashCode()
         {
 
-            // Description must be non-null to hash.
-            return this.Description.GetHashCode();
+            // Hashed by Name, as Equals compares; Name must be non-null.
+            return this.Name.GetHashCode();
         }
 
     }

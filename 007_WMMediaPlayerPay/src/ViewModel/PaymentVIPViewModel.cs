@@ -1,7 +1,8 @@
 /*
  * Shows the standard offer with a rotating recent-purchase notice. Its timer starts in the
  * constructor, and goods are relabelled by VipType the same way as in NewVipViewModel.
- * ChangePurchaseVipTip starts a background loop that rewrites PurchaseVipTip every five seconds.
+ * ChangePurchaseVipTip starts a background loop that rewrites PurchaseVipTip every five seconds
+ * until the window closes.
  * Closing stops the timer and, for a user who is not VIP, opens the detainment offer. A successful
  * login by a permanent VIP closes the stored window.
  */
@@ -72,12 +73,11 @@ namespace WMMediaPlayer.Pay.ViewModel
 
         public void ChangePurchaseVipTip()
         {
-            // The loop has no exit condition, so once started it keeps running on the thread pool
-            // for the life of the process. Calling this twice starts two loops writing the same
-            // property.
+            // The loop runs on the thread pool until CloseMethod stops the timer. Calling this twice
+            // starts two loops writing the same property.
             System.Threading.Tasks.Task.Run(async () =>
             {
-                while (true)
+                while (_dispatcherTimer.IsEnabled)
                 {
                     Random _random = new Random();
                     // Next's upper bound is exclusive, so the number ranges from 1000 to 9998, the

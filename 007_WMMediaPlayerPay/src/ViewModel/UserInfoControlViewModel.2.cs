@@ -290,6 +290,7 @@ namespace WMMediaPlayer.Pay.ViewModel
             // waits for it.
             Application.Current.Dispatcher.Invoke(() =>
             {
+                AppManager.Current.Account.UserChanged -= Account_UserChanged;
                 this.Result = false;
                 this.CloseAction?.Invoke();
             });

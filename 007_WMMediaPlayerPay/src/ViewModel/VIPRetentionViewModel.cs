@@ -138,12 +138,12 @@ namespace WMMediaPlayer.Pay.ViewModel
         /// </summary>
         void CountPay()
         {
-            // Requires UpdateGoods to have found both products first. All values are rounded to
-            // whole units by "f0", e.g. 29.9 becomes "30".
-            OriginalPrice = VIP_VipProduct.OrgPrice.ToString("f0");
-            PreferentialPrice = Retention_VipProduct.Price.ToString("f0");
+            // A product that UpdateGoods did not find leaves its prices null. All values are
+            // rounded to whole units by "f0", e.g. 29.9 becomes "30".
+            OriginalPrice = VIP_VipProduct?.OrgPrice.ToString("f0");
+            PreferentialPrice = Retention_VipProduct?.Price.ToString("f0");
             // The saving is the VIP price minus the retention price, e.g. 30 - 20 gives "10".
-            VIPPrice=(VIP_VipProduct.Price - Retention_VipProduct.Price).ToString("f0");
+            VIPPrice=(VIP_VipProduct?.Price - Retention_VipProduct?.Price)?.ToString("f0");
             DisplayPrice = VIP_VipProduct?.Price.ToString("f0");
             // Shows the Coupons string unchanged.
             VIPFavourable = Coupons;

@@ -54,6 +54,10 @@ namespace WMMediaPlayer.Tests.Common
             Assert.Equal(3, new ExecuteHelper().RunAndGetExitCode("cmd.exe", Options("exit 3")));
             // 只写标准错误的程序：输出取自错误输出
             Assert.Contains("missing.mp4", new ExecuteHelper().RunAndGetOutput("cmd.exe", Options("ffprobe missing.mp4")));
+            // 标准输出多于管道缓冲时边运行边读取，程序不会卡住
+            var large = System.Threading.Tasks.Task.Run(() => new ExecuteHelper().RunAndGetOutput("cmd.exe", Options("ffmpeg -f lavfi -i testsrc=size=320x240:rate=5:duration=1 -f rawvideo -")));
+            Assert.True(large.Wait(TimeSpan.FromSeconds(30)));
+            Assert.True(large.Result.Length > 65536);
         }
 
         [Fact]

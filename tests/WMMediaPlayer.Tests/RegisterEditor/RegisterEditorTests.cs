@@ -42,7 +42,7 @@ namespace WMMediaPlayer.Tests.RegisterEditor
             Run($"-m Register -p \"{exe}\" -e \".mp4|.mkv\" -i \"{app}\"");
 
             Assert.Contains("WMMediaPlayer.mkv", Value(".mkv"));
-            Assert.Contains($"{exe} &quot;%1&quot;", Value("wmmediaplayer.mp4/shell/open/command"));
+            Assert.Contains($"&quot;{exe}&quot; &quot;%1&quot;", Value("wmmediaplayer.mp4/shell/open/command"));
             Assert.Contains($"{exe},0", Value("wmmediaplayer.mp4/defaulticon"));
 
             Run($"-m Unregister -p \"{exe}\" -e \".mp4\"");

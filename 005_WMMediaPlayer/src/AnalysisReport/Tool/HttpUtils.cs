@@ -43,14 +43,17 @@ namespace WMMediaPlayer.AnalysisReport.Tool
                     //timeout time 10秒
                     wbRq.Timeout = 10000;
                     WebResponse wbRes = wbRq.GetResponse();
-                    Stream stream = wbRes.GetResponseStream();
-                    // The body is always decoded as UTF-8, whatever charset the server declares.
-                    Encoding resCoding = Encoding.UTF8;
-                    StreamReader sRdr = new StreamReader(stream, resCoding);
-                    html = sRdr.ReadToEnd();
-                    sRdr.Close();
-                    stream.Close();
-                    wbRes.Close();
+                    using (wbRes)
+                    {
+                        Stream stream = wbRes.GetResponseStream();
+                        // The body is always decoded as UTF-8, whatever charset the server declares.
+                        Encoding resCoding = Encoding.UTF8;
+                        StreamReader sRdr = new StreamReader(stream, resCoding);
+                        html = sRdr.ReadToEnd();
+                        sRdr.Close();
+                        stream.Close();
+                        wbRes.Close();
+                    }
                 }
             }
             catch (Exception ex)

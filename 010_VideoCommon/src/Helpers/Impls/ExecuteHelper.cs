@@ -3,7 +3,7 @@
  * Each public Run variant checks the file name, supplies default options, then passes RunCore
  * either the caller's Process or a new one that it disposes afterwards. RunCore configures and
  * starts the process, copies the whole error stream into a log file, and stores the process in a
- * field. The Exited handler reads that field and raises Executed for exit code 0 or
+ * field. The Exited handler reads the exited process's code and raises Executed for exit code 0 or
  * Failed otherwise. A failure to start also raises Failed, and ProcessKill
  * ends a whole process tree through WMI and reports Failed as well.
  */
@@ -30,8 +30,8 @@ namespace Video.Common.Helpers.Impls
         public event EventHandler<VideoFFmepgConvert> ConvertStatusChanged;
 
         /// <summary>
-        /// Holds the process from the latest RunCore call. Process_Exited reads its exit code and
-        /// then clears it, so one instance tracks one process at a time.
+        /// Holds the process from the latest RunCore call. Process_Exited clears it, so one
+        /// instance tracks one process at a time.
         /// </summary>
         private Process staticProcess;
 
@@ -39,6 +39,11 @@ namespace Video.Common.Helpers.Impls
         /// 最近一次运行复制错误输出的日志文件
         /// </summary>
         private string logFile;
+
+        /// <summary>
+        /// 最近一次运行的标准输出，与错误输出同时读取，输出再多进程也不会卡住
+        /// </summary>
+        private System.Threading.Tasks.Task<string> outputTask;
 
         /// <summary>
         /// 运行核心
@@ -112,6 +117,7 @@ namespace Video.Common.Helpers.Impls
                 // Start throws if fileName cannot be launched, and the catch below turns that into
                 // a Failed event.
                 process.Start();
+                outputTask = process.StandardOutput.ReadToEndAsync();
                 // Copying the error stream blocks until the program closes it, normally when it
                 // exits, so RunCore returns only after the run is over.
                 using (Stream stream = process.StandardError.BaseStream)
@@ -159,10 +165,13 @@ namespace Video.Common.Helpers.Impls
             {
 
                 // A failure during setup, start or logging is reported as Failed rather
-                // than rethrown, and the process is closed here.
+                // than rethrown, and the process is closed here unless the caller supplied it.
                 ConvertStatusChanged?.Invoke(this, VideoFFmepgConvert.Failed);
-                process.Close();
-                process.Dispose();
+                if (process != options?.Process)
+                {
+                    process.Close();
+                    process.Dispose();
+                }
             }
             
         }
@@ -183,9 +192,11 @@ namespace Video.Common.Helpers.Impls
         /// <param name="e"></param>
         private void Process_Exited(object sender, EventArgs e)
         {
-            // ExitCode is read through ?., so a null field gives a null int? that is not equal to
-            // 0 and reports Failed.
-            if (staticProcess?.ExitCode == 0)
+            // ExitCode is read from the process that exited, not the field a later run may have
+            // replaced. One already closed by its using block has none and reports Failed.
+            int? exitCode = null;
+            try { exitCode = (sender as Process)?.ExitCode; } catch (InvalidOperationException) { }
+            if (exitCode == 0)
             {
                 ConvertStatusChanged?.Invoke(this, VideoFFmepgConvert.Executed);
             }
@@ -331,7 +342,7 @@ namespace Video.Common.Helpers.Impls
         /// </summary>
         private string GetProcessOutput(Process p)
         {
-            var output = p.StandardOutput.ReadToEnd();
+            var output = outputTask.Result;
 
             if (!string.IsNullOrWhiteSpace(output))
             {

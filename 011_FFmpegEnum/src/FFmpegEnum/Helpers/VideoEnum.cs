@@ -16,7 +16,7 @@ namespace FFmpegEnum.Helpers
         /// <summary>
         /// 视频格式转换
         /// </summary>
-        [PaymentSuffix("音频格式转换")] VideoConvert,
+        [PaymentSuffix("视频格式转换")] VideoConvert,
 
         /// <summary>
         /// 音频转视频
