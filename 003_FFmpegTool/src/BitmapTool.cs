@@ -114,9 +114,12 @@ namespace FFmpegTool
                 var enc = new PngBitmapEncoder();
                 enc.Frames.Add(BitmapFrame.Create(source));
                 enc.Save(outStream);
-                // GDI+ Bitmap needs its stream kept alive, yet this one is disposed when the using
-                // block ends.
-                return new Bitmap(outStream);
+                // GDI+ Bitmap needs its stream kept alive, so a copy that holds its own pixels is
+                // returned before the using block disposes the stream.
+                using (var bitmap = new Bitmap(outStream))
+                {
+                    return new Bitmap(bitmap);
+                }
             }
         }
 
@@ -147,8 +150,9 @@ namespace FFmpegTool
         public static BitmapSource BitmapSourceToThumbnailAddErrorTip(byte[] sourceData)
         {
             // The source is decoded as a 56x56 thumbnail first. If it can't be decoded,
-            // Bytes2ImageThumnail returns null and ToBitmap fails.
-            Bitmap sourc = ToBitmap(Bytes2ImageThumnail(sourceData));
+            // Bytes2ImageThumnail returns null and an empty 56x56 layer stands in for it.
+            BitmapSource thumbnail = Bytes2ImageThumnail(sourceData);
+            Bitmap sourc = thumbnail == null ? new Bitmap(56, 56) : ToBitmap(thumbnail);
             Bitmap mask = ToBitmap(ErrorMaskBitmap);
 
             // The canvas is sized to fit both layers, e.g. a 56x56 thumbnail with a 40x70 mask
@@ -297,24 +301,26 @@ namespace FFmpegTool
                 BitmapImage returnImage = new BitmapImage();
                 using (var stream = File.OpenRead(path))
                 {
+                    // Only the header is read here for the size; decoding starts again from the top.
+                    BitmapFrame size = BitmapFrame.Create(stream, BitmapCreateOptions.DelayCreation, BitmapCacheOption.None);
+                    stream.Position = 0;
                     returnImage.BeginInit();
                     returnImage.StreamSource = stream;
                     returnImage.CacheOption = BitmapCacheOption.OnLoad;
                     #region
-                    // Decode settings must be set before EndInit. Setting them here, after
-                    // EndInit, throws, so images larger than 4000 pixels fail instead of being
-                    // reduced.
-                    returnImage.EndInit();
-                    if (returnImage.PixelHeight > 4000)
+                    // Decode settings must be set before EndInit, so images larger than 4000
+                    // pixels are reduced while they are decoded.
+                    if (size.PixelHeight > 4000)
                     {
                         returnImage.DecodePixelHeight = 4000;
                     }
-                    if (returnImage.PixelWidth > 4000)
+                    if (size.PixelWidth > 4000)
                     {
 
                         returnImage.DecodePixelWidth = 4000;
                     }
                     #endregion
+                    returnImage.EndInit();
                     returnImage.Freeze();//用作跨线程传输
                 }
                 return returnImage;

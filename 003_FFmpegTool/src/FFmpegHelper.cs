@@ -419,17 +419,25 @@ namespace FFmpegTool
         /// <returns></returns>
         public static BitmapSource BitmapToBitmapImage(System.Drawing.Bitmap bitmap)
         {
+            IntPtr hBitmap = IntPtr.Zero;
             try
             {
-                // The HBITMAP from GetHbitmap is never freed here, so each call leaks a GDI
-                // handle.
+                // The HBITMAP from GetHbitmap is copied into the BitmapSource and freed below.
+                hBitmap = bitmap.GetHbitmap();
                 return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                        bitmap.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                        hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
             }
             catch
             {
                 return null;
             }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
         }
+
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
     }
 }

@@ -143,14 +143,16 @@ namespace FFmpegTool
         /// </summary>
         public static void GetMultipleLayers(string fileName)
         {
-            MagickImageCollection magickImageCollection = new MagickImageCollection(fileName);
-            Console.WriteLine(magickImageCollection[0].Width);
-            Console.WriteLine(magickImageCollection[0].Height);
-            Console.WriteLine(magickImageCollection[0].ColorSpace);
-            Console.WriteLine(magickImageCollection[0].Format);
-            Console.WriteLine(magickImageCollection[0].Density.X);
-            Console.WriteLine(magickImageCollection[0].Density.Y);
-            Console.WriteLine(magickImageCollection[0].Density.Units);
+            using (MagickImageCollection magickImageCollection = new MagickImageCollection(fileName))
+            {
+                Console.WriteLine(magickImageCollection[0].Width);
+                Console.WriteLine(magickImageCollection[0].Height);
+                Console.WriteLine(magickImageCollection[0].ColorSpace);
+                Console.WriteLine(magickImageCollection[0].Format);
+                Console.WriteLine(magickImageCollection[0].Density.X);
+                Console.WriteLine(magickImageCollection[0].Density.Y);
+                Console.WriteLine(magickImageCollection[0].Density.Units);
+            }
         }
 
         /// <summary>
@@ -161,13 +163,18 @@ namespace FFmpegTool
         /// <returns></returns>
         public static Bitmap GetFrames(string pPath, string pSavedPath)
         {
-            Image gif = Image.FromFile(pPath);
-            FrameDimension fd = new FrameDimension(gif.FrameDimensionsList[0]);
-            gif.SelectActiveFrame(fd, 0);
-            // Each call overwrites the same frame_0.jpg, and the returned Bitmap keeps that file
-            // locked.
-            gif.Save(pSavedPath + "\\frame_" + (0).ToString() + ".jpg", ImageFormat.Jpeg);
-            return new Bitmap(pSavedPath + "\\frame_" + (0).ToString() + ".jpg");
+            using (Image gif = Image.FromFile(pPath))
+            {
+                FrameDimension fd = new FrameDimension(gif.FrameDimensionsList[0]);
+                gif.SelectActiveFrame(fd, 0);
+                // Each call overwrites the same frame_0.jpg. The returned Bitmap is a copy, so it
+                // does not keep that file locked.
+                gif.Save(pSavedPath + "\\frame_" + (0).ToString() + ".jpg", ImageFormat.Jpeg);
+            }
+            using (var frame = new Bitmap(pSavedPath + "\\frame_" + (0).ToString() + ".jpg"))
+            {
+                return new Bitmap(frame);
+            }
         }
 
         /// <summary>

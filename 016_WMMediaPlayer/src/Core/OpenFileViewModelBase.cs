@@ -290,38 +290,47 @@ namespace WMMediaPlayer.Core
             if (ShowOpenVideoFolderDialog(out string dir))
             {
                 App.Locator.MainPage.Lodingbool = true;
-                DirectoryInfo di = new DirectoryInfo(dir);
-                if (di.Exists)
+                try
                 {
-                    FileInfo[] FileArray = di.GetFiles("*.*", SearchOption.AllDirectories);
-
-
-                    // This is a case-sensitive substring test against the filter text, so a ".MP4"
-                    // file is dropped.
-                    FileArray = FileArray.Where(v => diaLogFilter.Contains(v.Extension)).ToArray();
-                    await Task.Run(async () =>
+                    DirectoryInfo di = new DirectoryInfo(dir);
+                    if (di.Exists)
                     {
-                        foreach (var item in FileArray)
-                        {
-                            //打开文件前，最好先检查一下
-                            if (CheckFileIsExit(item.FullName))
-                            {
-                                AnalysisReportHelper.Report_OpenPlayDamageFile(item.Extension);
-                                if (CheckFileIsValid(item.FullName))
-                                {
+                        FileInfo[] FileArray = di.GetFiles("*.*", SearchOption.AllDirectories);
 
-                                    await PlayTheFilesInTheFolder(item);
+
+                        // A substring test against the filter text, whose extensions are lower case,
+                        // so a ".MP4" file is kept too.
+                        FileArray = FileArray.Where(v => diaLogFilter.Contains(v.Extension.ToLower())).ToArray();
+                        await Task.Run(async () =>
+                        {
+                            foreach (var item in FileArray)
+                            {
+                                //打开文件前，最好先检查一下
+                                if (CheckFileIsExit(item.FullName))
+                                {
+                                    AnalysisReportHelper.Report_OpenPlayDamageFile(item.Extension);
+                                    if (CheckFileIsValid(item.FullName))
+                                    {
+
+                                        await PlayTheFilesInTheFolder(item);
+                                    }
                                 }
                             }
-                        }
-                    });
-                    // GetMediaFileItem returns null on an empty playlist, which clears the
-                    // selection instead of indexing -1.
-                    mediaFileList.MediaFiles.Selected = mediaFileList.GetMediaFileItem(mediaFileList.MediaFiles.Count - 1);
+                        });
+                        // GetMediaFileItem returns null on an empty playlist, which clears the
+                        // selection instead of indexing -1.
+                        mediaFileList.MediaFiles.Selected = mediaFileList.GetMediaFileItem(mediaFileList.MediaFiles.Count - 1);
 
-                    App.Locator.PlayerController.ReceivedListVisibleChanged(true);
-                    App.Locator.PlayerController.SentListVisibleChanged();
+                        App.Locator.PlayerController.ReceivedListVisibleChanged(true);
+                        App.Locator.PlayerController.SentListVisibleChanged();
 
+                        App.Locator.MainPage.Lodingbool = false;
+                    }
+                }
+                catch (Exception)
+                {
+                    // An unreadable subfolder, or a file whose probe or save throws, ends the load
+                    // here with the loading flag cleared.
                     App.Locator.MainPage.Lodingbool = false;
                 }
 
@@ -353,7 +362,7 @@ namespace WMMediaPlayer.Core
                 {
                     Application.Current.MainWindow.Show();
                 });
-                if (!FileExtensionsHelper.ExtDefaultApp_All.Contains(fi.Extension))
+                if (!FileExtensionsHelper.ExtDefaultApp_All.Contains(fi.Extension, StringComparer.OrdinalIgnoreCase))
                 {
                     return;
                 }

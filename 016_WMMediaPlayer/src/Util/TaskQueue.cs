@@ -235,9 +235,10 @@ namespace WMMediaPlayer.Util
             {
                 if (disposing)
                 {
+                    // Workers are stopped before the event they wait on goes away.
+                    Stop();
                     _manager_event?.Dispose();
                     _manager_event = null;
-                    Stop();
                 }
 
                 disposedValue = true;

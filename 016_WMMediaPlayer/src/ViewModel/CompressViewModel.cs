@@ -406,12 +406,12 @@ namespace WMMediaPlayer.ViewModel
                 tq.MinThreadCount = 0;
                 tq.Monitor += Tq_Monitor;
 
-                // Only items still waiting get a fresh converter and the shared queue, so finished
-                // or failed items are not run again and a running item keeps the converter that
-                // removing it stops.
+                // Only items never queued get a fresh converter and the shared queue, so finished,
+                // failed or earlier queued items are not run again and a running item keeps the
+                // converter that removing it stops.
                 foreach (var item in VideoInfos)
                 {
-                    if (item.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Noting)
+                    if (item.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Noting && item.mTaskItem == null)
                     {
                         item.mTaskQueue = tq;
                         item.mNewClassVideo = new NewClassVideo();

@@ -118,8 +118,8 @@ namespace WMMediaPlayer.ViewModel
 			{
 				// While encoding, closing needs confirmation. The encoder process is killed and
 				// the partial output deleted before closing. If the delete throws, the control
-				// stays open.
-				if (SelectedVideoInfo.IsExecutingInFFmpeg)
+				// stays open. With no video loaded it closes at once.
+				if (SelectedVideoInfo?.IsExecutingInFFmpeg == true)
 				{
 					var ret = MessageBox.Show(GetXamlResources.GetXamlString("Key92"), GetXamlResources.GetXamlString("Key93"), MessageBoxButton.OKCancel, MessageBoxImage.Question);
 					if (ret == MessageBoxResult.OK)
@@ -493,9 +493,11 @@ namespace WMMediaPlayer.ViewModel
 							ret.PreviewImg = BitmapTool.ToBitmapImage(ret.Preview);
 							VideoInfos.Add(ret);
 							VideoInfos.Remove(mediaInfo);
+							// The newly added video replaces the one in the player and is the one clipped.
+							Media?.Dispose();
 							Media = new MediaElement();
-							Media.Open(new Uri(VideoInfos[0].FileSourcePath));
-							SelectedVideoInfo = VideoInfos[0];
+							Media.Open(new Uri(ret.FileSourcePath));
+							SelectedVideoInfo = ret;
 							SetDataTimeValue();
 						});
 					}

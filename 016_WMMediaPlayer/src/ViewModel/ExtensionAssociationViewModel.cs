@@ -292,9 +292,9 @@ namespace WMMediaPlayer.ViewModel
             info.CreateNoWindow = false;
             info.Verb = "runas";
             Process process = new Process();
-            // Produces arguments such as -p "<entry exe>" -m Register -e .mp4|.mkv -i <base
-            // folder>Resources\Icons. BaseDirectory already ends with a separator.
-            info.Arguments = string.Format("-p \"{0}\" -m {1}  -e {2} -i {3}", _association, isAssociation ? "Register" : "Unregister", string.Join("|", extensions), AppDomain.CurrentDomain.BaseDirectory + @"Resources\Icons");
+            // Produces arguments such as -p "<entry exe>" -m Register -e .mp4|.mkv -i "<base
+            // folder>Resources\Icons". BaseDirectory already ends with a separator.
+            info.Arguments = string.Format("-p \"{0}\" -m {1}  -e {2} -i \"{3}\"", _association, isAssociation ? "Register" : "Unregister", string.Join("|", extensions), AppDomain.CurrentDomain.BaseDirectory + @"Resources\Icons");
             process.StartInfo = info;
             process.Start();
             process.WaitForExit();

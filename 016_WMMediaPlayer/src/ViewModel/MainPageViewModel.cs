@@ -51,8 +51,9 @@ namespace WMMediaPlayer.ViewModel
                     // dwTime is the tick count of the last keyboard or mouse input anywhere in the
                     // session, so the difference from the current tick count is the idle time. For
                     // example, 50000 now and 46000 at the last input gives 4 s, which equals the 4
-                    // s threshold and is not yet idle.
-                    return TimeSpan.FromMilliseconds((double)(Environment.TickCount - (long)(ulong)lastInputInfo.dwTime));
+                    // s threshold and is not yet idle. Both are taken as unsigned 32-bit tick counts,
+                    // so the difference stays right when the count wraps after long uptimes.
+                    return TimeSpan.FromMilliseconds(unchecked((uint)Environment.TickCount - lastInputInfo.dwTime));
                 }
                 // SetLastError = true on the import is what makes GetLastWin32Error return the
                 // real failure code here.

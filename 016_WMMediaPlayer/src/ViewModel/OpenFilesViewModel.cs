@@ -84,8 +84,9 @@ namespace WMMediaPlayer.ViewModel
             // An empty or null result ends the handler without any message.
             if (!string.IsNullOrEmpty(result))
             {
-                // The check runs synchronously, so the caller waits up to 5000 ms for the server.
-                if ((GetWebStatusCode(result.ToString(), 5000)))
+                // The check runs on a worker thread, so the window stays responsive while it waits
+                // up to 5000 ms for the server.
+                if (await Task.Run(() => GetWebStatusCode(result.ToString(), 5000)))
                 {
                     mediaFileList.AddMediaFile(new MediaFileModel() { Path = result.ToString(), IsNetworkUrl = true }); //使用类型初始化器
                 }
@@ -154,7 +155,7 @@ namespace WMMediaPlayer.ViewModel
                     return;
                 }
 
-                if ((GetWebStatusCode(result.ToString(), 5000)))
+                if (await Task.Run(() => GetWebStatusCode(result.ToString(), 5000)))
                 {
                     mediaFileList.AddMediaFile(new MediaFileModel()
                     {

@@ -198,8 +198,8 @@ namespace WMMediaPlayer.ViewModel
         {
             AnalysisReportHelper.Report_PlayOperation("列表右键-下移");
             var oldIndex = MediaFiles.IndexOf(model);
-            // The last entry stays in place.
-            if (oldIndex < MediaFiles.Count - 1)
+            // The last entry stays in place, and an item not in the list (IndexOf gives -1) is left.
+            if (oldIndex >= 0 && oldIndex < MediaFiles.Count - 1)
             {
                 MediaFiles.Move(oldIndex, oldIndex + 1);
             }
@@ -224,7 +224,7 @@ namespace WMMediaPlayer.ViewModel
                 await ShowUserTipHelper.ShowTrue("网络地址暂不支持重命名", "Main");
                 return;
             }
-            if (!File.Exists(mediaFile.Path))
+            if (!File.Exists(mediaFile?.Path))
             {
                 await ShowUserTipHelper.ShowTrue("数据已损坏", "Main");
                 return;

@@ -55,7 +55,7 @@ namespace WMMediaPlayer.ViewModel
             try
             {
                 base.ConfirmMethod();
-                if (!string.IsNullOrEmpty(MediaFile.Name))
+                if (!string.IsNullOrWhiteSpace(PathName))
                 {
                     // The extension is taken from Path. Example: " intro " with a.mp4 gives
                     // intro.mp4. Only the stored name changes, not the file on disk.

@@ -154,12 +154,14 @@ namespace WMMediaPlayer.ViewModel
 
         private void ChangedDefaultFilePathCommandHandler()
         {
-            CommonOpenFileDialog dialog = new CommonOpenFileDialog();
-            dialog.IsFolderPicker = true;
-            // If the dialog is cancelled, the current default folder is kept.
-            if (dialog.ShowDialog() == CommonFileDialogResult.Ok)
+            using (CommonOpenFileDialog dialog = new CommonOpenFileDialog())
             {
-                DefaulFilePath = dialog.FileName;
+                dialog.IsFolderPicker = true;
+                // If the dialog is cancelled, the current default folder is kept.
+                if (dialog.ShowDialog() == CommonFileDialogResult.Ok)
+                {
+                    DefaulFilePath = dialog.FileName;
+                }
             }
         }
 
@@ -193,7 +195,7 @@ namespace WMMediaPlayer.ViewModel
         public void SaveCommandHandler()
         {
             AutoLaunchSetting(AutoLaunchApp);
-            ValueBase.Language = SelectedLanguage.Item2;
+            ValueBase.Language = SelectedLanguage?.Item2 ?? ValueBase.Language;
             ValueBase.IsAutoLuanch = AutoLaunchApp;
             ValueBase.ProjectFileFolder = DefaulFilePath;
             ValueBase.IsExit = IsCloseWhenCloseBtnClicked;

@@ -155,6 +155,7 @@ namespace WMMediaPlayer.ViewModel
                 {
                     Console.WriteLine("启动失败");
                 }
+                process?.Dispose();
             }
             catch (Exception ex)
             {

@@ -304,6 +304,7 @@ namespace WMMediaPlayer.ViewModel
         }
         public override void AddFileWithVideoInfo(string fileName)
         {
+            MediaInfo mediaInfo = null;
             try
             {
                 FileInfo file = new FileInfo(fileName);
@@ -312,7 +313,7 @@ namespace WMMediaPlayer.ViewModel
                 {
                     // This placeholder shows the entry in the list while the file is probed. It is
                     // swapped for the probed result or removed.
-                    MediaInfo mediaInfo = new MediaInfo();
+                    mediaInfo = new MediaInfo();
                     mediaInfo.FileName = file.Name;
                     Application.Current.Dispatcher.Invoke(() =>
                     {
@@ -341,11 +342,12 @@ namespace WMMediaPlayer.ViewModel
                             VideoInfos.Add(ret);
                             VideoInfos.Remove(mediaInfo);
                             // Only the first valid clip to arrive opens the preview. Later clips
-                            // leave it unchanged.
+                            // leave it unchanged. The first list entry may still be another
+                            // file's placeholder, so this clip's own path is opened.
                             if (MediaElement == null)
                             {
                                 MediaElement = new Unosquare.FFME.MediaElement();
-                                MediaElement.Open(new Uri(VideoInfos[0].FileSourcePath));
+                                MediaElement.Open(new Uri(ret.FileSourcePath));
                             }
                         });
                     }
@@ -366,6 +368,7 @@ namespace WMMediaPlayer.ViewModel
             {
                 Application.Current.Dispatcher.Invoke((async () =>
                 {
+                    VideoInfos.Remove(mediaInfo);
                     await Dialog.Show(new UserTipText(), "ToolCabinetMain").Initialize<UserTipTextViewModel>(v =>
                     {
                         v.TextTip = GetXamlResources.GetXamlString("Key11");
@@ -576,6 +579,10 @@ namespace WMMediaPlayer.ViewModel
             }
             catch (Exception)
             {
+                await Dialog.Show(new UserTipText(), "ToolCabinetMain").Initialize<UserTipTextViewModel>(v =>
+                {
+                    v.TextTip = GetXamlResources.GetXamlString("Key108");
+                }).GetResultAsync<bool>();
             }
         }
     }

@@ -383,15 +383,17 @@ namespace WMMediaPlayer.ViewModel
             // fails after the path is set, the new folder holds only until restart.
             try
             {
-                CommonOpenFileDialog dialog = new CommonOpenFileDialog
+                using (CommonOpenFileDialog dialog = new CommonOpenFileDialog
                 {
                     Title = GetXamlResources.GetXamlString("Key8"),
                     IsFolderPicker = true,
-                };
-                // Cancelling keeps the current folder and leaves the ini untouched.
-                if (dialog.ShowDialog() != CommonFileDialogResult.Ok) return;
-                ExportCustomPath = dialog.FileName;
-                iniFile.Write("OutPath", "Path", ExportCustomPath);
+                })
+                {
+                    // Cancelling keeps the current folder and leaves the ini untouched.
+                    if (dialog.ShowDialog() != CommonFileDialogResult.Ok) return;
+                    ExportCustomPath = dialog.FileName;
+                    iniFile.Write("OutPath", "Path", ExportCustomPath);
+                }
             }
             catch (Exception) { }
         }

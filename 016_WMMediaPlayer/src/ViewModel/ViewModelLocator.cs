@@ -139,14 +139,14 @@ namespace WMMediaPlayer.ViewModel
 
         public ExtensionAssociationViewModel ExtensionAssociationView
         {
-            // A new Guid key on every read makes SimpleIoc build a fresh instance each time. The
-            // unkeyed properties return one cached instance instead.
-            get { return ServiceLocator.Current.GetInstance<ExtensionAssociationViewModel>(Guid.NewGuid().ToString()); }
+            // SimpleIoc builds a fresh instance on every read and keeps none of them. The unkeyed
+            // properties return one cached instance instead.
+            get { return SimpleIoc.Default.GetInstanceWithoutCaching<ExtensionAssociationViewModel>(); }
         }
 
         public RegularSettingViewModel RegularSettingView
         {
-            get { return ServiceLocator.Current.GetInstance<RegularSettingViewModel>(Guid.NewGuid().ToString()); }
+            get { return SimpleIoc.Default.GetInstanceWithoutCaching<RegularSettingViewModel>(); }
         }
 
         public MainViewModel Main

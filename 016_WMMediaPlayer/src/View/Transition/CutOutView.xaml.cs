@@ -149,6 +149,11 @@ namespace WMMediaPlayer.View.Transition
                 }
             }
 
+            if (tb.Text.Length == 1 && !char.IsDigit(e.Text, 0))
+            {
+                e.Handled = true;
+            }
+
            if (tb.Text.Length==2)
             {
                 e.Handled = true;

@@ -628,6 +628,8 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                         }
                     }
                 });
+                // A missing or invalid file never opens, so the indicator is hidden here as well.
+                IsLoding = Visibility.Collapsed;
             }
             catch (Exception e)
             {

@@ -179,6 +179,8 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                         }
                         this.CloseAction?.Invoke();
                     }
+                    else
+                        this.CloseAction?.Invoke();
                 }
                 catch (Exception) { }
             }

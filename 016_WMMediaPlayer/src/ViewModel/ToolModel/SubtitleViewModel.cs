@@ -208,9 +208,10 @@ namespace WMMediaPlayer.ViewModel.ToolModel
         {
             // DelayedTime is in seconds, so 0.3 becomes a 300 ms SubtitlesDelay.
             TimeSpan time = TimeSpan.FromSeconds(DelayedTime);
-            // OptionsAudio is only assigned in MediaElement_MediaOpening, so this needs a media to
-            // have started opening.
-            OptionsAudio.SubtitlesDelay = time;
+            // OptionsAudio is only assigned in MediaElement_MediaOpening; before a media has started
+            // opening there is nothing to apply the delay to.
+            if (OptionsAudio != null)
+                OptionsAudio.SubtitlesDelay = time;
         }
 
         /// <summary>
@@ -218,6 +219,8 @@ namespace WMMediaPlayer.ViewModel.ToolModel
         /// </summary>
         private async void SelectSubtitleMethod()
         {
+            // Nothing can be applied before a media has started opening.
+            if (OptionsAudio == null) return;
             // The "1001" entry turns subtitles off and clears the source. ChangeMedia reopens the
             // media so the changed options take effect.
             if (SubtitleItem?.Description == "1001")
@@ -280,7 +283,7 @@ namespace WMMediaPlayer.ViewModel.ToolModel
             }
             catch (Exception e)
             {
-
+                App.Locator.PlayerController.StaysOpen = false;
                 ToastView.Show(LanguageHelper.GetValue("Key159"), ToastIcons.Warning);
 
             }

@@ -315,6 +315,7 @@ namespace WMMediaPlayer.ViewModel.VideoFilterModel
         private async void ResetColorMethod()
         {
             ResetMethod();
+            if (Options == null) { return; }
             var angle = await IsOperateAngleType();
             if (!string.IsNullOrEmpty(angle))
             {

@@ -11,7 +11,7 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
         Cancel,
     }
 
-    public class CommonOpenFileDialog
+    public class CommonOpenFileDialog : System.IDisposable
     {
         public string Title { get; set; }
 
@@ -27,6 +27,11 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
                 FileName = dialog.SelectedPath;
                 return CommonFileDialogResult.Ok;
             }
+        }
+
+        /// <summary>The framework dialog above is released after each ShowDialog, so nothing is left to free.</summary>
+        public void Dispose()
+        {
         }
     }
 }
