@@ -138,23 +138,23 @@ namespace RegisterEditor
             // 如果是卸载的话
             if (args.Length > 0 && args[0] == "Delete")
             {
-                var process = Process.GetProcessesByName("WMMediaPlayer");
+                var processes = Process.GetProcessesByName("WMMediaPlayer");
                 // 杀死进程
-                if (process.Length > 0)
+                if (processes.Length > 0)
                 {
                     // Only the first matching process is killed.
-                    process[0].Kill();
-                    process[0].Dispose();
+                    processes[0].Kill();
+                    processes[0].Dispose();
                 }
 
                 var extensionString = ".asf|.avi|.wmv|.wma|.mpeg|.mpg|.ts|.m4a|.m4v|.mp4|.mkv|.webm|.flac|.mp3|.ogg";
-                var extensionStringS = extensionString.Split('|').ToArray();
+                var extensions = extensionString.Split('|').ToArray();
 
-                foreach (var str in extensionStringS)
+                foreach (var extension in extensions)
                 {
                     // Removes associations for the fixed extension list, using the program
                     // expected beside this helper.
-                    SetFileAssociation(str, false, AppDomain.CurrentDomain.BaseDirectory + "\\WMMediaPlayer.exe", "");
+                    SetFileAssociation(extension, false, AppDomain.CurrentDomain.BaseDirectory + "\\WMMediaPlayer.exe", "");
                 }
             }
         }
@@ -216,16 +216,16 @@ namespace RegisterEditor
 
                 // The ProgID is the program name plus the extension. For example,
                 // C:\P\WMMediaPlayer.exe with .mp4 gives WMMediaPlayer.mp4.
-                string text = Path.GetFileNameWithoutExtension(filePath) + fileExtension;
+                string progIdName = Path.GetFileNameWithoutExtension(filePath) + fileExtension;
                 if (isChecked)
                 {
                     registryKey = openWithRegistryKey.CreateSubKey(fileExtension);
                     using (registryKey)
                     {
-                        registryKey.SetValue(null, text, RegistryValueKind.String);
-                        using (RegistryKey extensionKey = openWithRegistryKey.CreateSubKey(text))
+                        registryKey.SetValue(null, progIdName, RegistryValueKind.String);
+                        using (RegistryKey progIdKey = openWithRegistryKey.CreateSubKey(progIdName))
                         {
-                            using (RegistryKey registryKey2 = extensionKey.CreateSubKey("DefaultIcon"))
+                            using (RegistryKey defaultIconKey = progIdKey.CreateSubKey("DefaultIcon"))
                             {
                                 // The same 256.ico is used for every extension. With an empty icon
                                 // path this resolves to 256.ico relative to the working directory.
@@ -234,21 +234,21 @@ namespace RegisterEditor
                                 string iconPath = Path.Combine(extensionIconPath, "256.ico");
                                 if (File.Exists(iconPath))
                                 {
-                                    registryKey2.SetValue(null, iconPath);
+                                    defaultIconKey.SetValue(null, iconPath);
                                 }
                                 else
                                 {
-                                    registryKey2.SetValue(null, filePath + ",0");
+                                    defaultIconKey.SetValue(null, filePath + ",0");
                                 }
                             }
-                            using (RegistryKey registryKey3 = extensionKey.CreateSubKey("shell"))
+                            using (RegistryKey shellKey = progIdKey.CreateSubKey("shell"))
                             {
-                                using (RegistryKey registryKey4 = registryKey3.CreateSubKey("open"))
+                                using (RegistryKey openKey = shellKey.CreateSubKey("open"))
                                 {
-                                    using (RegistryKey registryKey5 = registryKey4.CreateSubKey("command"))
+                                    using (RegistryKey commandKey = openKey.CreateSubKey("command"))
                                     {
                                         // Produces a command such as "C:\P\WMMediaPlayer.exe" "%1".
-                                        registryKey5.SetValue(null, "\"" + filePath + "\" \"%1\"");
+                                        commandKey.SetValue(null, "\"" + filePath + "\" \"%1\"");
                                     }
                                 }
                             }
@@ -257,35 +257,35 @@ namespace RegisterEditor
                     }
                     if (extensionRegistryKey != null)
                     {
-                        RegistryKey registryKey6 = extensionRegistryKey.OpenSubKey(fileExtension, true);
-                        if (registryKey6 != null)
+                        RegistryKey fileExtsKey = extensionRegistryKey.OpenSubKey(fileExtension, true);
+                        if (fileExtsKey != null)
                         {
                             // UserChoice must go before the FileExts subtree is deleted, or its
                             // deny rule would block the delete.
-                            DeleteUserChoiceKey(registryKey6);
+                            DeleteUserChoiceKey(fileExtsKey);
                             extensionRegistryKey.DeleteSubKeyTree(fileExtension, true);
                         }
                         // The FileExts entry is rebuilt with a one-item Open With list. Value "a"
                         // holds the program's file name and MRUList "a" makes it the only entry.
-                        registryKey6 = extensionRegistryKey.CreateSubKey(fileExtension, true).CreateSubKey("OpenWithList", true);
-                        registryKey6.SetValue("a", fileInfo.Name);
-                        registryKey6.SetValue("MRUList", "a");
+                        fileExtsKey = extensionRegistryKey.CreateSubKey(fileExtension, true).CreateSubKey("OpenWithList", true);
+                        fileExtsKey.SetValue("a", fileInfo.Name);
+                        fileExtsKey.SetValue("MRUList", "a");
                     }
                 }
                 else
                 {
                     // 删除指定的子项和下级子项(及其所有属性)
-                    RegistryKey registryKey7 = openWithRegistryKey.OpenSubKey(text, true);
-                    if (registryKey7 != null)
+                    RegistryKey progIdKey = openWithRegistryKey.OpenSubKey(progIdName, true);
+                    if (progIdKey != null)
                     {
-                        openWithRegistryKey.DeleteSubKeyTree(text, true);
+                        openWithRegistryKey.DeleteSubKeyTree(progIdName, true);
                     }
                     if (extensionRegistryKey != null)
                     {
-                        RegistryKey registryKey8 = extensionRegistryKey.OpenSubKey(fileExtension, true);
-                        if (registryKey8 != null)
+                        RegistryKey fileExtsKey = extensionRegistryKey.OpenSubKey(fileExtension, true);
+                        if (fileExtsKey != null)
                         {
-                            DeleteUserChoiceKey(registryKey8);
+                            DeleteUserChoiceKey(fileExtsKey);
                             extensionRegistryKey.DeleteSubKeyTree(fileExtension, true);
                         }
                     }
@@ -323,19 +323,19 @@ namespace RegisterEditor
                 // 设置其键值
                 registryKey.SetValue(null, subFileExtension, RegistryValueKind.String);
 
-                using (RegistryKey extensionKey = registryKey.CreateSubKey(subFileExtension))
+                using (RegistryKey progIdKey = registryKey.CreateSubKey(subFileExtension))
                 {
-                    using (RegistryKey registryKey2 = extensionKey.CreateSubKey("DefaultIcon"))
+                    using (RegistryKey defaultIconKey = progIdKey.CreateSubKey("DefaultIcon"))
                     {
-                        registryKey2.SetValue(null, fileIconPath);
+                        defaultIconKey.SetValue(null, fileIconPath);
                     }
-                    using (RegistryKey registryKey3 = extensionKey.CreateSubKey("shell"))
+                    using (RegistryKey shellKey = progIdKey.CreateSubKey("shell"))
                     {
-                        using (RegistryKey registryKey4 = registryKey3.CreateSubKey("open"))
+                        using (RegistryKey openKey = shellKey.CreateSubKey("open"))
                         {
-                            using (RegistryKey registryKey5 = registryKey4.CreateSubKey("command"))
+                            using (RegistryKey commandKey = openKey.CreateSubKey("command"))
                             {
-                                registryKey5.SetValue(null, "\"" + appPath + "\" \"%1\"");
+                                commandKey.SetValue(null, "\"" + appPath + "\" \"%1\"");
                                 // Returning inside the using blocks still disposes every open key.
                                 return;
                             }
