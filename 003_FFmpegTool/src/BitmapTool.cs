@@ -67,8 +67,7 @@ namespace FFmpegTool
         {
             // Goes through a JPEG step, so the bytes are JPEG data whatever the source format was.
             BitmapImage bitmapImage = BitmapSource2BitmapImage(bitmapSource);
-            byte[] bytes = BitmapImage2Bytes(bitmapImage);
-            return bytes;
+            return BitmapImage2Bytes(bitmapImage);
         }
 
         /// <summary>
@@ -152,30 +151,30 @@ namespace FFmpegTool
             // The source is decoded as a 56x56 thumbnail first. If it can't be decoded,
             // Bytes2ImageThumnail returns null and an empty 56x56 layer stands in for it.
             BitmapSource thumbnail = Bytes2ImageThumnail(sourceData);
-            Bitmap sourc = thumbnail == null ? new Bitmap(56, 56) : ToBitmap(thumbnail);
+            Bitmap source = thumbnail == null ? new Bitmap(56, 56) : ToBitmap(thumbnail);
             Bitmap mask = ToBitmap(ErrorMaskBitmap);
 
             // The canvas is sized to fit both layers, e.g. a 56x56 thumbnail with a 40x70 mask
             // gives a 56x70 canvas.
-            int width = Math.Max(sourc.Width, mask.Width);
-            int height = Math.Max(sourc.Height, mask.Height);
+            int width = Math.Max(source.Width, mask.Width);
+            int height = Math.Max(source.Height, mask.Height);
 
             // White is filled first so transparent areas of the source don't show as black.
             Bitmap bmp = new Bitmap(width, height, PixelFormat.Format32bppArgb);
-            System.Drawing.Graphics image = Graphics.FromImage(bmp);
+            System.Drawing.Graphics graphics = Graphics.FromImage(bmp);
 
             // 基础图层
-            image.FillRectangle(Brushes.White, new System.Drawing.Rectangle(0, 0, width, height));
+            graphics.FillRectangle(Brushes.White, new System.Drawing.Rectangle(0, 0, width, height));
             // 叠加图层1
-            image.DrawImage(sourc, 0, 0, sourc.Width, sourc.Height);
+            graphics.DrawImage(source, 0, 0, source.Width, source.Height);
             // 叠加图层2
-            image.DrawImage(mask, 15, 15, mask.Width, mask.Height);
+            graphics.DrawImage(mask, 15, 15, mask.Width, mask.Height);
             // 释放缓存图
-            sourc.Dispose();
+            source.Dispose();
             // The GDI objects are disposed before conversion. bmp itself stays alive because
             // ToBitmapImage copies it through a PNG stream.
             mask.Dispose();
-            image.Dispose();
+            graphics.Dispose();
             return ToBitmapImage(bmp);
         }
 

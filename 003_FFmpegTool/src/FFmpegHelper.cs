@@ -336,20 +336,20 @@ namespace FFmpegTool
         public static void GetMainFrame(IMediaAnalysis mediaAnalysis)
         {
             // Throws if the analysis has no video stream.
-            double min = mediaAnalysis.PrimaryVideoStream.Duration.TotalSeconds;
+            double durationSeconds = mediaAnalysis.PrimaryVideoStream.Duration.TotalSeconds;
             int count = 7;
-            if (min <= count)
+            if (durationSeconds <= count)
             {
                 // Short clips get one frame per whole second. A clip under one second gives count
                 // 0, and the next division yields a huge or invalid value.
-                count = (int)Math.Floor(min);
+                count = (int)Math.Floor(durationSeconds);
             }
-            // Frames are evenly spaced, e.g. a 70 s video gives log 10 and frames at 10, 20 ... 70
+            // Frames are evenly spaced, e.g. a 70 s video gives an interval of 10 and frames at 10, 20 ... 70
             // s. The snapshots are taken and then discarded.
-            int log = (int)Math.Floor(min / count);
+            int intervalSeconds = (int)Math.Floor(durationSeconds / count);
             for (int i = 1; i <= count; i++)
             {
-                GetVideoCapture(mediaAnalysis, timeSpan: TimeSpan.FromSeconds(i * log));
+                GetVideoCapture(mediaAnalysis, timeSpan: TimeSpan.FromSeconds(i * intervalSeconds));
             }
         }
 
