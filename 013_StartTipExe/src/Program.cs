@@ -84,12 +84,12 @@ namespace StartTipExe
                                 //设备满足实验
                                 if (PayHelp.OpenUninstallDetainmentVIP())
                                 {
-                                    StateApp("", "WMMediaPlayer.exe");
+                                    StartApp("", "WMMediaPlayer.exe");
                                 }
                                 else if (PayHelp.Instance.UninstallPayState == 1)
                                 {
                                     //全量发放，正常弹出卸载优惠app
-                                    StateApp("", "Uninstall.exe");
+                                    StartApp("", "Uninstall.exe");
                                 }
                                 tool2.Close();
                                 // This also exits with code 0, so the uninstall-offer path ends
@@ -102,7 +102,7 @@ namespace StartTipExe
                             {
                                 // A member, or a device without the offer flag, goes straight to
                                 // the regular uninstaller.
-                                StateApp("", "Uninstall.exe");
+                                StartApp("", "Uninstall.exe");
                             }
                             return 0;
                     }
@@ -119,7 +119,7 @@ namespace StartTipExe
         /// Never returns: it ends the process with exit code 0 whether or not the target file
         /// exists or could be started, so nothing after a call to it runs.
         /// </summary>
-        private static void StateApp(string Arguments = "",string appName = "Uninstall.exe")
+        private static void StartApp(string Arguments = "",string appName = "Uninstall.exe")
         {
             string appPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, appName);
             if (File.Exists(appPath))
