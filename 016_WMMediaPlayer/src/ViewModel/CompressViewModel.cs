@@ -59,7 +59,7 @@ namespace WMMediaPlayer.ViewModel
             }
         }
 
-        AudioBitRate _ComboBoxItemModel;
+        AudioBitRate _BitRate;
 
         /// <summary>
         /// f:Name="CmBit" ItemsSource="{Binding VideoBitRates}"
@@ -69,11 +69,11 @@ namespace WMMediaPlayer.ViewModel
         {
             get
             {
-                return _ComboBoxItemModel;
+                return _BitRate;
             }
             set
             {
-                _ComboBoxItemModel = value;
+                _BitRate = value;
                 RaisePropertyChanged(nameof(BitRate));
             }
         }
@@ -437,12 +437,12 @@ namespace WMMediaPlayer.ViewModel
         private void Tq_Monitor(object sender, EventArgs e)
         {
             //序号.总任务数.总执行数.当前任务数.当前执行数.线程池数.线程数.状态            
-            TaskQueue tq1 = sender as TaskQueue;
-            if (tq1 != null)
+            TaskQueue taskQueue = sender as TaskQueue;
+            if (taskQueue != null)
             {
                 // No pending tasks and no running threads means the batch is finished, so the
                 // handler is detached and the flag cleared.
-                if (tq1.CurrentTaskCount + tq1.CurrentThreadCount == 0)
+                if (taskQueue.CurrentTaskCount + taskQueue.CurrentThreadCount == 0)
                 {
                     FFmpegHelper.OnProcessChanged -= FFmpegHelper_OnProcessChanged;
                     VideoEnumClass.Instance.ProceedConvert = false;
@@ -453,11 +453,9 @@ namespace WMMediaPlayer.ViewModel
         /// <summary>
         /// 音频裁剪方法
         /// </summary>
-        /// <param name="media">Video De La Lista</param>
-        private void AudioConvertClipItem(MediaInfo media)
+        /// <param name="videoIdle">Video De La Lista</param>
+        private void AudioConvertClipItem(MediaInfo videoIdle)
         {
-            var videoIdle = media;
-
             // Export folder, container, bitrate and ratio are all read when this task starts, not
             // when it was queued, so changing a selection during a batch affects files that have
             // not started yet.
@@ -483,7 +481,6 @@ namespace WMMediaPlayer.ViewModel
 
                     //转换方法
                     string input = videoIdle.FileSourcePath;
-                    string output = outFile;
                     //FFmpeg
                     string targetBitrate = BitRate?.Name == GetXamlResources.GetXamlString("Key48") ? videoIdle.VideoBitRateString : BitRate?.Name;
                     string proportion = CompressProportion?.Name.ToString();//压缩比例
@@ -491,15 +488,15 @@ namespace WMMediaPlayer.ViewModel
                     AnalysisReport.AnalysisReportHelper.Report_FileFormat("视频压缩");
 
                     // An empty or whitespace ratio falls back to "23".
-                    string param = VideoConvertGIFFunction.Instance.ReturnToCompressFFmepgCMD(input, output, (string.IsNullOrWhiteSpace(proportion) ? "23" : proportion), targetBitrate);
+                    string param = VideoConvertGIFFunction.Instance.ReturnToCompressFFmepgCMD(input, outFile, (string.IsNullOrWhiteSpace(proportion) ? "23" : proportion), targetBitrate);
                     //转换中
                     videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Executing;
                     //转换类
                     try
                     {
                         videoIdle.StartProgress();
-                        var fr = (NewClassVideo)(videoIdle.mNewClassVideo);
-                        fr.ConvertStatusChanged += (object send, VideoFFmepgConvert e) =>
+                        var classVideo = (NewClassVideo)(videoIdle.mNewClassVideo);
+                        classVideo.ConvertStatusChanged += (object send, VideoFFmepgConvert e) =>
                         {
                             if (e == VideoFFmepgConvert.Executed)
                             {
@@ -516,9 +513,9 @@ namespace WMMediaPlayer.ViewModel
 
                         // The progress bar is driven by a simulation, not by FFmpeg output; the
                         // status handler above sets the final state.
-                        videoIdle.SimulateProgressBar((IProgress<int>)videoIdle.progress);
+                        videoIdle.SimulateProgressBar(videoIdle.progress);
 
-                        fr.NewVideoFormatConvert(param, 180d);
+                        classVideo.NewVideoFormatConvert(param, 180d);
                     }
                     catch (Exception)
                     {

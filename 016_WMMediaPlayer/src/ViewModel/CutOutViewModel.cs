@@ -66,14 +66,14 @@ namespace WMMediaPlayer.ViewModel
 		{
 			if (dragEvent.Data.GetDataPresent(DataFormats.FileDrop))
 			{
-				var array = (string[])dragEvent.Data.GetData(DataFormats.FileDrop);
-				if (array.Length == 0)
+				var droppedFiles = (string[])dragEvent.Data.GetData(DataFormats.FileDrop);
+				if (droppedFiles.Length == 0)
 				{
 					return;
 				}
 
 				// Only the last dropped path is used; the other dropped files are ignored.
-				var filePath = array[array.Length - 1];
+				var filePath = droppedFiles[droppedFiles.Length - 1];
 				if (VideoFormatRegx.IsMatch(filePath))
 				{
 					// File probing runs off the UI thread. AddFileWithVideoInfo marshals its UI

@@ -222,15 +222,15 @@ namespace WMMediaPlayer.ViewModel
             {
                 if (dragEvent.Data.GetDataPresent(DataFormats.FileDrop))
                 {
-                    var d = (string[]) dragEvent.Data.GetData(DataFormats.FileDrop);
-                    if (d.Length == 0)
+                    var droppedFiles = (string[]) dragEvent.Data.GetData(DataFormats.FileDrop);
+                    if (droppedFiles.Length == 0)
                     {
                         return;
                     }
 
                     // Only the last dropped path is used, and only if VideoFormatRegx matches it.
                     // Other files in the same drop are ignored.
-                    var fileName = d[d.Length - 1];
+                    var fileName = droppedFiles[droppedFiles.Length - 1];
                     if (VideoFormatRegx.IsMatch(fileName))
                     {
                         // Probing runs on a pool thread. AddFileWithVideoInfo therefore changes

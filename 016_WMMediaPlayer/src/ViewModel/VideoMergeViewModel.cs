@@ -263,8 +263,7 @@ namespace WMMediaPlayer.ViewModel
                 {
                     await Dialog.Show(new UserTipText(), "ToolCabinetMain").Initialize<UserTipTextViewModel>(dialog =>
                     {
-                        // The limit of five shown here matches VideoConutNum.
-                        dialog.TextTip = $"{GetXamlResources.GetXamlString("Key103")}，{GetXamlResources.GetXamlString("Key104")}【{5}】{GetXamlResources.GetXamlString("Key105")}{GetXamlResources.GetXamlString("Key106")}";
+                        dialog.TextTip = $"{GetXamlResources.GetXamlString("Key103")}，{GetXamlResources.GetXamlString("Key104")}【{VideoConutNum}】{GetXamlResources.GetXamlString("Key105")}{GetXamlResources.GetXamlString("Key106")}";
                     }).GetResultAsync<bool>();
                     return;
                 }

@@ -777,14 +777,13 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                 string endTime = "00:00:00";
 
                 string filePath = MediaInfoItem.FileSourcePath;
-                  string newPath = NewOutPutFileName;
                   MediaInfoItem.OutPutFilePtah = NewOutPutFileName;
                 startTime = SettingsAll.TimeSpanString(Start_DateTime);
                 // The second time value passed to the command is the segment length, not the end
                 // point; start 00:00:05 and end 00:00:12 give a length of 7 seconds.
                 endTime = SettingsAll.TimeSpanString(End_DateTime - Start_DateTime);
                 AnalysisReportHelper.Report_FileFormat("视频剪辑");
-                string ffmepgCmd = VideoConvertGIFFunction.Instance.ReturnToClipFFmepgCMD(filePath, newPath, startTime, endTime, "", "-1");
+                string ffmpegCmd = VideoConvertGIFFunction.Instance.ReturnToClipFFmepgCMD(filePath, NewOutPutFileName, startTime, endTime, "", "-1");
                 MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Executing;
                 try
                 {
@@ -826,7 +825,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                     {
                         Dialog.Show(new LoadView(this), "VideoClip").GetResultAsync<bool>();
                     });
-                    mClassVideo.NewVideoFormatConvert(ffmepgCmd, 180);
+                    mClassVideo.NewVideoFormatConvert(ffmpegCmd, 180);
                 }
                 catch (Exception)
                 {

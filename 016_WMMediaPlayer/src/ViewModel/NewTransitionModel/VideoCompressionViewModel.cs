@@ -144,9 +144,8 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                 });
                 IsLoading = Visibility.Collapsed;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                _ = ex;
                 IsLoading = Visibility.Collapsed;
                 await ShowUserTipHelper.ShowTrue(GetXamlResources.GetXamlString("Key11"), "VideoCompression");
             }
@@ -259,11 +258,11 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
 
                 // Each run gets a new queue. Its Monitor clears ProceedConvert and detaches the
                 // progress handler once the queue is idle.
-                TaskQueue newTask1 = new TaskQueue();
-                newTask1.MaxThreadCount = 2;
-                newTask1.MinThreadCount = 0;
-                newTask1.Monitor += Tq_Monitor;
-                MediaInfoItem.mTaskQueue = newTask1;
+                TaskQueue taskQueue = new TaskQueue();
+                taskQueue.MaxThreadCount = 2;
+                taskQueue.MinThreadCount = 0;
+                taskQueue.Monitor += Tq_Monitor;
+                MediaInfoItem.mTaskQueue = taskQueue;
                 // A fresh NewClassVideo per run means the status handler added in
                 // AudioConvertClipItem belongs only to this run. RemoveItemMethod kills the
                 // process through this object.
@@ -273,7 +272,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                 // converter are created but nothing runs.
                 if (MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Noting)
                 {
-                    MediaInfoItem.mTaskItem = newTask1.Add(new TaskAction((p) =>
+                    MediaInfoItem.mTaskItem = taskQueue.Add(new TaskAction((p) =>
                     {
                         AudioConvertClipItem(MediaInfoItem);
                     }), 0);
@@ -306,12 +305,8 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
         /// Runs on a queue thread. The dialog texts are set before the dialog is shown so it opens
         /// with the working message.
         /// </summary>
-        private void AudioConvertClipItem(MediaInfo media)
+        private void AudioConvertClipItem(MediaInfo videoIdle)
         {
-            // The local copy keeps the status handler tied to the item this job started with, even
-            // if MediaInfoItem is replaced later.
-            MediaInfo videoIdle = media;
-
             IsSuccess = false;
             MigrationText = GetXamlResources.GetXamlString("Key161");
             ButtonText = GetXamlResources.GetXamlString("Cancel");
@@ -332,20 +327,19 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                 videoIdle.OutPutFilePtah = outputFileName;
 
                 string inputFileName = videoIdle.FileSourcePath;
-                string finalOutputFilePath = outputFileName;
                 AnalysisReportHelper.Report_FileFormat("视频压缩");
-                string command = VideoConvertGIFFunction.Instance.ReturnToCompressFFmepgCMD(inputFileName, finalOutputFilePath, CompressionRatio, "");
+                string command = VideoConvertGIFFunction.Instance.ReturnToCompressFFmepgCMD(inputFileName, outputFileName, CompressionRatio, "");
                 // Set before the process starts so a second ConvertCompress call is rejected as
                 // already running.
                 videoIdle.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Executing;
                 try
                 {
                     videoIdle.StartProgress();
-                    var newTributeObj = (NewClassVideo)videoIdle.mNewClassVideo;
+                    var classVideo = (NewClassVideo)videoIdle.mNewClassVideo;
                     // Attached before NewVideoFormatConvert so the final status is not missed. Any
                     // status other than success marks the item as Error. IsSuccess becomes true in
                     // both branches to mark the job as finished for the dialog.
-                    newTributeObj.ConvertStatusChanged += (object send, VideoFFmepgConvert e) =>
+                    classVideo.ConvertStatusChanged += (object send, VideoFFmepgConvert e) =>
                     {
                         if (e == VideoFFmepgConvert.Executed)
                         {
@@ -372,7 +366,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                     });
                     
                     // 180 is passed unchanged to NewVideoFormatConvert.
-                    newTributeObj.NewVideoFormatConvert(command, 180);
+                    classVideo.NewVideoFormatConvert(command, 180);
                 }
                 catch (Exception ex)
                 {
@@ -505,9 +499,8 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                     }
                 });
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                _ = ex;
                 await ShowUserTipHelper.ShowTrue(GetXamlResources.GetXamlString("Key11"), "VideoDenoising");
             }
         }
@@ -584,16 +577,16 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                 FFmpegHelper.OnProcessChanged -= FFmpegHelper_OnProcessChanged;
                 FFmpegHelper.OnProcessChanged += FFmpegHelper_OnProcessChanged;
 
-                TaskQueue newTask1 = new TaskQueue();
-                newTask1.MaxThreadCount = 2;
-                newTask1.MinThreadCount = 0;
-                newTask1.Monitor += Tq_Monitor;
-                MediaInfoItem.mTaskQueue = newTask1;
+                TaskQueue taskQueue = new TaskQueue();
+                taskQueue.MaxThreadCount = 2;
+                taskQueue.MinThreadCount = 0;
+                taskQueue.Monitor += Tq_Monitor;
+                MediaInfoItem.mTaskQueue = taskQueue;
                 this.MediaInfoItem.mNewClassVideo = new NewClassVideo();
 
                 if (MediaInfoItem.StateInFFmepg == MediaInfo.VideoStateInFFmepg.Noting)
                 {
-                    MediaInfoItem.mTaskItem = newTask1.Add(new TaskAction((p) =>
+                    MediaInfoItem.mTaskItem = taskQueue.Add(new TaskAction((p) =>
                     {
                         AudioDenoisingItem();
                     }), 0);
@@ -647,10 +640,10 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                 try
                 {
                     MediaInfoItem.StartProgress();
-                    var newTributeObj = (NewClassVideo)MediaInfoItem.mNewClassVideo;
+                    var classVideo = (NewClassVideo)MediaInfoItem.mNewClassVideo;
                     // Attached before NewVideoFormatConvert so the final status is caught.
                     // IsSuccess becomes true on both outcomes.
-                    newTributeObj.ConvertStatusChanged += (object send, VideoFFmepgConvert e) =>
+                    classVideo.ConvertStatusChanged += (object send, VideoFFmepgConvert e) =>
                     {
                         if (e == VideoFFmepgConvert.Executed)
                         {
@@ -675,7 +668,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                         LoadView loadView = new LoadView(this);
                         HandyControl.Controls.Dialog.Show(loadView, "VideoDenoising").GetResultAsync<bool>();
                     });
-                    newTributeObj.NewVideoFormatConvert(command, 180);
+                    classVideo.NewVideoFormatConvert(command, 180);
                 }
                 catch (Exception ex)
                 {

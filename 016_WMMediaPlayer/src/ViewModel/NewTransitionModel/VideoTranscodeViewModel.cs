@@ -658,17 +658,17 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                         // In video mode the extension is the format's Name. In audio mode it is
                         // the audio format's extension, so WAV gives "wav".
                         var suffixStrName = IsVideoSelected ? MediaInfoItem.ConvertVideoFormat.Name : AudioFormatItem.Description;
-                        var convertro = System.IO.Path.Combine(ExportCustomPath, "Transcode");
-                        if (!Directory.Exists(convertro))
+                        var transcodeDirectory = System.IO.Path.Combine(ExportCustomPath, "Transcode");
+                        if (!Directory.Exists(transcodeDirectory))
                         {
-                            Directory.CreateDirectory(convertro);
+                            Directory.CreateDirectory(transcodeDirectory);
                         }
-                        var outPutFilePath = CheckFileNames(convertro, OutPutFileName, suffixStrName);
+                        var outPutFilePath = CheckFileNames(transcodeDirectory, OutPutFileName, suffixStrName);
                         var suffixName = MediaInfoItem.ConvertVideoFormat.Description;//视频格式的后缀名
                         // If ConvertAttribute left the codec null because the Key48 entry was
                         // chosen, the format's first valid codec is used. ValidFormats must
                         // therefore hold at least one entry.
-                        var videoCodebaseItem = MediaInfoItem.ConvertVideoDecodeFormat ?? MediaInfoItem.ConvertVideoFormat.ValidFormats[0].Name;//视频编码格式
+                        var videoCodec = MediaInfoItem.ConvertVideoDecodeFormat ?? MediaInfoItem.ConvertVideoFormat.ValidFormats[0].Name;//视频编码格式
                         int? videoWidth = null;
                         int? VideoHeight = null;
                         var match = new Regex(@"(\d+)\*(\d+)").Match(MediaInfoItem.ConvertVideoResolutionRate ?? "");
@@ -687,7 +687,7 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                         // ExportFileMethod blocks a second export during the run.
                         MediaInfoItem.StateInFFmepg = MediaInfo.VideoStateInFFmepg.Executing;
                         MediaInfoItem.OutPutFilePtah = outPutFilePath;
-                        var audioBoideItem = AudioCodeFormatItem.Description;//音频解码编码
+                        var audioCodec = AudioCodeFormatItem.Description;//音频解码编码
                         // Video mode keeps both streams. Audio mode produces audio only.
                         var OperationType = IsVideoSelected ? Channel.AudioVideo : Channel.Audio;//转换类型
                         try
@@ -699,12 +699,12 @@ namespace WMMediaPlayer.ViewModel.NewTransitionModel
                                 MediaInfoItem.FileSourcePath,
                                 outPutFilePath,
                                 suffixName,
-                                videoCodebaseItem,
+                                videoCodec,
                                 FrameRateItem,
                                 videoWidth,
                                 VideoHeight,
                                 videoBitRateItem,
-                                audioBoideItem,
+                                audioCodec,
                                 AudioBitRateItem.BitInt,
                                 profile.sampleRate,
                                 profile.channels,  // 自动匹配声道

@@ -61,7 +61,7 @@ namespace WMMediaPlayer.ViewModel.ToolModel
         public ICommand RenewTimeCommmand { get; set; }
         public ICommand SelectSubtitleCommmand { get; set; }
         private MediaElement mediaElement { get; set; }
-        private MediaOptions OptionsAudio { get; set; }
+        private MediaOptions Options { get; set; }
         public SubtitleViewModel()
         {
             AddFileCommand = new RelayCommand(AddFileMethod);
@@ -208,10 +208,10 @@ namespace WMMediaPlayer.ViewModel.ToolModel
         {
             // DelayedTime is in seconds, so 0.3 becomes a 300 ms SubtitlesDelay.
             TimeSpan time = TimeSpan.FromSeconds(DelayedTime);
-            // OptionsAudio is only assigned in MediaElement_MediaOpening; before a media has started
+            // Options is only assigned in MediaElement_MediaOpening; before a media has started
             // opening there is nothing to apply the delay to.
-            if (OptionsAudio != null)
-                OptionsAudio.SubtitlesDelay = time;
+            if (Options != null)
+                Options.SubtitlesDelay = time;
         }
 
         /// <summary>
@@ -220,19 +220,19 @@ namespace WMMediaPlayer.ViewModel.ToolModel
         private async void SelectSubtitleMethod()
         {
             // Nothing can be applied before a media has started opening.
-            if (OptionsAudio == null) return;
+            if (Options == null) return;
             // The "1001" entry turns subtitles off and clears the source. ChangeMedia reopens the
             // media so the changed options take effect.
             if (SubtitleItem?.Description == "1001")
             {
-                OptionsAudio.IsSubtitleDisabled = true;
-                OptionsAudio.SubtitlesSource = "";
+                Options.IsSubtitleDisabled = true;
+                Options.SubtitlesSource = "";
                 await mediaElement.ChangeMedia();
             }
             else if (File.Exists(SubtitleItem?.Description))
             {
-                OptionsAudio.IsSubtitleDisabled = false;
-                OptionsAudio.SubtitlesSource = SubtitleItem?.Description;
+                Options.IsSubtitleDisabled = false;
+                Options.SubtitlesSource = SubtitleItem?.Description;
                 await mediaElement.ChangeMedia();
                 AnalysisReportHelper.Report_VideoFilter_Subtitle("切换字幕文件");
             }
@@ -273,8 +273,8 @@ namespace WMMediaPlayer.ViewModel.ToolModel
                 // The new file becomes the current selection and is applied at once through
                 // ChangeMedia.
                 SubtitleItem = tempTrack;
-                OptionsAudio.IsSubtitleDisabled = false;
-                OptionsAudio.SubtitlesSource = newPath;
+                Options.IsSubtitleDisabled = false;
+                Options.SubtitlesSource = newPath;
                 await mediaElement.ChangeMedia();
 
                 App.Locator.PlayerController.StaysOpen = false;
@@ -298,8 +298,8 @@ namespace WMMediaPlayer.ViewModel.ToolModel
         /// <param name="e"></param>
         private void MediaElement_MediaOpening(object sender, MediaOpeningEventArgs e)
         {
-            OptionsAudio = e.Options;
-            OptionsAudio.IsSubtitleDisabled = false;
+            Options = e.Options;
+            Options.IsSubtitleDisabled = false;
         }
 
         /// <summary>

@@ -222,10 +222,10 @@ namespace WMMediaPlayer.ViewModel.VideoFilterModel
         private bool IsOperateSlider()
         {
             //判断是否为原始数据
-            var Luminance = Math.Round(LuminanceValue, 3);
-            var Contrast = Math.Round(ContrastValue, 3);
-            var Saturability = Math.Round(SaturabilityValue, 3);
-            if (Luminance >= 0 && Luminance <= 0.005 && Contrast >= 100.0 && Contrast <= 100.5 && Saturability >= 100.0 && Saturability <= 100.5)
+            var luminance = Math.Round(LuminanceValue, 3);
+            var contrast = Math.Round(ContrastValue, 3);
+            var saturability = Math.Round(SaturabilityValue, 3);
+            if (luminance >= 0 && luminance <= 0.005 && contrast >= 100.0 && contrast <= 100.5 && saturability >= 100.0 && saturability <= 100.5)
             {
                 return true;
             }
@@ -236,7 +236,7 @@ namespace WMMediaPlayer.ViewModel.VideoFilterModel
         {
             // The rotation chain goes before the eq filter so both apply. With no options yet, the
             // filter is empty and nothing changes.
-            var filter = JointFfmpageMethod();
+            var filter = JointFfmpegMethod();
             if (!string.IsNullOrEmpty(filter))
             {
                 var angle = await IsOperateAngleType();
@@ -252,7 +252,7 @@ namespace WMMediaPlayer.ViewModel.VideoFilterModel
 
         private async void ContrastSliderMethod()
         {
-            var filter = JointFfmpageMethod();
+            var filter = JointFfmpegMethod();
             if (!string.IsNullOrEmpty(filter))
             {
                 var angle = await IsOperateAngleType();
@@ -268,7 +268,7 @@ namespace WMMediaPlayer.ViewModel.VideoFilterModel
 
         private async void LuminanceSliderMethod()
         {
-            var filter = JointFfmpageMethod();
+            var filter = JointFfmpegMethod();
             if (!string.IsNullOrEmpty(filter))
             {
                 var angle = await IsOperateAngleType();
@@ -287,7 +287,7 @@ namespace WMMediaPlayer.ViewModel.VideoFilterModel
         /// where 100 means 1.0. Example: brightness 0.2 and contrast 150 give
         /// "eq=brightness=0.200:contrast=1.500".
         /// </summary>
-        private string JointFfmpageMethod()
+        private string JointFfmpegMethod()
         {
             // Options is null until the first MediaOpening. Callers treat an empty result as
             // leaving colour alone.
@@ -378,7 +378,7 @@ namespace WMMediaPlayer.ViewModel.VideoFilterModel
             {
                 AngleType++;
             }
-            var filter = JointFfmpageMethod();
+            var filter = JointFfmpegMethod();
             var angle = await SetOptionsTranspose();
             if (!IsOperateSlider())
             {
@@ -405,7 +405,7 @@ namespace WMMediaPlayer.ViewModel.VideoFilterModel
                 AngleType = 4;
             }
             // Used only by the reset branch.
-            var filter = JointFfmpageMethod();
+            var filter = JointFfmpegMethod();
             switch (AngleType)
             {
                 case 0:
@@ -444,7 +444,7 @@ namespace WMMediaPlayer.ViewModel.VideoFilterModel
             {
                 AngleType--;
             }
-            var filter = JointFfmpageMethod();
+            var filter = JointFfmpegMethod();
             var angle = await SetOptionsTranspose();
             if (!IsOperateSlider())
             {
