@@ -96,10 +96,9 @@ namespace Uninstall
         {
             try
             {
-                string fileOrUriPath = path;
                 BitmapImage image = new BitmapImage();
                 image.BeginInit();
-                image.UriSource = new Uri(fileOrUriPath);
+                image.UriSource = new Uri(path);
                 image.EndInit();
                 return image;
             }

@@ -13,7 +13,7 @@ namespace Uninstall.UninstallActions
 {
     public static class Uninstaller
     {
-        public static void Unstall()
+        public static void Uninstall()
         {
             var appInfo = AppInfo.Instance;
             var installDir = CommandArgs.Value?.AppLocation;

@@ -96,7 +96,7 @@ namespace WMMediaPlayer.Tests.Uninstall
             int actionThread = 0;
             UninstallProgressVm.Instance.RegisterUninstallActions(
                 new UninstallAction(ProcessKiller.Kill),
-                new UninstallAction(Uninstaller.Unstall),
+                new UninstallAction(Uninstaller.Uninstall),
                 new UninstallAction(() => { actionThread = Thread.CurrentThread.ManagedThreadId; gate.Wait(); }));
             CommandArgs.TryParseFrom(new[] { "-l", install });
 
