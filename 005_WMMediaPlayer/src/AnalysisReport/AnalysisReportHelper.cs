@@ -101,9 +101,9 @@ namespace WMMediaPlayer.AnalysisReport
         /// Sends operation, file format and error text together under PlayException; the operation
         /// key is the same label PlayOperation uses for its parameter.
         /// </summary>
-        public static void Report_PlayDamageFile(string operation, string name, string _Exception)
+        public static void Report_PlayDamageFile(string operation, string fileFormat, string errorMessage)
         {
-            AppManager.Current.Analysis.SendEvent(new Netpower.Analysis.Models.CustomEventData { EventName = "PlayException", Params = new Netpower.Analysis.Models.CustomEventParams { { "播放操作", operation }, { "文件格式", name }, { "错误信息", _Exception } } }); ;
+            AppManager.Current.Analysis.SendEvent(new Netpower.Analysis.Models.CustomEventData { EventName = "PlayException", Params = new Netpower.Analysis.Models.CustomEventParams { { "播放操作", operation }, { "文件格式", fileFormat }, { "错误信息", errorMessage } } }); ;
         }
         public static void Report_PlayRate(string operation)
         {

@@ -11,19 +11,19 @@ namespace WMMediaPlayer.AnalysisReport
 {
     public static class DataVideoEnumPlatform
     {
-        public static string GetVideoEnumSuffix(this PaymentPath dataServices)
+        public static string GetVideoEnumSuffix(this PaymentPath paymentPath)
         {
             // Finds the enum member by name, e.g. PaymentPath.LinkPay gives "LinkPay", then reads
             // that member's attribute; null comes back when the member carries no PaymentSuffix.
-            MemberInfo memberInfo = typeof(PaymentPath).GetMember(dataServices.ToString()).FirstOrDefault();
+            MemberInfo memberInfo = typeof(PaymentPath).GetMember(paymentPath.ToString()).FirstOrDefault();
             object[] attributes = memberInfo.GetCustomAttributes(typeof(PaymentSuffixAttribute), false);
             if (attributes?.Length > 0)
             {
-                var orderStateAttribute = attributes[0] as PaymentSuffixAttribute;
+                var suffixAttribute = attributes[0] as PaymentSuffixAttribute;
 
-                if (orderStateAttribute != null)
+                if (suffixAttribute != null)
                 {
-                    return orderStateAttribute.Value;
+                    return suffixAttribute.Value;
                 }
             }
             return null;

@@ -47,8 +47,7 @@ namespace WMMediaPlayer.AnalysisReport.Tool
                     {
                         Stream stream = wbRes.GetResponseStream();
                         // The body is always decoded as UTF-8, whatever charset the server declares.
-                        Encoding resCoding = Encoding.UTF8;
-                        StreamReader sRdr = new StreamReader(stream, resCoding);
+                        StreamReader sRdr = new StreamReader(stream, Encoding.UTF8);
                         html = sRdr.ReadToEnd();
                         sRdr.Close();
                         stream.Close();
@@ -127,9 +126,7 @@ namespace WMMediaPlayer.AnalysisReport.Tool
                 // of the JSON literal null returns null without reaching the fallback.
                 var data = await _http.GetStringAsync(url);
 
-                var json = JsonConvert.DeserializeObject<T>(data);
-
-                return json;
+                return JsonConvert.DeserializeObject<T>(data);
             }
             catch
             {
