@@ -288,15 +288,14 @@ namespace FormatFactoryModel
                 // Durations under one second truncate to 0 and return 0, and a RestTime past the
                 // duration gives more than 100 because nothing clamps it.
                 var currentTimetemp = RestTime * 100;//当前时长*进度条最大值
-                var lenghtTime = (int)MediaDuration.TotalSeconds;
-                if (lenghtTime == 0)
+                var durationSeconds = (int)MediaDuration.TotalSeconds;
+                if (durationSeconds == 0)
                 {
                     return 0;
                 }
                 else
                 {
-                    var proess = currentTimetemp / lenghtTime;
-                    return proess;//得出进度
+                    return currentTimetemp / durationSeconds;//得出进度
                 }
             }
         }
@@ -309,15 +308,14 @@ namespace FormatFactoryModel
             {
                 // Same formula as Process; the setter below ignores the value.
                 var currentTimetemp = RestTime * 100;
-                var lenghtTime = (int)MediaDuration.TotalSeconds;
-                if (lenghtTime == 0)
+                var durationSeconds = (int)MediaDuration.TotalSeconds;
+                if (durationSeconds == 0)
                 {
                     return 0;
                 }
                 else
                 {
-                    var proess = currentTimetemp / lenghtTime;
-                    return proess;
+                    return currentTimetemp / durationSeconds;
                 }
             }
             set

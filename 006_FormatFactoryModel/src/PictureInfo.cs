@@ -130,15 +130,14 @@ namespace FormatFactoryModel
 				// dividing, and a RestTime past the duration gives more than 100 because nothing
 				// clamps the result.
 				var currentTimetemp = RestTime * 100;//当前时长*进度条最大值
-				var lenghtTime = (int)MediaDuration.TotalSeconds;
-				if (lenghtTime == 0)
+				var durationSeconds = (int)MediaDuration.TotalSeconds;
+				if (durationSeconds == 0)
 				{
 					return 0;
 				}
 				else
 				{
-					var proess = currentTimetemp / lenghtTime;
-					return proess;//得出进度
+					return currentTimetemp / durationSeconds;//得出进度
 				}
 			}
 		}
