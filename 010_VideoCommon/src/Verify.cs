@@ -17,14 +17,14 @@ namespace Video.Common
         /// 检查条件
         /// </summary>
         /// <param name="condition"></param>
-        /// <param name="messge"></param>
-        public static void ThrowIf(bool condition, string messge)
+        /// <param name="message"></param>
+        public static void ThrowIf(bool condition, string message)
         {
             // The caller passes the failure case, for example ThrowIf(count == 0, ...), and the
             // result is a plain Exception carrying the given text.
             if (condition)
             {
-                throw new Exception(messge);
+                throw new Exception(message);
             }
         }
 
@@ -74,12 +74,12 @@ namespace Video.Common
         /// 检查参数
         /// </summary>
         /// <param name="condition"></param>
-        /// <param name="messge"></param>
-        public static void CheckArgument(bool condition, string messge)
+        /// <param name="message"></param>
+        public static void CheckArgument(bool condition, string message)
         {
             if (condition)
             {
-                throw new ArgumentException(messge);
+                throw new ArgumentException(message);
             }
         }
 

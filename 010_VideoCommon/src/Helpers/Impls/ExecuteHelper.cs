@@ -33,7 +33,7 @@ namespace Video.Common.Helpers.Impls
         /// Holds the process from the latest RunCore call. Process_Exited clears it, so one
         /// instance tracks one process at a time.
         /// </summary>
-        private Process staticProcess;
+        private Process currentProcess;
 
         /// <summary>
         /// 最近一次运行复制错误输出的日志文件
@@ -64,7 +64,7 @@ namespace Video.Common.Helpers.Impls
                     options = new ExecuteOptions();
                 }
 
-                staticProcess = process;
+                currentProcess = process;
 
                 // Wraps the arguments in the /c switch that cmd.exe uses to run one command line
                 // and exit. For example, -i a.mp4 b.avi becomes /c "-i a.mp4 b.avi". The wrapped
@@ -137,12 +137,12 @@ namespace Video.Common.Helpers.Impls
                     }
                     else
                     {
-                        var desktop = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-                        if (!Directory.Exists(desktop + "\\videoConverter"))
+                        var documents = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+                        if (!Directory.Exists(documents + "\\videoConverter"))
                         {
-                            Directory.CreateDirectory(desktop + "\\videoConverter");
+                            Directory.CreateDirectory(documents + "\\videoConverter");
                         }
-                        logFile = desktop + "\\videoConverter\\log.txt";
+                        logFile = documents + "\\videoConverter\\log.txt";
 
 
                     }
@@ -204,7 +204,7 @@ namespace Video.Common.Helpers.Impls
             {
                 ConvertStatusChanged?.Invoke(this, VideoFFmepgConvert.Failed);
             }
-            staticProcess = null;
+            currentProcess = null;
         }
 
         /// <summary>
