@@ -286,7 +286,7 @@ namespace WMMediaPlayer.ViewModel
             // only works through the shell, so UseShellExecute must stay true. The call blocks
             // until the tool exits.
             ProcessStartInfo info = new ProcessStartInfo(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "RegisterEditor.exe"));
-            string _association = Assembly.GetEntryAssembly().Location;
+            string entryExePath = Assembly.GetEntryAssembly().Location;
             info.UseShellExecute = true;
             info.WindowStyle = ProcessWindowStyle.Hidden;
             info.CreateNoWindow = false;
@@ -294,7 +294,7 @@ namespace WMMediaPlayer.ViewModel
             Process process = new Process();
             // Produces arguments such as -p "<entry exe>" -m Register -e .mp4|.mkv -i "<base
             // folder>Resources\Icons". BaseDirectory already ends with a separator.
-            info.Arguments = string.Format("-p \"{0}\" -m {1}  -e {2} -i \"{3}\"", _association, isAssociation ? "Register" : "Unregister", string.Join("|", extensions), AppDomain.CurrentDomain.BaseDirectory + @"Resources\Icons");
+            info.Arguments = string.Format("-p \"{0}\" -m {1}  -e {2} -i \"{3}\"", entryExePath, isAssociation ? "Register" : "Unregister", string.Join("|", extensions), AppDomain.CurrentDomain.BaseDirectory + @"Resources\Icons");
             process.StartInfo = info;
             process.Start();
             process.WaitForExit();
@@ -310,8 +310,7 @@ namespace WMMediaPlayer.ViewModel
         private string ConverterBoolArrayToString(bool[] bools)
         {
             // For example {true, false, true} becomes "1,0,1".
-            var _q = bools.Select(v => v ? "1" : "0");
-            return string.Join(",", _q);
+            return string.Join(",", bools.Select(v => v ? "1" : "0"));
         }
 
         /// <summary>
@@ -321,17 +320,17 @@ namespace WMMediaPlayer.ViewModel
         /// <returns></returns>
         private bool[] ConverterStringToBoolArray(string bits)
         {
-            var _q = new List<bool>();
+            var checks = new List<bool>();
             // Null, empty or whitespace input gives an empty array, which leaves every box
             // unchanged. Only the exact token "1" reads as true, so " 1" or "true" read as false.
             if (bits != null && !string.IsNullOrWhiteSpace(bits))
             {
                 foreach (var item in bits.Split(','))
                 {
-                    _q.Add(item == "1");
+                    checks.Add(item == "1");
                 }
             }
-            return _q.ToArray();
+            return checks.ToArray();
         }
     }
 

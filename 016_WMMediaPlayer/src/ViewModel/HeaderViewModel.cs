@@ -159,11 +159,7 @@ namespace WMMediaPlayer.ViewModel
                 {
                     if (media != null && media.Source != null && !string.IsNullOrEmpty(media.Source.LocalPath))
                     {
-                        string dd = Path.GetFileName(media.Source.LocalPath);
-
-                        string rr = Path.GetFileNameWithoutExtension(media.Source.LocalPath);
-
-                        return dd;
+                        return Path.GetFileName(media.Source.LocalPath);
                     }
                     else
                     {
@@ -287,11 +283,11 @@ namespace WMMediaPlayer.ViewModel
             }
         }
 
-        private void FirstMethod(string mTopmost)
+        private void FirstMethod(string topmost)
         {
             // The argument is the current state. "0" pins the window on top, and any other value
             // unpins it.
-            if (mTopmost == "0")
+            if (topmost == "0")
             {
                 AnalysisReportHelper.Report_PlayOperation("在最前");
                 Topmost = "1";
@@ -305,31 +301,31 @@ namespace WMMediaPlayer.ViewModel
             }
         }
 
-        private void MiniMethod(string _mini)
+        private void MiniMethod(string mini)
         {
             IsOpenPopup = false;
             // With nothing open, a toast explains why mini mode is refused. The locator's element
             // is checked next, and if it is closed the method returns silently.
             if (!media.IsOpen)
             {
-                ToastView.Show(LanguageHelper.GetValue("Key154"), default(ToastIcons));
+                ToastView.Show(LanguageHelper.GetValue("Key154"), ToastIcons.None);
                 return;
             }
             if (!App.Locator.MediaElement.IsOpen)
             {
                 return;
             }
-            // _mini is the current state. "0" enters mini mode and anything else leaves it.
+            // mini is the current state. "0" enters mini mode and anything else leaves it.
             // int.Parse throws if the value is not numeric.
-            MiniWindow = _mini == "0" ? "1" : "0";
-            AnalysisReportHelper.Report_PlayOperation(_mini == "0" ? "迷你模式" : "取消迷你模式");
-            App.Locator.MainPage.MiniModeMethod(int.Parse(_mini));
+            MiniWindow = mini == "0" ? "1" : "0";
+            AnalysisReportHelper.Report_PlayOperation(mini == "0" ? "迷你模式" : "取消迷你模式");
+            App.Locator.MainPage.MiniModeMethod(int.Parse(mini));
 
         }
 
         private async void RegardsMethod()
         {
-            var model = await Dialog.Show<AboutUsView>("Main").GetResultAsync<bool>();
+            await Dialog.Show<AboutUsView>("Main").GetResultAsync<bool>();
         }
 
         private void SuggestionCommandHandler()
@@ -361,7 +357,7 @@ namespace WMMediaPlayer.ViewModel
                 {
                     await App.Locator.MediaElement.Pause();
                 }
-                var t = await Dialog.Show<UserInfoControl>("Main").GetResultAsync<bool>();
+                await Dialog.Show<UserInfoControl>("Main").GetResultAsync<bool>();
             }
             else
                 await PayHelp.Instance.Login();
@@ -411,17 +407,17 @@ namespace WMMediaPlayer.ViewModel
                     {
                         if (AccountConfig.AssociativeProtect == "0")
                         {
-                            var t = await Dialog.Show<Control.View.KeepAliveView>("Main").GetResultAsync<Control.ViewModel.DialogResultable>();
+                            var keepAliveResult = await Dialog.Show<Control.View.KeepAliveView>("Main").GetResultAsync<Control.ViewModel.DialogResultable>();
                             // Accepting either the first dialog or the follow-up dialog turns on
                             // every association.
-                            if (t.Result)
+                            if (keepAliveResult.Result)
                             {
                                 SetValueBitsMethod();
                             }
                             else
                             {
-                                var qq = await Dialog.Show<Control.View.RelevancyCloseTipView>("Main").GetResultAsync<Control.ViewModel.DialogResultable>();
-                                if (qq.Result)
+                                var closeTipResult = await Dialog.Show<Control.View.RelevancyCloseTipView>("Main").GetResultAsync<Control.ViewModel.DialogResultable>();
+                                if (closeTipResult.Result)
                                 {
                                     SetValueBitsMethod();
                                 }

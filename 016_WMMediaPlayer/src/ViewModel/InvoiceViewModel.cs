@@ -65,8 +65,8 @@ namespace WMMediaPlayer.ViewModel
                 var context = new ValidationContext(this, null, null);
                 context.MemberName = columnName;
                 var results = new List<ValidationResult>();
-                var validationProperty = Validator.TryValidateProperty(GetType().GetProperty(columnName)?.GetValue(this), context, results);
-                if (validationProperty)
+                var isValid = Validator.TryValidateProperty(GetType().GetProperty(columnName)?.GetValue(this), context, results);
+                if (isValid)
                 {
                     if (ErrorDictionary.ContainsKey(columnName))
                     {

@@ -371,10 +371,10 @@ namespace WMMediaPlayer.ViewModel
 
 
         private bool isFullScreenMode;
-        public MainPageViewModel(Unosquare.FFME.MediaElement me, IMediaFileList mediaFile, AppStore store)
+        public MainPageViewModel(Unosquare.FFME.MediaElement mediaElement, IMediaFileList mediaFileList, AppStore store)
         {
-            this.mediaFileList = mediaFile;
-            media = me;
+            this.mediaFileList = mediaFileList;
+            media = mediaElement;
 
             #region mediator
             base.MessengerInstance.Register(this, new Action<FullScreenModeEvent>(this.OnFullScreenModeChanged));
@@ -434,7 +434,7 @@ namespace WMMediaPlayer.ViewModel
             appStore = store;
 
 
-            me.MediaOpened += MediaElement_MediaOpened;
+            mediaElement.MediaOpened += MediaElement_MediaOpened;
         }
 
         private void MediaElement_MediaOpened(object sender, MediaOpenedEventArgs e)
@@ -493,11 +493,11 @@ namespace WMMediaPlayer.ViewModel
         {
             media?.Stop();
             AnalysisReportHelper.Report_OpenFile("右键-打开文件");
-            string[] ret;
-            if (App.Locator.OpenFiles.ShowOpenVideoFileDialog(out ret, false))
+            string[] filePaths;
+            if (App.Locator.OpenFiles.ShowOpenVideoFileDialog(out filePaths, false))
             {
                 Lodingbool = true;
-                foreach (var path in ret)
+                foreach (var path in filePaths)
                 {
                     if (App.Locator.OpenFiles.CheckFileIsExit(path))
                     {
@@ -512,10 +512,10 @@ namespace WMMediaPlayer.ViewModel
         {
             media?.Stop();
             AnalysisReportHelper.Report_OpenFile("右键-打开文件夹");
-            if (App.Locator.OpenFiles.ShowOpenVideoFolderDialog(out var ret))
+            if (App.Locator.OpenFiles.ShowOpenVideoFolderDialog(out var folderPath))
             {
                 Lodingbool = true;
-                DirectoryInfo dir = new DirectoryInfo(ret);
+                DirectoryInfo dir = new DirectoryInfo(folderPath);
                 FileInfo[] fileInfos;
                 if (dir.Exists)
                 {
@@ -611,9 +611,9 @@ namespace WMMediaPlayer.ViewModel
         /// <summary>
         /// 0 enters mini mode; any other value leaves it.
         /// </summary>
-        public void MiniModeMethod(int _MiniMode)
+        public void MiniModeMethod(int mode)
         {
-            MiniMode = _MiniMode == 0;
+            MiniMode = mode == 0;
             App.Locator.Header.IsOpenPopup = false;
             AnalysisReportHelper.Report_PlayOperation(MiniMode ? "右键-迷你模式" : "右键-取消迷你模式");  // 迷你模式
 
@@ -854,14 +854,14 @@ namespace WMMediaPlayer.ViewModel
         /// Acts only on a real change; a repeated value does nothing, so the auto-hide timer is not
         /// restarted.
         /// </summary>
-        public void ReceivedListVisibleChanged(bool ret)
+        public void ReceivedListVisibleChanged(bool isVisible)
         {
-            if (CurrentListVisible && ret == false)
+            if (CurrentListVisible && isVisible == false)
             {
                 ReceivedTrueCurrentFlase();
             }
 
-            if (CurrentListVisible == false && ret)
+            if (CurrentListVisible == false && isVisible)
             {
                 ReceivedFalseCurrentTrue();
             }

@@ -18,9 +18,9 @@ namespace WMMediaPlayer.ViewModel
 {
     public class OpenFilesViewModel : OpenFileViewModelBase
     {
-        private Visibility isbisibility = Visibility.Collapsed;
+        private Visibility isVisibility = Visibility.Collapsed;
 
-        public Visibility IsVisibility { get => isbisibility; set => Set(ref isbisibility, value); }
+        public Visibility IsVisibility { get => isVisibility; set => Set(ref isVisibility, value); }
 
         private bool _IsPopupOpen = false;
         public bool IsPopupOpen { get => _IsPopupOpen; set => Set(ref _IsPopupOpen, value); }
@@ -86,13 +86,13 @@ namespace WMMediaPlayer.ViewModel
             {
                 // The check runs on a worker thread, so the window stays responsive while it waits
                 // up to 5000 ms for the server.
-                if (await Task.Run(() => GetWebStatusCode(result.ToString(), 5000)))
+                if (await Task.Run(() => GetWebStatusCode(result, 5000)))
                 {
-                    mediaFileList.AddMediaFile(new MediaFileModel() { Path = result.ToString(), IsNetworkUrl = true }); //使用类型初始化器
+                    mediaFileList.AddMediaFile(new MediaFileModel() { Path = result, IsNetworkUrl = true }); //使用类型初始化器
                 }
                 else
                 {
-                    bool dd = await HandyControl.Controls.Dialog.Show(new UserTipText2(), "Main")
+                    await HandyControl.Controls.Dialog.Show(new UserTipText2(), "Main")
                           .Initialize<UserTipTextViewModel>(v =>
                           {
                               // A missing resource shows an empty tip rather than null.
@@ -155,11 +155,11 @@ namespace WMMediaPlayer.ViewModel
                     return;
                 }
 
-                if (await Task.Run(() => GetWebStatusCode(result.ToString(), 5000)))
+                if (await Task.Run(() => GetWebStatusCode(result, 5000)))
                 {
                     mediaFileList.AddMediaFile(new MediaFileModel()
                     {
-                        Path = result.ToString(),
+                        Path = result,
                         IsNetworkUrl = true,
                         Name = fileName
                     }); //使用类型初始化器
@@ -206,7 +206,7 @@ namespace WMMediaPlayer.ViewModel
 
         public async void WatchOnlineCommandHandler()
         {
-            bool dd = await HandyControl.Controls.Dialog.Show(new UserTipText2(), "Main")
+            await HandyControl.Controls.Dialog.Show(new UserTipText2(), "Main")
                   .Initialize<UserTipTextViewModel>(v =>
                   {
                       v.TextTip = GetXamlResources.GetXamlString("Key115") ?? "";

@@ -236,7 +236,7 @@ namespace WMMediaPlayer.ViewModel
             VideoFunctionCommand = new RelayCommand<int>(VideoFunctionMethod);
             FunctionCommand = new RelayCommand(FunctionMethod);
             MouseWheelCommand = new RelayCommand<MouseWheelEventArgs>(MouseWheelMethod);
-            ShowVideoFilterCommand = new RelayCommand<int>(RotateMethod);
+            ShowVideoFilterCommand = new RelayCommand<int>(ShowVideoFilterMethod);
 
 
             MessengerInstance.Register<PlayerListVisiableChangedEvent>(this, PlayerListVisiableChanged);
@@ -274,7 +274,7 @@ namespace WMMediaPlayer.ViewModel
         /// 视频滤镜
         /// </summary>
         /// <param name="type"></param>
-        public void RotateMethod(int type)
+        public void ShowVideoFilterMethod(int type)
         {
             // Filters need open media.
             if (!mediaElement.IsOpen)

@@ -103,7 +103,7 @@ namespace WMMediaPlayer.ViewModel
             // This instance also receives its own broadcasts; PlayerListVisiableChanged drops them
             // by comparing the sender.
             MessengerInstance.Register<PlayerListVisiableChangedEvent>(this, PlayerListVisiableChanged);
-            SelectionChangeCommand = new RelayCommand<MediaFileModel>(PriceSelectionChange);
+            SelectionChangeCommand = new RelayCommand<MediaFileModel>(SelectionChangeMethod);
             ReadFromDB();
             RemoveInvalidCommand = new RelayCommand(RemoveInvalidMethod);
             RechristenCommand = new RelayCommand<MediaFileModel>(RechristenMethod);
@@ -288,7 +288,7 @@ namespace WMMediaPlayer.ViewModel
             }
         }
 
-        internal virtual void PriceSelectionChange(MediaFileModel fileModel)
+        internal virtual void SelectionChangeMethod(MediaFileModel fileModel)
         {
             // A null is ignored, so the current Selected entry is kept.
             if (fileModel != null)
@@ -403,13 +403,13 @@ namespace WMMediaPlayer.ViewModel
         /// unchanged. Example: Names c, a, b give a, b, c ascending and c, b, a descending. Code
         /// 003 orders by Duration.
         /// </summary>
-        private void DataSortListMethod(SortType sortType, bool OrderBy = true)
+        private void DataSortListMethod(SortType sortType, bool ascending = true)
         {
             switch (sortType.Codekey)
             {
                 case "001":
                     {
-                        if (OrderBy)
+                        if (ascending)
                         {
                             AddMediaFiles(this.MediaFiles.OrderBy(e => e.Id).ToList());
                         }
@@ -421,7 +421,7 @@ namespace WMMediaPlayer.ViewModel
                     break;
                 case "002":
                     {
-                        if (OrderBy)
+                        if (ascending)
                         {
                             AddMediaFiles(this.MediaFiles.OrderBy(e => e.Name).ToList());
                         }
@@ -433,7 +433,7 @@ namespace WMMediaPlayer.ViewModel
                     break;
                 case "003":
                     {
-                        if (OrderBy)
+                        if (ascending)
                         {
                             AddMediaFiles(this.MediaFiles.OrderBy(e => e.Duration).ToList());
                         }
@@ -445,7 +445,7 @@ namespace WMMediaPlayer.ViewModel
                     break;
                 case "004":
                     {
-                        if (OrderBy)
+                        if (ascending)
                         {
                             AddMediaFiles(this.MediaFiles.OrderBy(e => e.SuffixFormat).ToList());
                         }

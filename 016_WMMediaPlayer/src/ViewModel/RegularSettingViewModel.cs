@@ -219,22 +219,22 @@ namespace WMMediaPlayer.ViewModel
                 path = "\"" + path + "\"";
                 path += $" autostart";
                 //设置为自动启动
-                RegistryKey localMachine = Registry.CurrentUser;
-                RegistryKey key = localMachine.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run");
+                RegistryKey currentUser = Registry.CurrentUser;
+                RegistryKey key = currentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run");
                 key.SetValue("JcShutdown", path);
                 key.Close();
-                localMachine.Close();
+                currentUser.Close();
             }
             else
             {
                 //取消自动启动
-                RegistryKey localMachine = Registry.CurrentUser;
-                RegistryKey key = localMachine.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run");
+                RegistryKey currentUser = Registry.CurrentUser;
+                RegistryKey key = currentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run");
                 // Passing false means no exception is thrown when the JcShutdown value is already
                 // absent.
                 key.DeleteValue("JcShutdown", false);
                 key.Close();
-                localMachine.Close();
+                currentUser.Close();
             }
         }
     }
