@@ -63,7 +63,7 @@ namespace WMMediaPlayer.Core
         /// Wraps from first to last. With two or more items and nothing selected, the selection is
         /// left unchanged.
         /// </summary>
-        public void SelectToPreview()
+        public void SelectToPrevious()
         {
             if (Count == 0)
             {

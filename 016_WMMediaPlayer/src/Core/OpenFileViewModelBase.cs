@@ -106,7 +106,7 @@ namespace WMMediaPlayer.Core
                 {
                     Path = fi.FullName,
                     Name = fi.Name,
-                    Preview = ThumbnailHelper.GetThumbnailAsString(extInfo.Item5, 86, 48),
+                    Preview = ThumbnailHelper.GetThumbnailBytes(extInfo.Item5, 86, 48),
                     CreateTime = fi.CreationTime,
                     FileSize = fi.Length,
                     VideoHeight = extInfo.Item2,
@@ -153,8 +153,7 @@ namespace WMMediaPlayer.Core
                     // earlier.
                     string identityKey = fi.CreationTime.ToString("yyyyMMddHHmmss") + fi.FullName + fi.Length.ToString();
 
-                        MediaFileModel ret = null;
-                       ret = GetMediaFileModelFromList( identityKey);
+                        MediaFileModel ret = GetMediaFileModelFromList(identityKey);
 
                         if (ret!=null)
                         {
@@ -257,17 +256,17 @@ namespace WMMediaPlayer.Core
 
         public bool ShowOpenVideoFolderDialog(out string dir)
         {
-            FolderBrowserDialog openFileDialog = new FolderBrowserDialog()
+            FolderBrowserDialog folderDialog = new FolderBrowserDialog()
             {
 
                 ShowNewFolderButton = false
             };
 
-            var ret=  openFileDialog.ShowDialog();
+            var ret=  folderDialog.ShowDialog();
             // Any result other than OK or Yes counts as cancelled and yields null.
             if ((ret == DialogResult.OK) || (ret == DialogResult.Yes))
             {
-                dir = openFileDialog.SelectedPath;
+                dir = folderDialog.SelectedPath;
                 return true;
             }
             else

@@ -6,22 +6,22 @@ using WMMediaPlayer.Infrastructure;
 namespace WMMediaPlayer.Core
 {
     /// <summary>
-    /// Picks the next file for the current SwitchMode. Until SetSwitchModel is called, sm is
+    /// Picks the next file for the current SwitchMode. Until SetSwitchModel is called, switchMode is
     /// default(SwitchMode).
     /// </summary>
     public class SwitchModelController : ISwitchModeController
     {
 
-        SwitchMode sm;
+        SwitchMode switchMode;
 
-        Dictionary<SwitchMode, Func<MediaFileModel[], MediaFileModel, MediaFileModel>> Stratege
+        Dictionary<SwitchMode, Func<MediaFileModel[], MediaFileModel, MediaFileModel>> strategies
             = new Dictionary<SwitchMode, Func<MediaFileModel[], MediaFileModel, MediaFileModel>>();
 
 
        
         public SwitchModelController()
         {
-            Stratege.Add(SwitchMode.ListLoop,
+            strategies.Add(SwitchMode.ListLoop,
                 new Func<MediaFileModel[], MediaFileModel, MediaFileModel>((files, file) =>
                 {
                     // A current file not in the list gives -1, so ListLoop returns the first file. An
@@ -38,41 +38,41 @@ namespace WMMediaPlayer.Core
                     return files[i];
                 }));
 
-            Stratege.Add(SwitchMode.JustStop,
+            strategies.Add(SwitchMode.JustStop,
                new Func<MediaFileModel[], MediaFileModel, MediaFileModel>((files, file) =>
                {
                    // JustStop never offers a next file.
                    return null;
                }));
 
-            Stratege.Add(SwitchMode.SingleLoop,
+            strategies.Add(SwitchMode.SingleLoop,
                    new Func<MediaFileModel[], MediaFileModel, MediaFileModel>((files, file) =>
                    {
                        return file;
                    }));
-            Stratege.Add(SwitchMode.Random,
+            strategies.Add(SwitchMode.Random,
                    new Func<MediaFileModel[], MediaFileModel, MediaFileModel>((files, file) =>
                    {
                        // Excludes the current file. If no other file remains, the current file is
                        // picked again. Each call makes a new Random, so calls in quick succession
                        // may pick the same index.
-                       var cur = files.Where(v => v != file).DefaultIfEmpty(file);
+                       var candidates = files.Where(v => v != file).DefaultIfEmpty(file);
                        Random random = new Random();
-                       int mod= random.Next(0, cur.Count());
-                       return cur.ToList()[mod];
+                       int index= random.Next(0, candidates.Count());
+                       return candidates.ToList()[index];
                    }));
         }
 
         public MediaFileModel GetMediaFileBySwitchModel(IEnumerable<MediaFileModel> mediaFiles, MediaFileModel current)
         {
-            // Throws KeyNotFoundException when sm has no registered strategy.
-            return Stratege[sm].Invoke(mediaFiles.ToArray(), current);
+            // Throws KeyNotFoundException when switchMode has no registered strategy.
+            return strategies[switchMode].Invoke(mediaFiles.ToArray(), current);
         
         }
 
         public void SetSwitchModel(SwitchMode model)
         {
-            sm = model;
+            switchMode = model;
         }
     }
 }

@@ -12,7 +12,7 @@ namespace WMMediaPlayer.Util
         /// <summary>
         /// 截取视频一帧为 width×height 的 PNG 数据；没有画面（如音频）或截取失败时返回 null
         /// </summary>
-        public static byte[] GetThumbnailAsString(string source, int width, int height)
+        public static byte[] GetThumbnailBytes(string source, int width, int height)
         {
             var png = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
             try

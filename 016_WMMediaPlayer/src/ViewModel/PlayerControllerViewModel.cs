@@ -1075,7 +1075,7 @@ namespace WMMediaPlayer.ViewModel
                     ToastView.Show(LanguageHelper.GetValue("Key155"), ToastIcons.Error);
                     return;
                 }
-                mediaFileList.MediaFiles.SelectToPreview();
+                mediaFileList.MediaFiles.SelectToPrevious();
             }
 
         }

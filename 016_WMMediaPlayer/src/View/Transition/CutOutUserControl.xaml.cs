@@ -19,7 +19,7 @@ namespace WMMediaPlayer.View.Transition
             InitializeComponent();
             // The player is rebuilt each time the slider becomes visible and disposed each time it
             // hides.
-            rangeSlider.IsVisibleChanged += MainWindow_IsVisibleChanged;
+            rangeSlider.IsVisibleChanged += RangeSlider_IsVisibleChanged;
 
 
         }
@@ -27,7 +27,7 @@ namespace WMMediaPlayer.View.Transition
         /// Position is read before Media is replaced, because the new MediaElement starts at zero.
         /// VideoInfos must hold at least one item.
         /// </summary>
-        private async void MainWindow_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        private async void RangeSlider_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             var range = sender as RangeSlider;
             double valusStart = range.ValueStart;
@@ -187,8 +187,7 @@ namespace WMMediaPlayer.View.Transition
                 vm.SetDateTimeData();
                 this.centerTime.Text = (vm.End_DateTime - vm.Start_DateTime).ToString();
                 // Days and fractions are cut off, so 75.4 seconds shows as "00:01:15".
-                var content = (vm.End_DateTime - vm.Start_DateTime).ToString("hh\\:mm\\:ss");
-                this.centerTime.Text = content;
+                this.centerTime.Text = (vm.End_DateTime - vm.Start_DateTime).ToString("hh\\:mm\\:ss");
 
                 this.rangeSlider.Visibility = Visibility.Visible;
             }

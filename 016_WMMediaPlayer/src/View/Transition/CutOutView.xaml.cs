@@ -178,8 +178,7 @@ namespace WMMediaPlayer.View.Transition
                 vm.SetDateTimeData();
                 this.centerTime.Text= (vm.End_DateTime- vm.Start_DateTime).ToString();
                 // Days and milliseconds are dropped, so 3725 seconds shows as "01:02:05".
-                var content = (vm.End_DateTime - vm.Start_DateTime).ToString("hh\\:mm\\:ss");
-                this.centerTime.Text = content;
+                this.centerTime.Text = (vm.End_DateTime - vm.Start_DateTime).ToString("hh\\:mm\\:ss");
 
                 this.rangeSlider.Visibility = Visibility.Visible;
             }
