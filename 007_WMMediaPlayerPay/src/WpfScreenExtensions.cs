@@ -9,8 +9,7 @@ namespace WMMediaPlayer.Pay
     {
         public static Rect GetCurrentScreenWorkArea(this Window window)
         {
-            ScreenWorkArea sw = ScreenWorkArea.GetScreenFrom(window);
-            return sw.WorkingArea;
+            return ScreenWorkArea.GetScreenFrom(window).WorkingArea;
         }
     }
 }

@@ -89,14 +89,14 @@ namespace WMMediaPlayer.Pay.ViewModel
         /// </summary>
         protected override void UpdateGoods(ref GoodsInfo[] array)
         {
-            GoodsInfo temp = null;
+            GoodsInfo regularProduct = null;
             foreach (GoodsInfo gi in array)
             {
                 if (gi.Id == PayHelp.Instance.CommodityID())
                 {
                     gi.OrgPrice = gi.OrgPrice + decimal.Parse(Coupons);
                     VIP_VipProduct = gi;
-                    temp = gi;
+                    regularProduct = gi;
                 }
                 if (gi.Id == PayHelp.Instance.CloseID())
                 {
@@ -105,9 +105,9 @@ namespace WMMediaPlayer.Pay.ViewModel
                 }
             }
             CountPay();
-            var lst=new List<GoodsInfo>(array);
-            lst.Remove(temp);
-            array = lst.ToArray();
+            var remaining=new List<GoodsInfo>(array);
+            remaining.Remove(regularProduct);
+            array = remaining.ToArray();
         }
     }
 }

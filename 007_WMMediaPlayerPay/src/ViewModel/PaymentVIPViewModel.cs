@@ -79,14 +79,14 @@ namespace WMMediaPlayer.Pay.ViewModel
             {
                 while (_dispatcherTimer.IsEnabled)
                 {
-                    Random _random = new Random();
+                    Random random = new Random();
                     // Next's upper bound is exclusive, so the number ranges from 1000 to 9998, the
                     // seconds from 10 to 99, and the prefix index from 0 to 9 of the eleven
                     // entries.
-                    int _Number = _random.Next(1000, 9999);
-                    int _Second = _random.Next(10, 100);
-                    int _PhoneNumSegment=_random.Next(0, 10);
-                    PurchaseVipTip = PhoneNumSegment[_PhoneNumSegment] + "****" + _Number + "  " + _Second + "秒前购买了永久会员";
+                    int tail = random.Next(1000, 9999);
+                    int seconds = random.Next(10, 100);
+                    int segmentIndex=random.Next(0, 10);
+                    PurchaseVipTip = PhoneNumSegment[segmentIndex] + "****" + tail + "  " + seconds + "秒前购买了永久会员";
                     await System.Threading.Tasks.Task.Delay(5000);
                 }
 

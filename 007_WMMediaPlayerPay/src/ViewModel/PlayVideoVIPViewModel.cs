@@ -140,23 +140,23 @@ namespace WMMediaPlayer.Pay.ViewModel
                 // Demo goods fill the list while the request runs, and the catch shows them again
                 // if any step fails.
                 ShowDemoGoods();
-                var goodsAry = await AppManager.Current.Payment.GetGoodsByIdsAsync(GetItemPriceById());
+                var goods = await AppManager.Current.Payment.GetGoodsByIdsAsync(GetItemPriceById());
                 // Sorting uses the fetched prices before UpdateGoods changes them, so the list
                 // order reflects the prices as fetched.
-                goodsAry = goodsAry.OrderByDescending(p => p.Price).ToArray();
+                goods = goods.OrderByDescending(p => p.Price).ToArray();
 
                 Coupons = PayHelp.Instance.Coupons;
-                UpdateGoods(ref goodsAry);
+                UpdateGoods(ref goods);
 
                 GoodsCollection.Clear();
-                foreach (var gg in goodsAry)
+                foreach (var item in goods)
                 {
                     // SkipAddListMethod decides which VipType values stay out of the list.
                     // SelectedGoods then falls on the highest-priced item kept, or null when none
                     // remain.
-                    if (!SkipAddListMethod(gg.VipType))
+                    if (!SkipAddListMethod(item.VipType))
                     {
-                        GoodsCollection.Add(gg);
+                        GoodsCollection.Add(item);
                     }
                 }
                 SelectedGoods = GoodsCollection.FirstOrDefault();

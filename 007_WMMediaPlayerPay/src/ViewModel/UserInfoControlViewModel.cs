@@ -1,7 +1,7 @@
 /*
  * Builds the user panel's state from PayHelp.Instance and AccountConfig: login, VIP and channel
  * flags are read live on every get, so the view refreshes only when a change notification is
- * raised. Commands created in the constructor route to Login, OutLogin, Refresh, Libera and Close.
+ * raised. Commands created in the constructor route to Login, OutLogin, Refresh, OpenVip and Close.
  * Login and OutLogin choose their path by distribution channel and device, and some logouts fall
  * back to a device-account login. Close always runs on the UI dispatcher, sets Result to false and
  * calls the CloseAction the host assigns.

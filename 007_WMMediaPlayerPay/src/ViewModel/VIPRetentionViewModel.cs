@@ -157,7 +157,7 @@ namespace WMMediaPlayer.Pay.ViewModel
         /// <param name="array"></param>
         protected override void UpdateGoods(ref GoodsInfo[] array)
         {
-            GoodsInfo t = null;
+            GoodsInfo regularProduct = null;
             foreach (var item in array)
             {
                 if (item.Id == PayHelp.Instance.CommodityID())
@@ -166,9 +166,9 @@ namespace WMMediaPlayer.Pay.ViewModel
                     // Coupons "10" becomes 108, and OriginalPrice then shows "108". The item is
                     // changed in place.
                     item.OrgPrice = item.OrgPrice + decimal.Parse(Coupons);
-                    // If several items share this ID, the last one wins for both t and
+                    // If several items share this ID, the last one wins for both regularProduct and
                     // VIP_VipProduct.
-                    t = VIP_VipProduct = item;
+                    regularProduct = VIP_VipProduct = item;
                 }
                 if (item.Id == PayHelp.Instance.RetentionCommodityID())
                 {
@@ -179,11 +179,11 @@ namespace WMMediaPlayer.Pay.ViewModel
 
             // Runs even when neither ID matched, in which case the price fields are still null.
             CountPay();
-            var t1 = new List<GoodsInfo>(array);
-            t1.Remove(t);
+            var remaining = new List<GoodsInfo>(array);
+            remaining.Remove(regularProduct);
             // The array passed back by ref no longer holds the VIP product. If no item matched,
             // Remove(null) finds nothing and the array keeps every item.
-            array = t1.ToArray();
+            array = remaining.ToArray();
         }
     }
 }

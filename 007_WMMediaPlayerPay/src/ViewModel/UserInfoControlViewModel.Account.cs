@@ -140,7 +140,7 @@ namespace WMMediaPlayer.Pay.ViewModel
             this.CloseCommand = new RelayCommand(this.Close);
             this.LoginOutCommand = new RelayCommand(this.OutLogin);
             this.RefreshCommand = new RelayCommand(this.Refresh);
-            this.OpenVipCommand = new RelayCommand(this.Libera);
+            this.OpenVipCommand = new RelayCommand(this.OpenVip);
             // A report is sent each time this view model is created.
             AnalysisReportHelper.Report_OpenUserInfo();
             AppManager.Current.Account.UserChanged -= Account_UserChanged;
@@ -191,7 +191,7 @@ namespace WMMediaPlayer.Pay.ViewModel
         /// <summary>
         /// 购买会员
         /// </summary>
-        private async void Libera()
+        private async void OpenVip()
         {
             // The info dialog is closed before the VIP window opens.
             Close();
@@ -261,14 +261,14 @@ namespace WMMediaPlayer.Pay.ViewModel
         private async void OutLogin()
         {
             //联想注销直接登录设备ID账户
-            bool IsEvritraOutLogut = PayHelp.Instance.IsLenovoIntermodalPack && PayHelp.Instance.IsLenovoDevice;
+            bool isEvritraOutLogout = PayHelp.Instance.IsLenovoIntermodalPack && PayHelp.Instance.IsLenovoDevice;
             //在奇虎渠道使用微验登录时,联动登录微软账户到互联网账号界面
-            bool QhTorlavexOutLogut = PayHelp.Instance.IsQihuIntermodal && !PayHelp.Instance.IsNetpowerDevice;
+            bool qhTorlavexOutLogout = PayHelp.Instance.IsQihuIntermodal && !PayHelp.Instance.IsNetpowerDevice;
             //奇虎和联想使用微信登录时退出登录扩展账号保持登录状态进入设备ID账号界面
-            bool TorlavexOutLogut = (PayHelp.Instance.IsY2345 || PayHelp.Instance.IsBZ || PayHelp.Instance.IsSEM|| PayHelp.Instance.IsInner) && !PayHelp.Instance.IsNetpowerDevice;
+            bool torlavexOutLogout = (PayHelp.Instance.IsY2345 || PayHelp.Instance.IsBZ || PayHelp.Instance.IsSEM|| PayHelp.Instance.IsInner) && !PayHelp.Instance.IsNetpowerDevice;
             // In these cases the user is logged back in as a device account and the dialog stays
             // open. Otherwise logout closes the dialog.
-            if (IsEvritraOutLogut | QhTorlavexOutLogut | TorlavexOutLogut)
+            if (isEvritraOutLogout | qhTorlavexOutLogout | torlavexOutLogout)
             {
                 await AppManager.Current.Account.LogoutAsync();
                 await PayHelp.Instance.LoginLenovoDeviceAccount();

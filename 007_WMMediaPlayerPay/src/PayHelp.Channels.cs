@@ -454,13 +454,13 @@ namespace WMMediaPlayer.Pay
                         AppManager.Current.Account.UseWxOfficialAccount();
                         break;
                 }
-                bool UserLoginBool = await AppManager.Current.Account.LoginAsync();
+                bool loggedIn = await AppManager.Current.Account.LoginAsync();
                 // The login state is reported only on success.
-                if (UserLoginBool)
+                if (loggedIn)
                 {
                     AnalysisReportHelper.Report_LoginState(Instance.Account.LoginState);
                 }
-                return UserLoginBool;
+                return loggedIn;
             }
             catch (Exception)
             {
@@ -563,12 +563,12 @@ namespace WMMediaPlayer.Pay
         /// <returns></returns>
         public bool IsOpenVipWindow()
         {
-            bool istrue = false;
+            bool isOpen = false;
             if (IsWindowOpenByName("PayMainWindow") || IsWindowOpenByName("MicrosoftBuyVip") || IsWindowOpenByName("PlayVideoVIP") || IsWindowOpenByName("NewVIPView"))
             {
-                istrue = true;
+                isOpen = true;
             }
-            return istrue;
+            return isOpen;
         }
         /// <summary>
         /// 判断窗口是已打开
